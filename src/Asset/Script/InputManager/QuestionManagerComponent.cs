@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace RepairMachine
+{
+    public class QuestionManagerComponent : MonoBehaviour
+    {
+    }
+}

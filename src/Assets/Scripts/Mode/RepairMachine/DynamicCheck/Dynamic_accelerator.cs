@@ -1,0 +1,48 @@
+using Cysharp.Threading.Tasks;
+using System;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace RepairMachine
+{
+    [RequireComponent(typeof(ToggleGroupSelected))]
+    public class Dynamic_accelerator : ToggleGroupController
+    {
+        public Button enterButton;
+        ToggleGroupSelected toggleGroup;
+        public DynamiccheckForm form;
+        void Awake()
+        {
+            form = GetComponentInParent<DynamiccheckForm>();
+            toggleGroup = GetComponent<ToggleGroupSelected>();
+            enterButton.OnClickAsObservable()
+                .Subscribe(_ =>
+                {
+                    gameObject.SetActive(false);
+                    if(form.lockerState != 3)
+                    {
+                        return;
+                    }
+                    switch (toggleGroup.toggleIndex.Value)
+                    {
+                        case 0:
+                            form.dashboard.state = Dashboard.SpeedState.speedOn;
+                            break;
+                        case 1:
+                            form.dashboard.state = Dashboard.SpeedState.speedAva;
+                            if(form.dashboard.speed.Value > 60 && form.steeringwheelState == 0)
+                            {
+                                form.score2 = 0.4f;
+                            }
+                            break;
+                        case 2:
+                            form.dashboard.state = Dashboard.SpeedState.speedDown;
+                            break;
+                    }
+                    form.acceleratorState = toggleGroup.toggleIndex.Value;
+                    Debug.Log(form.acceleratorState);
+                });
+        }
+    }
+}

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using DG.Tweening;
+
+namespace RepairMachine
+{
+    [RequireComponent(typeof(EventTrigger))]
+    public class IDragerVisionsensorSignalresistancel : MonoBehaviour
+    {
+        public DragerType dragerType = DragerType.pen1;
+        EventTrigger trigger;
+        [ReadOnly]
+        public IDroperCanVisionsensorSignalresistancel droperCan;
+        [ReadOnly]
+        public Vector3 original;
+        [ReadOnly]
+        public Vector3 originalEuler;
+
+        private Vector3 offset;
+
+        ChecktheresistancelofthevisionsensorForm dynamiccheck;
+
+        void Start()
+        {
+            trigger = GetComponent<EventTrigger>();
+            dynamiccheck = GetComponentInParent<ChecktheresistancelofthevisionsensorForm>();
+
+            original = transform.position;
+            originalEuler = transform.eulerAngles;
+
+            Init();
+        }
+
+        public virtual void Init()
+        {
+
+            //点击
+            EventTrigger.Entry entry1 = new EventTrigger.Entry();
+            entry1.eventID = EventTriggerType.PointerDown;
+            entry1.callback.AddListener((eventdata) =>
+            {
+                PointerEventData data = eventdata as PointerEventData;
+                offset = new Vector3(data.position.x, data.position.y, 0) - transform.position;
+                transform.eulerAngles = originalEuler;
+                switch (dragerType)
+                {
+                    case DragerType.pen1:
+                        dynamiccheck.pen1 = -1;
+                        break;
+                    case DragerType.pen2:
+                        dynamiccheck.pen2 = -1;
+                        break;
+
+                }
+                dynamiccheck.multimeter.SetKnob(dynamiccheck.multimeter.module);
+                if (droperCan)
+                {
+                    droperCan.ResetState();
+                    if (droperCan.contents.Contains(this))
+                    {
+                        droperCan.contents.Remove(this);
+                        droperCan.SetDragActive(true);
+                    }
+                }
+
+
+            });
+            trigger.triggers.Add(entry1);
+
+            //拖动
+            EventTrigger.Entry entry2 = new EventTrigger.Entry();
+            entry2.eventID = EventTriggerType.Drag;
+            entry2.callback.AddListener((eventdata) =>
+            {
+                PointerEventData data = eventdata as PointerEventData;
+                transform.position = new Vector3(data.position.x, data.position.y, 0) - offset;
+            });
+            trigger.triggers.Add(entry2);
+
+            EventTrigger.Entry entry3 = new EventTrigger.Entry();
+            entry3.eventID = EventTriggerType.EndDrag;
+            entry3.callback.AddListener((eventdata) =>
+            {
+                for (int i = 0; i < dynamiccheck.drops.Count; i++)
+                {
+                    if (dynamiccheck.drops[i].gameObject == gameObject)
+                        continue;
+                    if (Vector3.Distance(dynamiccheck.drops[i].transform.position, transform.position) <= 20f)
+                    {
+                        droperCan = dynamiccheck.drops[i];
+                        dynamiccheck.drops[i].Judgment(dragerType, this);
+                        return;
+                    }
+                }
+                droperCan = null;
+            });
+            trigger.triggers.Add(entry3);
+        }
+
+    }
+}
