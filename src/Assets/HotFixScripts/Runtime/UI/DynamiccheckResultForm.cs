@@ -183,7 +183,7 @@ namespace RepairMachine
             List<QuestionAnswerInfo> answers = new List<QuestionAnswerInfo>()
             {
                     new QuestionAnswerInfo("点火开关", lockState,  score1.ToString(), GetResult(score1)),
-                    new QuestionAnswerInfo("使车辆加速到60km/h以上", "最高车速"+dashboard.maxSpeed.Value.ToString(),   score2.ToString(), GetResult(score2)),
+                    new QuestionAnswerInfo("使车辆加速到60km/h以上", "最高车速"+dashboard.maxSpeed.ToString(),   score2.ToString(), GetResult(score2)),
                     new QuestionAnswerInfo("打开车道保持辅助系统开关，松开方向盘，保持车速在60km/h以上",GetAnswer(), score3.ToString(), GetResult(score3)),
                     new QuestionAnswerInfo("车道保持辅助系统功能是否正常",score4==0?"不正常":"正常", score4.ToString(), GetResult(score4)),
 

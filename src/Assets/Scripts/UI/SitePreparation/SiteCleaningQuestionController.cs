@@ -1,4 +1,3 @@
-using Config;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,9 +4,7 @@ namespace RepairMachine
     using System.Collections.Generic;
     using UniRx;
     using UnityEngine;
-    using Data;
     using UnityEngine.UI;
-    using Config;
     using UnityGameFramework.Runtime;
 
     public class StraightLineAbilityTestForm : MTaskUIFormLogic

@@ -81,7 +81,7 @@ namespace RepairMachine
                 var y = Input.mousePosition.y - downPosition.y;
                 if (Mathf.Abs(x) > Mathf.Abs(y))
                 {
-                    modelController?.Rotate(-x);
+                    modelController?.Rotate(-x, true);
                 }
                 else
                 {

@@ -1,0 +1,9 @@
+namespace RepairMachine
+{
+    /// <summary>
+    /// 换装消息（MessageBroker）
+    /// </summary>
+    public class PlayerClothData
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using System.IO;
+
+namespace RepairMachine
+{
+    public static class BinaryReaderExtension
+    {
+        /// <summary>
+        /// 读取以 7 位压缩格式写入的 32 位整数（二进制数据表）。
+        /// </summary>
+        public static int Read7BitEncodedInt32(this BinaryReader binaryReader)
+        {
+            return binaryReader.Read7BitEncodedInt();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for cakeslice Outline: the highlight outline on a 3D part; its state (enabled, colour index) is all there is, nothing is drawn.
+using UnityEngine;
+
+namespace cakeslice
+{
+    public class Outline : MonoBehaviour
+    {
+        /// <summary>Index of the outline colour set on the effect (0..2).</summary>
+        public int color;
+        public bool eraseRenderer;
+    }
+}

@@ -1,0 +1,69 @@
+// Runs the program's own start (example/) on typed commands against the exam server stand-in, and keeps what both printed.
+using System.Diagnostics;
+using System.Text;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace RepairMachine.Tests
+{
+    public sealed class ExamServer : IDisposable
+    {
+        readonly Process process;
+        readonly List<string> lines = new List<string>();
+        public static readonly string Root = FindRoot();
+        static readonly string Config = AppContext.BaseDirectory.Contains("/Release/") ? "Release" : "Debug";
+
+        static string FindRoot()
+        {
+            for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+                if (Directory.Exists(Path.Combine(d.FullName, "Assets", "GameMain"))) return d.FullName;
+            throw new InvalidOperationException("project root not found");
+        }
+
+        public static Process Start(string dll, string args = "")
+        {
+            var p = new Process
+            {
+                StartInfo = new ProcessStartInfo("dotnet", $"\"{dll}\" {args}")
+                {
+                    RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false,
+                    StandardOutputEncoding = Encoding.UTF8, StandardInputEncoding = new UTF8Encoding(false),
+                },
+            };
+            p.Start();
+            return p;
+        }
+
+        public static string Bin(string project, string dll) => Path.Combine(Root, project, "bin", Config, "net10.0", dll);
+
+        public ExamServer()
+        {
+            process = Start(Bin("stubs/ExamServer", "ExamServer.dll"));
+            process.OutputDataReceived += (_, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+            process.BeginOutputReadLine();
+            var until = DateTime.Now.AddSeconds(20);
+            while (!Printed().Any(l => l.Contains("listening")) && DateTime.Now < until) Thread.Sleep(50);
+        }
+
+        public string[] Printed() { lock (lines) return lines.ToArray(); }
+
+        /// <summary>Starts the program, types the commands, and returns what it printed and what the server printed meanwhile.</summary>
+        public (string host, string server) Run(params string[] commands)
+        {
+            int from = Printed().Length;
+            var p = Start(Bin("example", "RepairMachine.Example.dll"));
+            var output = p.StandardOutput.ReadToEndAsync();
+            foreach (var c in commands) p.StandardInput.WriteLine(c);
+            p.StandardInput.Close();
+            if (!p.WaitForExit(120000)) p.Kill();
+            Thread.Sleep(300);
+            return (output.Result, string.Join("\n", Printed().Skip(from)));
+        }
+
+        public void Dispose() { try { process.Kill(); } catch (InvalidOperationException) { } }
+    }
+
+    [CollectionDefinition("exam")]
+    public class ExamCollection : ICollectionFixture<ExamServer> { }
+}
