@@ -37,6 +37,24 @@ namespace RepairMachine.Tests
 
         public static string Bin(string project, string dll) => Path.Combine(Root, project, "bin", Config, "net10.0", dll);
 
+        /// <summary>One exam server a machine at a time: runs and tests share its port.</summary>
+        readonly FileStream machineLock = TakeLock();
+
+        static FileStream TakeLock()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "repairmachine-exam.lock");
+            for (var until = DateTime.Now.AddMinutes(15); ; Thread.Sleep(200))
+                try { return new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None); }
+                catch (IOException) when (DateTime.Now < until) { }
+        }
+
+        /// <summary>The commands that log in through LoginForm after confirming the user notice.</summary>
+        public static string[] Login(string account, string password = "123456") => new[]
+        {
+            "type LoginForm/Account " + account, "type LoginForm/Password " + password,
+            "click LoginForm/ShowSure", "click LoginForm/Notice/Sure", "click LoginForm/Login", "wait 2",
+        };
+
         public ExamServer()
         {
             process = Start(Bin("stubs/ExamServer", "ExamServer.dll"));
@@ -49,6 +67,7 @@ namespace RepairMachine.Tests
         public string[] Printed() { lock (lines) return lines.ToArray(); }
 
         /// <summary>Starts the program, types the commands, and returns what it printed and what the server printed meanwhile.</summary>
+        public (string host, string server) Run(IEnumerable<string> commands) => Run(commands.ToArray());
         public (string host, string server) Run(params string[] commands)
         {
             int from = Printed().Length;
@@ -61,7 +80,11 @@ namespace RepairMachine.Tests
             return (output.Result, string.Join("\n", Printed().Skip(from)));
         }
 
-        public void Dispose() { try { process.Kill(); } catch (InvalidOperationException) { } }
+        public void Dispose()
+        {
+            try { process.Kill(); process.WaitForExit(); } catch (InvalidOperationException) { }
+            machineLock.Dispose();
+        }
     }
 
     [CollectionDefinition("exam")]
