@@ -64,7 +64,7 @@ namespace RepairMachine
                    { 
                        score2 = 0.2f;//60以上%两种状态
                        Dynamiccheck_Car.sprite.sprite = green;
-                       if (steeringwheelState == 1)
+                       if (steeringwheelState == 1 && lanekeepbuttonState == 0)
                            score3 = 0.3f;//（dashboard.speed.Value>=60&&steeringwheelState==1) %一种状态
                    }
                    else

@@ -120,7 +120,7 @@ namespace RepairMachine
         protected override void OnClose(bool isShutdown, object userData)
         {
             base.OnClose(isShutdown, userData);
-
+            GameEntry.Entity.HideEntity(eneityId);
             carController = null;
             GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
         }

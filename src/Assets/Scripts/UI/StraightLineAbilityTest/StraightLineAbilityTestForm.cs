@@ -258,7 +258,7 @@ namespace RepairMachine
                             else
                             {
 
-                                resultAnswer = "随机A状况，选择了不正常";
+                                resultAnswer = "随机B状况，选择了正常";
                                 score5 = 0;
                             }
                         }
@@ -268,7 +268,7 @@ namespace RepairMachine
                             if (resultType == 0)
                             {
                                 score5 = 0;
-                                resultAnswer = "随机B状况，选择了正常";
+                                resultAnswer = "随机A状况，选择了不正常";
                             }
                             else
                             {

@@ -1,0 +1,86 @@
+using Xunit;
+
+namespace RepairMachine.Tests
+{
+    /// <summary>The 3D-model task forms, each done right from the start; parts are clicked through the RawImage after pointing at them.</summary>
+    [Collection("exam")]
+    public class ModelTests
+    {
+        readonly ExamServer server;
+        public ModelTests(ExamServer server) { this.server = server; }
+
+        string Do(int task, params string[] steps) =>
+            server.Run(ExamServer.Login("task" + task).Concat(new[] { "worldclick TaskTrigger", "wait 0.1" }).Concat(steps)
+                .Concat(new[] { "wait 1", "quit" })).server;
+
+        static string[] Covers(string f, string[] outside, string[] inside) =>
+            new[] { $"click {f}/QuestionBtns/Hood", "wait 1.2" }.Concat(outside.Select(c => $"click {f}/Outside/{c}"))
+                .Concat(new[] { $"click {f}/Reset", "wait 1.2", $"click {f}/QuestionBtns/CarDoor", "wait 1.2" })
+                .Concat(inside.Select(c => $"click {f}/Inside/{c}")).Append($"click {f}/SubBtn").ToArray();
+
+        static readonly string[] Outside = { "Grille", "LeftFender", "RightFender", "WheelChock" };
+        static readonly string[] Inside = { "SeatCover", "WheelCover", "FloorMat", "GearCover" };
+
+        [Fact]
+        public void ProtectCarScoresEachCoverPutOn()
+        {
+            var srv = Do(39, Covers("ProtectCarTaskForm", Outside, Inside));
+            Assert.Contains("\"id\":\"39\"", srv);
+            Assert.Contains("\"answer\":\"-座椅套-方向盘套-脚垫-换挡杆套-前格栅布-左翼子板布-右翼子板布-车轮挡块\",\"score\":\"1\"", srv);
+        }
+
+        [Fact]
+        public void UnProtectCarScoresEachCoverTakenOff()
+        {
+            var srv = Do(50, Covers("UnProtectCarTaskForm", Outside, Inside));
+            Assert.Contains("\"answer\":\"撤销了：-座椅套-方向盘套-脚垫-换挡杆套-前格栅布-左翼子板布-右翼子板布-车轮挡块\",\"score\":\"1\"", srv);
+        }
+
+        [Fact]
+        public void PartsSelectionScoresTheCameraThenTheHexBolt()
+        {
+            const string f = "PartsSelectionTaskForm";
+            var srv = Do(37, "worldclick PartsSelectionTaskModel", $"drag {f}/ShowCar {f}/Steps/Step0",
+                "worldclick PartsSelectionTaskModel/Model/单目摄像头", $"click {f}/ShowCar", $"click {f}/FirstSub", "wait 0.1",
+                "worldclick PartsSelectionTwoTaskModel/Model/十字螺丝钉", $"click {f}/ShowCar", $"click {f}/ShowCar",
+                "worldclick PartsSelectionTwoTaskModel/Model/六角螺丝钉", $"click {f}/ShowCar", $"click {f}/SubBtn");
+            Assert.Contains("{\"title\":\"拆卸部件选择\",\"answer\":\"单目摄像头/\",\"score\":\"0.5\"", srv);
+            Assert.Contains("{\"title\":\"拆卸螺栓选择\",\"answer\":\"六角螺丝钉/\",\"score\":\"0.5\"", srv);
+        }
+
+        [Fact]
+        public void ComponentPositioningScoresTheCameraAlone()
+        {
+            const string f = "ComponentpositioningChangeForm";
+            var srv = Do(19, "worldclick PartsSelectionTaskModel/Model/激光雷达", $"click {f}/ShowCar", $"click {f}/ShowCar",
+                "worldclick PartsSelectionTaskModel/Model/单目摄像头", $"click {f}/ShowCar", $"click {f}/SubBtn");
+            Assert.Contains("{\"title\":\"标定部件选择\",\"answer\":\"单目摄像头/\",\"score\":\"1\"", srv);
+        }
+
+        [Fact]
+        public void BasicInspectionScoresDamagedCameraAndWholeHarness()
+        {
+            const string f = "BasicInspectionTaskForm";
+            var (host, srv) = server.Run(ExamServer.Login("task10").Concat(new[] { "worldclick TaskTrigger", "wait 0.1",
+                "worldclick BasicInspectionModel/Model/单目摄像头", $"click {f}/ShowCar", "wait 0.1", "show MonocularCamera",
+                $"click {f}/CameraGroup/Damaged", $"click {f}/LineGroup/NotBroken", "key Mouse1", "wait 0.1", "show BasicInspectionModel",
+                $"click {f}/SubBtn", "wait 1", "quit" }));
+            Assert.Contains("MonocularCamera at", host);
+            Assert.Contains("BasicInspectionModel at", host);
+            Assert.Contains("\"answer\":\"传感器外观选择：外观有破损传感器线束外观选择:/线束无断裂\",\"score\":\"1\"", srv);
+        }
+
+        [Fact]
+        public void CameraCheckScoresThreePanelsAndTheMinuteBonus()
+        {
+            const string f = "CameraCheckTaskForm";
+            var srv = Do(15, "worldclick CameraCheckModel/Model/支架", $"click {f}/ShowCar", "wait 0.1",
+                $"click {f}/Appearance/A0", $"click {f}/Appearance/A2", $"click {f}/Tabs/Mounting", $"click {f}/Mounting/M0",
+                $"click {f}/Mounting/M2", $"click {f}/Tabs/Wiring", $"click {f}/Wiring/W0", $"click {f}/Wiring/W2", $"click {f}/SubBtn");
+            Assert.Contains("\"answer\":\"镜头清洁无遮挡/外壳完好无裂纹\",\"score\":\"0.3\"", srv);
+            Assert.Contains("\"answer\":\"支架安装牢固/安装位置居中\",\"score\":\"0.3\"", srv);
+            Assert.Contains("\"answer\":\"线束无破损/插接器连接牢固\",\"score\":\"0.3\"", srv);
+            Assert.Contains("\"answer\":\"是\",\"score\":\"0.1\"", srv);
+        }
+    }
+}
