@@ -78,6 +78,7 @@ namespace RepairMachine
             {
                 //放回原位
                 drager.transform.position = drager.original;
+                drager.droperCan = null;
                 return;
             }
 

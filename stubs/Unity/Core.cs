@@ -297,7 +297,10 @@ namespace UnityEngine
             {
                 if (part == "") continue;
                 if (part == "..") { t = t.m_Parent; if (t == null) return null; continue; }
-                t = t.children.FirstOrDefault(c => c.name == part);
+                var hash = part.LastIndexOf('#'); // stand-in only: "Name#n" = the n-th child named Name (same-named clones), "Name#-1" the last
+                var same = hash > 0 ? t.children.Where(c => c.name == part.Substring(0, hash)).ToList() : null;
+                t = t.children.FirstOrDefault(c => c.name == part) ?? (hash > 0 && int.TryParse(part.Substring(hash + 1), out var n)
+                    ? same.ElementAtOrDefault(n > 0 ? n - 1 : same.Count + n) : null);
                 if (t == null) return null;
             }
             return t;

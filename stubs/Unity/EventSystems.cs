@@ -179,8 +179,9 @@ namespace UnityEngine.EventSystems
         }
         static EventSystem s_SystemOfData;
 
-        /// <summary>Press and release on the object: down, up, and click when the click handler is the pressed one.</summary>
-        public static void Click(GameObject target) => Click(target, 0);
+        /// <summary>Press and release on the object: down, up, and click when the click handler is the pressed one
+        /// (a right click while the right button is held: host "hold Mouse1").</summary>
+        public static void Click(GameObject target) => Click(target, Input.GetKey(KeyCode.Mouse1) ? 1 : 0);
         public static bool Click(GameObject target, int button)
         {
             if (!Reachable(target)) return false;

@@ -367,7 +367,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>A choice among options; value is the chosen index (setting it refreshes the caption and notifies onValueChanged).</summary>
-    public class Dropdown : Selectable
+    public class Dropdown : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class OptionData
@@ -405,6 +405,32 @@ namespace UnityEngine.UI
         {
             if (captionText) captionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
         }
+
+        [NonSerialized] GameObject m_List;
+        /// <summary>A left click opens the list, as Unity's dropdown does: a child "Dropdown List" with a toggle "Item i: text" per option.</summary>
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) Show();
+        }
+
+        /// <summary>Opens the list; choosing an item sets the value (onValueChanged) and closes it.</summary>
+        public void Show()
+        {
+            if (m_List) return;
+            m_List = new GameObject("Dropdown List", true, false);
+            m_List.transform.SetParent(transform, false);
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                int index = i;
+                var item = new GameObject($"Item {i}: {m_Options[i].text}", true, false);
+                item.transform.SetParent(m_List.transform, false);
+                var t = item.AddComponent<Toggle>();
+                t.SetIsOnWithoutNotify(i == m_Value);
+                t.onValueChanged.AddListener(_ => { value = index; Hide(); });
+            }
+        }
+
+        public void Hide() { if (m_List) Destroy(m_List); m_List = null; }
     }
 
     // Layout and rendering helpers a view may carry: nothing to do without drawing.

@@ -11,6 +11,7 @@ namespace RepairMachine
     public class WebSocketComponent : GameFrameworkComponent
     {
         private bool isHeartbeat = true;
+        private bool heartbeatStarted;
         WebSocket webSocket;
         private WebSocketLogin webSocketLogin;
 
@@ -49,7 +50,7 @@ namespace RepairMachine
             webSocketLogin = new WebSocketLogin("2", userInfo.id.ToString(), userInfo.idNumber, userInfo.exNumber, userInfo.name,"2",userInfo.group_id.ToString(), userInfo.verified);
             var json = JsonConvert.SerializeObject(webSocketLogin);
             webSocket.SendAsync(json);
-            SendHeartbeatAsync();
+            if (!heartbeatStarted) { heartbeatStarted = true; SendHeartbeatAsync(); } // one beat for all reconnects
             Log.Info("登录信息发送");
         }
 

@@ -75,7 +75,7 @@ namespace RepairMachine
         public void AddXmlTag(string filePath, string newTagName, string newTagValue, string tagParentName = "")
         {
             XElement xElement = XElement.Load(filePath);
-            var element = xElement.Elements(tagParentName).FirstOrDefault();
+            var element = tagParentName == "" ? null : xElement.Elements(tagParentName).FirstOrDefault();
             var newElement = new XElement(newTagName, newTagValue);
             if (element != null)
                 element.AddAfterSelf(newElement);

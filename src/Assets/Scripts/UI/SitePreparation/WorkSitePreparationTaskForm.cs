@@ -76,7 +76,7 @@ namespace RepairMachine
         {
             GetScore();
             List<QuestionAnswerInfo> list = new List<QuestionAnswerInfo>();
-            list.Add(new QuestionAnswerInfo("物品摆放和场地清洁", answer.ToString(), score.ToString(), GetResult(score)));
+            list.Add(new QuestionAnswerInfo("物品摆放和场地清洁", answer.ToString(), score.ToString("G7"), GetResult(score)));
             return list;
         }
         #endregion

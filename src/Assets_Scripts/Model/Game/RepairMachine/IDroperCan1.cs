@@ -76,6 +76,7 @@ namespace RepairMachine
             else
             {
                 drager.transform.position = drager.original;
+                drager.droperCan = null;
                 return;
             }
 

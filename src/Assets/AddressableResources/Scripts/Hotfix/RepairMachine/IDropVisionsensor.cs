@@ -67,6 +67,7 @@ namespace RepairMachine
             else
             {
                 drager.transform.position = drager.original;//放不进去回到原位
+                drager.droperCan = null;
                 return;
             }
 

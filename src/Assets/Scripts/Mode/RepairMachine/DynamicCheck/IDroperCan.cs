@@ -75,6 +75,7 @@ namespace RepairMachine
             else
             {
                 drager.transform.position = drager.original;
+                drager.droperCan = null;
                 return;
             }
             switch (dorperType)

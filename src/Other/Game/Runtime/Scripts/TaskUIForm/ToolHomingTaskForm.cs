@@ -39,7 +39,7 @@ namespace RepairMachine
             float score = GetScore();
             var answer = GetAnswer();
             var list = new System.Collections.Generic.List<QuestionAnswerInfo>();
-            list.Add(new QuestionAnswerInfo("工具归位", answer, score.ToString(),
+            list.Add(new QuestionAnswerInfo("工具归位", answer, score.ToString("G7"),
                 GetResult(score)));
             return list;
         }

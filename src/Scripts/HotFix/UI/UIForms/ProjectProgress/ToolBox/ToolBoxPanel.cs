@@ -24,8 +24,8 @@ namespace RepairMachine
         public void Init()
         {
             toolBoxShows = GetComponentsInChildren<ToolBoxShow>();
-            var _toolBoxDic = GameEntry.DataTable.GetDataTable<DRToolBoxItem>();
-            for (int i = 0; i < _toolBoxDic.Count; i++)
+            var _toolBoxDic = GameEntry.DataTable.GetDataTable<DRToolBoxItem>().GetAllDataRows();
+            for (int i = 0; i < _toolBoxDic.Length; i++)
             {
                 if (!toolBoxDic.ContainsKey(_toolBoxDic[i].ToolType))
                 {
@@ -33,6 +33,11 @@ namespace RepairMachine
                 }
                 toolBoxDic[_toolBoxDic[i].ToolType].Add(_toolBoxDic[i]);
             }
+            for (int i = 0; i < toolBoxShows.Length; i++)
+            {
+                toolBoxShows[i].Init(toolBoxDic[GetKey(i)]);
+            }
+
             toggleGroupSelected.toggleIndex.Subscribe(index =>
             {
                 for (int i = 0; i < toolBoxShows.Length; i++)
@@ -41,11 +46,6 @@ namespace RepairMachine
                 }
                 toolBoxShows[index].gameObject.SetActive(true);
             });
-
-            for (int i = 0; i < toolBoxShows.Length; i++)
-            {
-                toolBoxShows[i].Init(toolBoxDic[GetKey(i)]);
-            }
         }
 
         private string GetKey(int index)

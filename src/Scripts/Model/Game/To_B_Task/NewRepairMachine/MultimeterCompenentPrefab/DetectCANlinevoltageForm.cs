@@ -131,6 +131,7 @@ namespace RepairMachine
                 Vector2 size = wave.sizeDelta;
                 size.x = 647f + value * x;
                 wave.sizeDelta = size;
+                score9 = 0;
                 if (value == 1 || value == 2)
                 {
                     score9 = 0.15f;
@@ -151,6 +152,7 @@ namespace RepairMachine
                     size.y = 336 - value * y + 4;
                 }
                 wave.sizeDelta = size;
+                score8 = 0;
                 switch (value)
                 {
                     case 0:
@@ -270,7 +272,7 @@ namespace RepairMachine
 
             score6 = negative == 2 ? 0.1f : negative == 3 ? 0.1f : 0;
 
-            score7 = negative == 2 ? 0.1f : negative == 3 ? 0.1f : 0;
+            score7 = negative == 3 ? 0.1f : 0;
         }
 
 

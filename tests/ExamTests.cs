@@ -1,0 +1,98 @@
+using System.Diagnostics;
+using System.Text;
+using Xunit;
+
+namespace RepairMachine.Tests
+{
+    /// <summary>What goes to the exam server: the score, presence on the web socket, the recordings and the exit.</summary>
+    [Collection("exam")]
+    public class ExamTests
+    {
+        readonly ExamServer server;
+        public ExamTests(ExamServer server) { this.server = server; }
+
+        static int Count(string text, string part) => text.Split('\n').Count(l => l.Contains(part));
+
+        [Fact]
+        public void PresenceAndRecordingGoOutWhileTheExamRuns()
+        {
+            var (_, srv) = server.Run(ExamServer.Login("task53").Concat(new[] { "wait 72", "quit" }));
+            Assert.Contains("WS {\"state\":\"2\",\"id\":\"1053\",\"idNumber\":\"110101200001010011\",\"exNumber\":\"20240053\",\"name\":\"张三\"", srv);
+            Assert.Equal(14, Count(srv, "WS {\"state\":\"4\"}"));
+            Assert.Matches(@"UPLOAD 20240053/20240053-[-\d]+\.testlog \d+ bytes", srv);
+            Assert.Equal(1, Count(srv, "UPLOAD"));
+        }
+
+        [Fact]
+        public void LastTaskSendsItsScoreAndExitFinishesUploadsThenQuits()
+        {
+            var folder = Path.Combine(ExamServer.Root, "Assets", "StreamingAssets", "test_data", "20240053");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "20240053-leftover.mp4"), "left by a run that never exited");
+            File.Delete(Path.Combine(folder, "20240053-leftover.testlog"));
+            var (host, srv) = server.Run(ExamServer.Login("task53").Concat(new[] { "worldclick TaskTrigger", "wait 0.1",
+                "click ViewOilTaskForm/SubBtn", "wait 1", "show ExitForm", "wait 20", "quit" }));
+            Assert.Contains("SCORE {\"threeTitle\":\"车辆检查\",\"fourTitle\":\"油液检查\",\"id\":\"53\",\"fraction\":\"10\",\"answer\":[" +
+                "{\"title\":\"防冻液检查\",\"answer\":\"防冻液-中:正常\",\"score\":\"0.5\",\"result\":\"True\",\"type\":null}," +
+                "{\"title\":\"制动液检查\",\"answer\":\"制动液-中:正常\",\"score\":\"0.5\",\"result\":\"True\",\"type\":null}]}", srv);
+            Assert.Contains("DataCount [\"待传输数据数：1\"]", host);
+            Assert.Matches("WS {\"state\":\"3\",\"id\":\"1053\"[^\\n]*\\n(.*\\n)*UPLOAD 20240053/[^\\n]*\\n(.*\\n)*WS {\"state\":\"5\",\"id\":\"1053\"", srv);
+            Assert.DoesNotContain("> quit", host);
+            Assert.True(File.Exists(Path.Combine(folder, "20240053-leftover.testlog")));
+            Assert.Empty(Directory.GetFiles(folder, "*.mp4"));
+        }
+    }
+
+    /// <summary>Stops the exam server in the middle of a run and starts it again (outside the shared server's collection,
+    /// holding the same machine-wide lock).</summary>
+    public class ServerDownTests
+    {
+        [Fact]
+        public void ScorePostedWhileTheServerIsDownIsSentWhenItIsBackAndTheSocketReconnects()
+        {
+            using var machine = Lock();
+            var (first, _) = Server();
+            var host = ExamServer.Start(ExamServer.Bin("example", "RepairMachine.Example.dll"));
+            var output = new StringBuilder();
+            host.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+            host.BeginOutputReadLine();
+            int mark = 0;
+            void Type(IEnumerable<string> commands)
+            {
+                foreach (var c in commands.Append("say mark" + ++mark)) host.StandardInput.WriteLine(c);
+                for (var until = DateTime.Now.AddSeconds(60); DateTime.Now < until; Thread.Sleep(50))
+                    lock (output) if (output.ToString().Contains("> say mark" + mark)) return;
+            }
+            Type(ExamServer.Login("task53").Append("worldclick TaskTrigger").Append("wait 0.1"));
+            first.Kill(); first.WaitForExit();
+            Type(new[] { "click ViewOilTaskForm/SubBtn", "wait 1" });
+            var (back, printed) = Server();
+            foreach (var c in new[] { "wait 10", "quit" }) host.StandardInput.WriteLine(c);
+            host.WaitForExit(30000);
+            back.Kill(); back.WaitForExit();
+            Assert.Contains("[Info] http发送消息失败", output.ToString());
+            Assert.Contains("SCORE {\"threeTitle\":\"车辆检查\",\"fourTitle\":\"油液检查\",\"id\":\"53\"", printed.ToString());
+            Assert.Contains("WS {\"state\":\"2\",\"id\":\"1053\"", printed.ToString());
+            Assert.Equal(2, printed.ToString().Split('\n').Count(l => l.Contains("WS {\"state\":\"4\"}")));
+        }
+
+        static FileStream Lock()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "repairmachine-exam.lock");
+            for (var until = DateTime.Now.AddMinutes(15); ; Thread.Sleep(200))
+                try { return new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None); }
+                catch (IOException) when (DateTime.Now < until) { }
+        }
+
+        static (Process, StringBuilder) Server()
+        {
+            var p = ExamServer.Start(ExamServer.Bin("stubs/ExamServer", "ExamServer.dll"));
+            var printed = new StringBuilder();
+            p.OutputDataReceived += (_, e) => { lock (printed) printed.AppendLine(e.Data); };
+            p.BeginOutputReadLine();
+            for (var until = DateTime.Now.AddSeconds(20); DateTime.Now < until; Thread.Sleep(50))
+                lock (printed) if (printed.ToString().Contains("listening")) break;
+            return (p, printed);
+        }
+    }
+}
