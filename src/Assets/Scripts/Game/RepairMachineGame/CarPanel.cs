@@ -116,7 +116,7 @@ namespace RepairMachine
             {
                 modelController = (TestInstructionCarModel)ne.Entity.Logic;
 
-                modelController.answerStream.Subscribe(a => {
+                modelController.answerStream.Where(a => answerDic.ContainsKey(a)).Subscribe(a => {
                     answerDic[a] = true;
                 }).AddTo(this);
 

@@ -65,7 +65,7 @@ namespace RepairMachine
                 infos.Add(new QuestionAnswerInfo(question, score > 0 ? "执行" : "未执行", score.ToString(), GetResult(score)));    
             }
 
-            if (rvizController.DisplayName != "rslidar")
+            if (rvizController.DisplayName == "PointCloud2")
             {
                 infos.Add(new QuestionAnswerInfo("Display Name", rvizController.DisplayName, "0.1", GetResult(0.1f)));
             }
@@ -75,7 +75,7 @@ namespace RepairMachine
             }
 
 
-            if(rvizController.FrameName != "PointCloud2")
+            if(rvizController.FrameName == "rslidar")
             {
                 infos.Add(new QuestionAnswerInfo("Fixed Frame", rvizController.FrameName, "0.1", GetResult(0.1f)));
             }
