@@ -48,7 +48,7 @@ namespace RepairMachine.Tests
             Assert.DoesNotContain("TaskTrigger at (-12.00, 0.00, 22.00)", host);
             Assert.Contains("  First (inactive)\n  Second\n", host);
             Assert.Contains("Guide [\"按顺序准备维修工具\"]", host);
-            Assert.Contains("考试进度：04.26%", host);
+            Assert.Contains("考试进度：04.17%", host);
             Assert.Contains("Count [\"1/3\"]", host);
         }
 

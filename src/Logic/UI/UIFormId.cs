@@ -78,5 +78,6 @@ namespace RepairMachine
         VehicleLocationTaskForm = 52,
         ViewOilTaskForm = 53,
         WorkSitePreparationTaskForm = 54,
+        DynamicCheck = 55,
     }
 }

@@ -4,9 +4,9 @@ using UnityEngine;
 namespace RepairMachine
 {
     /// <summary>
-    /// 万用表预制体（L_Multimeter、L_IDroperCan、L_IDrager）的父物体：记录表线、表笔的连接状态，判定万用表读数
+    /// 万用表检测任务界面（万用表自检）：承载万用表预制体（L_Multimeter、L_IDroperCan、L_IDrager），记录表线、表笔的连接状态，判定万用表读数并评分
     /// </summary>
-    public class DynamicCheck : MonoBehaviour
+    public class DynamicCheck : MTaskUIFormLogic
     {
         public L_Multimeter multimeter;
         public List<L_IDroperCan> drops = new List<L_IDroperCan>();
@@ -35,6 +35,11 @@ namespace RepairMachine
         /// </summary>
         public int pen2 = -1;
 
+        private float score1 = 0;
+        private string content1 = string.Empty;
+        private float score2 = 0;
+        private string content2 = string.Empty;
+
         /// <summary>
         /// 判定：根据表线、表笔和档位设置万用表读数（蓄电池电压13.7V）
         /// </summary>
@@ -50,6 +55,17 @@ namespace RepairMachine
             {
                 case L_Multimeter.Module.Ω:
                     multimeter.valueText.text = shorted ? "0" : "1";
+                    //表线正接、电阻档显示1；表笔对接显示0
+                    if (sign == 1)
+                    {
+                        score1 = 0.5f;
+                        content1 = "红色表笔拖拽至“VΩ”孔；黑色表笔拖拽至“COM”孔；将万用表调到电阻档，万用表显示为1;";
+                        if (shorted)
+                        {
+                            score2 = 0.5f;
+                            content2 = "将万用表红表笔和黑表笔对接，万用表显示电阻为0;";
+                        }
+                    }
                     break;
                 case L_Multimeter.Module._20V:
                     //红笔接正极、黑笔接负极为正电压
@@ -61,6 +77,23 @@ namespace RepairMachine
                         multimeter.valueText.text = "0";
                     break;
             }
+        }
+
+        protected override void OnOpen(object userData)
+        {
+            base.OnOpen(userData);
+            score1 = 0;
+            score2 = 0;
+            content1 = string.Empty;
+            content2 = string.Empty;
+        }
+
+        protected override List<QuestionAnswerInfo> SubQuestion()
+        {
+            List<QuestionAnswerInfo> questionAnsweres = new List<QuestionAnswerInfo>();
+            questionAnsweres.Add(new QuestionAnswerInfo("万用表调到电阻档", content1, score1.ToString(), GetResult(score1)));
+            questionAnsweres.Add(new QuestionAnswerInfo("万用表红表笔和黑表笔对接", content2, score2.ToString(), GetResult(score2)));
+            return questionAnsweres;
         }
     }
 }

@@ -69,6 +69,7 @@ namespace RepairMachine
             else
             {
                 drager.transform.position = drager.original;
+                drager.droperCan = null;
                 return;
             }
 

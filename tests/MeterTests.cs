@@ -1,0 +1,99 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace RepairMachine.Tests
+{
+    /// <summary>The multimeter and oscilloscope task forms (issue 7) through the start: the scores the exam server gets.</summary>
+    [Collection("exam")]
+    public class MeterTests
+    {
+        readonly ExamServer server;
+        public MeterTests(ExamServer server) { this.server = server; }
+
+        /// <summary>Logs in as task<id>, opens the task at its marker, types the commands ("@" = the form's path), submits;
+        /// the scores of the SCORE line.</summary>
+        string Scores(int task, string form, params string[] commands)
+        {
+            var (_, srv) = server.Run(ExamServer.Login("task" + task).Append("worldclick TaskTrigger")
+                .Concat(commands.Select(c => c.Replace("@", form + "/"))).Concat(new[] { $"click {form}/SubBtn", "wait 1", "quit" }));
+            var line = srv.Split('\n').Single(l => l.StartsWith("SCORE "));
+            return string.Join(" ", Regex.Matches(line, "\"score\":\"([^\"]*)\"").Select(m => m.Groups[1].Value));
+        }
+
+        /// <summary>Drags from the first path of each pair to the second (paths under `at`).</summary>
+        static string[] Drags(string at, params string[] pairs) =>
+            Enumerable.Range(0, pairs.Length / 2).Select(i => $"drag @{at}{pairs[2 * i]} @{at}{pairs[2 * i + 1]}").ToArray();
+
+        static string[] Range(string meter, string range) => new[] { $"click @{meter}Multimeter/Knob", $"click @{meter}Multimeter/KnobPop/{range}" };
+
+        /// <summary>Leads into VΩ/COM, Ω range, red probe tip on the black one.</summary>
+        static string[] Calibrate(string at = "") =>
+            Drags(at, "RedLead", "VΩ", "BlackLead", "COM").Concat(Range(at, "Ω")).Concat(Drags(at, "RedProbe", "BlackProbe")).ToArray();
+
+        static readonly string[] Battery = Drags("", "RedProbe", "Positive", "BlackProbe", "Negative").Concat(Range("", "20V")).ToArray();
+
+        const string Oscilloscope = "DetectCANlinevoltageForm";
+        static string[] Scope(params string[] probes) => new[]
+        {
+            "click @Tool/Oscilloscope", "click @Tool/Sure", "wait 1.2", "click @Power/Open", "wait 1.2",
+            "click @Locker/ON", "click @Locker/Sure", "wait 1.2",
+        }.Concat(probes).Concat(new[] { "click @Probe/Time", "click @Probe/Time/Dropdown List/Item 1: 2µs", "click @Probe/Volts", "click @Probe/Volts/Dropdown List/Item 5: 1V" }).ToArray();
+
+        [Fact]
+        public void BatteryVoltageScoresLeadsCheckRangeAndReading() =>
+            Assert.Equal("0.1 0.3 0.2 0.4", Scores(11, "BatteryvoltagecheckForm",
+                Calibrate().Concat(new[] { "wait 1.5", "click @Task/Choice/Normal", "click @Task/Sure" }).Concat(Battery).ToArray()));
+
+        [Fact]
+        public void MultimeterSelfCheckScoresOhmRangeAndJoinedTips() =>
+            Assert.Equal("0.5 0.5", Scores(36, "MultimeterCalibrationTaskForm", Calibrate().Concat(Battery).ToArray()));
+
+        [Fact]
+        public void CanTerminalResistanceScoresEveryStep() =>
+            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15 0.1", Scores(22, "DetectionofCANbusterminalresistanceForm",
+                new[] { "click @Locker/LOCK", "click @Locker/Sure" }.Concat(Calibrate("Meter/"))
+                .Concat(Drags("Meter/", "RedProbe", "CAN-H", "BlackProbe", "CAN-L"))
+                .Concat(new[] { "click @Meter/Result/60Ω", "click @Meter/Result/Sure", "click @Result1/Normal", "click @Result1/Sure" }).ToArray()));
+
+        [Fact]
+        public void VisionSensorSupplyScoresIgnitionRangeAndProbes() =>
+            Assert.Equal("0.3 0.2 0.5", Scores(16, "CheckthepowersupplyvoltageofthevisionsensorForm", new[] { "click @Locker/ON", "click @Locker/Sure" }
+                .Concat(Range("Check/", "20V")).Concat(Drags("Check/", "RedProbe", "Supply", "BlackProbe", "Ground")).ToArray()));
+
+        [Fact]
+        public void VisionSensorSignalScoresIgnitionRangeAndSignalPin() =>
+            Assert.Equal("0.3 0.2 0.5", Scores(18, "CheckthesignalvoltageofthevisionsensorForm", new[] { "click @Locker/ON", "click @Locker/Sure" }
+                .Concat(Range("Check/", "20V")).Concat(Drags("Check/", "RedProbe", "Signal", "BlackProbe", "Ground")).ToArray()));
+
+        [Fact]
+        public void VisionSensorHarnessScoresBothEndsOfOneWire() =>
+            Assert.Equal("0.2 0.2 0.1 0.1 0.4", Scores(17, "ChecktheresistancelofthevisionsensorForm", new[] { "click @Locker/LOCK", "click @Locker/Sure",
+                "click @Cut1/Disconnected", "click @Cut1/Sure", "click @Cut2/Disconnected", "click @Cut2/Sure" }
+                .Concat(Range("Check/", "Ω")).Concat(Drags("Check/", "RedProbe", "ModuleSignal", "BlackProbe", "SensorSignal")).ToArray()));
+
+        [Fact]
+        public void CanLineVoltageScoresDeviceProbesAndSettings() =>
+            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15", Scores(21, Oscilloscope,
+                Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground", "CH2Black", "Ground"))));
+
+        // ---- shared rules ----
+
+        /// <summary>A jack that is taken sends the part back and keeps what is in it (the black lead tried on VΩ first).</summary>
+        [Fact]
+        public void TakenJackKeepsItsLead() =>
+            Assert.Equal("0.5 0.5", Scores(36, "MultimeterCalibrationTaskForm",
+                Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).ToArray()));
+
+        /// <summary>One black probe grounded earns one ground line; a range changed away from the right one loses its score.</summary>
+        [Fact]
+        public void OscilloscopeScoresEachGroundAndTheLastVoltsSetting() =>
+            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0 0 0.15", Scores(21, Oscilloscope,
+                Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground"))
+                .Concat(new[] { "click @Probe/Volts", "click @Probe/Volts/Dropdown List/Item 6: 2V" }).ToArray()));
+
+        /// <summary>The L_ multimeter's form: its self-check scores as its sibling's, a lead refused by a taken jack first.</summary>
+        [Fact]
+        public void LMultimeterSelfCheckScoresOhmRangeAndJoinedTips() =>
+            Assert.Equal("0.5 0.5", Scores(55, "DynamicCheck", Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).Concat(Battery).ToArray()));
+    }
+}
