@@ -76,7 +76,8 @@ namespace RepairMachine.Tests
             foreach (var c in commands) p.StandardInput.WriteLine(c);
             p.StandardInput.Close();
             if (!p.WaitForExit(120000)) p.Kill();
-            Thread.Sleep(300);
+            // what the program sent last may still be on its way: wait until the server has been quiet for a while
+            for (int seen = -1, i = 0; i < 20 && seen != Printed().Length; i++) { seen = Printed().Length; Thread.Sleep(400); }
             return (output.Result, string.Join("\n", Printed().Skip(from)));
         }
 

@@ -120,7 +120,7 @@ namespace RepairMachine
                     break;
             }
             content += "方向";
-            if (A_direction.interactable == false && B_direction.interactable == false)
+            if (A_direction.interactable == true && B_direction.interactable == true)
             {
                 content += "没选；";
             }

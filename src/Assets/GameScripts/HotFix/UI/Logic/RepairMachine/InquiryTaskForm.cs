@@ -53,6 +53,7 @@ namespace RepairMachine
         protected override List<QuestionAnswerInfo> SubQuestion()
         {
             var a = new List<QuestionAnswerInfo>();
+            score = GameEntry.AudioQuestionInfo.Score; answer = GameEntry.AudioQuestionInfo.Answer;
             a.Add(new QuestionAnswerInfo("问诊", answer, score.ToString(), "True"));
             return a;
         }

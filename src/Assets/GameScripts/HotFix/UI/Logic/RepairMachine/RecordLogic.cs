@@ -77,7 +77,7 @@ namespace RepairMachine
                 btn_Replay.gameObject.SetActive(false);
             });
             //索引变化
-            recordedIndex.Where(index=>index==0).Subscribe(index =>
+            recordedIndex.Subscribe(index =>
             {
                 switch (index)
                 {
