@@ -15,28 +15,14 @@ namespace GameFramework.DataTable
     {
         int Id { get; }
         bool ParseDataRow(string dataRowString, object userData);
-        bool ParseDataRow(byte[] dataRowBytes, int startIndex, int length, object userData);
     }
 
     public interface IDataTable<T> : IEnumerable<T> where T : IDataRow
     {
-        string Name { get; }
-        string FullName { get; }
-        Type Type { get; }
         int Count { get; }
-        T this[int id] { get; }
-        T MinIdDataRow { get; }
-        T MaxIdDataRow { get; }
         bool HasDataRow(int id);
-        bool HasDataRow(Predicate<T> condition);
         T GetDataRow(int id);
-        T GetDataRow(Predicate<T> condition);
-        T[] GetDataRows(Predicate<T> condition);
-        T[] GetDataRows(Comparison<T> comparison);
         T[] GetAllDataRows();
-        bool AddDataRow(string dataRowString, object userData);
-        bool RemoveDataRow(int id);
-        void RemoveAllDataRows();
     }
 
     public abstract class DataTableBase
@@ -45,11 +31,7 @@ namespace GameFramework.DataTable
         public string Name { get; }
         public string FullName => string.IsNullOrEmpty(Name) ? Type.FullName : Type.FullName + "." + Name;
         public abstract Type Type { get; }
-        public abstract int Count { get; }
-        public abstract bool HasDataRow(int id);
         public abstract bool AddDataRow(string dataRowString, object userData);
-        public abstract bool RemoveDataRow(int id);
-        public abstract void RemoveAllDataRows();
 
         /// <summary>Parses a whole tab-separated text: '#' lines are comments, empty lines are skipped.</summary>
         public bool ParseData(string dataTableString, object userData = null)
@@ -69,9 +51,6 @@ namespace GameFramework.DataTable
 
         /// <summary>Reads the text file of the table now (asset path like "Assets/GameMain/DataTables/Entity.txt");
         /// fires LoadDataTableSuccessEventArgs / LoadDataTableFailureEventArgs on the next frame.</summary>
-        public bool ReadData(string dataTableAssetName) => ReadData(dataTableAssetName, 0, null);
-        public bool ReadData(string dataTableAssetName, object userData) => ReadData(dataTableAssetName, 0, userData);
-        public bool ReadData(string dataTableAssetName, int priority) => ReadData(dataTableAssetName, priority, null);
         public bool ReadData(string dataTableAssetName, int priority, object userData) =>
             UnityGameFramework.Runtime.DataTableComponent.ReadTable(this, dataTableAssetName, userData);
     }
@@ -81,16 +60,9 @@ namespace GameFramework.DataTable
         readonly SortedDictionary<int, T> m_Rows = new SortedDictionary<int, T>();
         public DataTableImpl(string name) : base(name) { }
         public override Type Type => typeof(T);
-        public override int Count => m_Rows.Count;
-        public T this[int id] => GetDataRow(id);
-        public T MinIdDataRow => m_Rows.Count > 0 ? m_Rows.First().Value : null;
-        public T MaxIdDataRow => m_Rows.Count > 0 ? m_Rows.Last().Value : null;
-        public override bool HasDataRow(int id) => m_Rows.ContainsKey(id);
-        public bool HasDataRow(Predicate<T> condition) => m_Rows.Values.Any(r => condition(r));
+        public int Count => m_Rows.Count;
+        public bool HasDataRow(int id) => m_Rows.ContainsKey(id);
         public T GetDataRow(int id) => m_Rows.TryGetValue(id, out var r) ? r : null;
-        public T GetDataRow(Predicate<T> condition) => m_Rows.Values.FirstOrDefault(r => condition(r));
-        public T[] GetDataRows(Predicate<T> condition) => m_Rows.Values.Where(r => condition(r)).ToArray();
-        public T[] GetDataRows(Comparison<T> comparison) { var a = GetAllDataRows(); Array.Sort(a, comparison); return a; }
         public T[] GetAllDataRows() => m_Rows.Values.ToArray();
         public override bool AddDataRow(string dataRowString, object userData)
         {
@@ -101,8 +73,6 @@ namespace GameFramework.DataTable
             m_Rows.Add(row.Id, row);
             return true;
         }
-        public override bool RemoveDataRow(int id) => m_Rows.Remove(id);
-        public override void RemoveAllDataRows() => m_Rows.Clear();
         public IEnumerator<T> GetEnumerator() => m_Rows.Values.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -112,21 +82,10 @@ namespace GameFramework.DataNode
 {
     public interface IDataNode
     {
-        string Name { get; }
-        string FullName { get; }
-        IDataNode Parent { get; }
-        int ChildCount { get; }
         T GetData<T>() where T : Variable;
-        Variable GetData();
         void SetData<T>(T data) where T : Variable;
-        void SetData(Variable data);
-        bool HasChild(string name);
-        IDataNode GetChild(int index);
         IDataNode GetChild(string name);
         IDataNode GetOrAddChild(string name);
-        IDataNode[] GetAllChild();
-        void RemoveChild(string name);
-        void Clear();
     }
 
     internal sealed class DataNodeImpl : IDataNode
@@ -137,14 +96,8 @@ namespace GameFramework.DataNode
         readonly DataNodeImpl m_Parent;
         public string Name { get; }
         public string FullName => m_Parent == null || m_Parent.m_Parent == null ? Name : m_Parent.FullName + "." + Name;
-        public IDataNode Parent => m_Parent;
-        public int ChildCount => m_Children.Count;
         public T GetData<T>() where T : Variable => (T)m_Data;
-        public Variable GetData() => m_Data;
         public void SetData<T>(T data) where T : Variable => m_Data = data;
-        public void SetData(Variable data) => m_Data = data;
-        public bool HasChild(string name) => GetChild(name) != null;
-        public IDataNode GetChild(int index) => index >= 0 && index < m_Children.Count ? m_Children[index] : null;
         public IDataNode GetChild(string name) => m_Children.FirstOrDefault(c => c.Name == name);
         public IDataNode GetOrAddChild(string name)
         {
@@ -152,9 +105,6 @@ namespace GameFramework.DataNode
             if (c == null) m_Children.Add(c = new DataNodeImpl(name, this));
             return c;
         }
-        public IDataNode[] GetAllChild() => m_Children.ToArray();
-        public void RemoveChild(string name) => m_Children.RemoveAll(c => c.Name == name);
-        public void Clear() { m_Data = null; m_Children.Clear(); }
         public override string ToString() => FullName + (m_Data != null ? " = " + m_Data : "");
     }
 }
@@ -175,22 +125,9 @@ namespace UnityGameFramework.Runtime
     {
         readonly Dictionary<(Type, string), DataTableBase> m_Tables = new Dictionary<(Type, string), DataTableBase>();
 
-        public int Count => m_Tables.Count;
-
-        public bool HasDataTable<T>() where T : IDataRow => HasDataTable(typeof(T), null);
-        public bool HasDataTable<T>(string name) where T : IDataRow => HasDataTable(typeof(T), name);
-        public bool HasDataTable(Type dataRowType) => HasDataTable(dataRowType, null);
-        public bool HasDataTable(Type dataRowType, string name) => m_Tables.ContainsKey((dataRowType, name ?? string.Empty));
-
         public IDataTable<T> GetDataTable<T>() where T : IDataRow => (IDataTable<T>)GetDataTable(typeof(T), null);
-        public IDataTable<T> GetDataTable<T>(string name) where T : IDataRow => (IDataTable<T>)GetDataTable(typeof(T), name);
-        public DataTableBase GetDataTable(Type dataRowType) => GetDataTable(dataRowType, null);
         public DataTableBase GetDataTable(Type dataRowType, string name) =>
             m_Tables.TryGetValue((dataRowType, name ?? string.Empty), out var t) ? t : null;
-        public DataTableBase[] GetAllDataTables() => m_Tables.Values.ToArray();
-
-        public IDataTable<T> CreateDataTable<T>() where T : class, IDataRow, new() => CreateDataTable<T>(null);
-        public IDataTable<T> CreateDataTable<T>(string name) where T : class, IDataRow, new() => (IDataTable<T>)CreateDataTable(typeof(T), name);
         public DataTableBase CreateDataTable(Type dataRowType) => CreateDataTable(dataRowType, null);
         public DataTableBase CreateDataTable(Type dataRowType, string name)
         {
@@ -201,21 +138,6 @@ namespace UnityGameFramework.Runtime
                 throw new GameFrameworkException(Utility.Text.Format("Already exist data table '{0}'.", dataRowType.FullName + (string.IsNullOrEmpty(name) ? "" : "." + name)));
             var table = (DataTableBase)Activator.CreateInstance(typeof(DataTableImpl<>).MakeGenericType(dataRowType), name);
             m_Tables.Add(key, table);
-            return table;
-        }
-
-        public bool DestroyDataTable<T>() where T : IDataRow => DestroyDataTable(typeof(T), null);
-        public bool DestroyDataTable<T>(string name) where T : IDataRow => DestroyDataTable(typeof(T), name);
-        public bool DestroyDataTable(Type dataRowType, string name = null) => m_Tables.Remove((dataRowType, name ?? string.Empty));
-
-        /// <summary>Stand-in convenience: creates the table of T (if needed) and reads
-        /// Assets/GameMain/DataTables/&lt;dataTableName&gt;.txt now; dataTableName defaults to T's name without "DR".</summary>
-        public IDataTable<T> LoadDataTable<T>(string dataTableName = null, object userData = null) where T : class, IDataRow, new()
-        {
-            if (string.IsNullOrEmpty(dataTableName))
-                dataTableName = typeof(T).Name.StartsWith("DR") ? typeof(T).Name.Substring(2) : typeof(T).Name;
-            var table = GetDataTable<T>() ?? CreateDataTable<T>();
-            ((DataTableBase)table).ReadData(Utility.Text.Format("Assets/GameMain/DataTables/{0}.txt", dataTableName), userData);
             return table;
         }
 
@@ -246,15 +168,14 @@ namespace UnityGameFramework.Runtime
         public static readonly int EventId = typeof(LoadDataTableSuccessEventArgs).GetHashCode();
         public override int Id => EventId;
         public string DataTableAssetName { get; private set; }
-        public float Duration { get; private set; }
         public object UserData { get; private set; }
         public static LoadDataTableSuccessEventArgs Create(string assetName, float duration, object userData)
         {
             var e = ReferencePool.Acquire<LoadDataTableSuccessEventArgs>();
-            e.DataTableAssetName = assetName; e.Duration = duration; e.UserData = userData;
+            e.DataTableAssetName = assetName; e.UserData = userData;
             return e;
         }
-        public override void Clear() { DataTableAssetName = null; Duration = 0; UserData = null; }
+        public override void Clear() { DataTableAssetName = null; UserData = null; }
     }
 
     public sealed class LoadDataTableFailureEventArgs : GameEventArgs
@@ -275,16 +196,12 @@ namespace UnityGameFramework.Runtime
 
     public sealed class ConfigComponent : GameFrameworkComponent
     {
-        struct ConfigData { public bool B; public int I; public float F; public string S; }
+        struct ConfigData { public int I; public string S; }
         readonly Dictionary<string, ConfigData> m_Configs = new Dictionary<string, ConfigData>(StringComparer.Ordinal);
-
-        public int Count => m_Configs.Count;
 
         /// <summary>Reads a config text file now ("Assets/GameMain/Configs/DefaultConfig.txt"; a bare name means that folder and .txt);
         /// rows are tab-separated: empty, name, comment, value. Fires LoadConfigSuccessEventArgs / LoadConfigFailureEventArgs next frame.</summary>
-        public bool ReadData(string configAssetName) => ReadData(configAssetName, 0, null);
         public bool ReadData(string configAssetName, object userData) => ReadData(configAssetName, 0, userData);
-        public bool ReadData(string configAssetName, int priority) => ReadData(configAssetName, priority, null);
         public bool ReadData(string configAssetName, int priority, object userData)
         {
             if (!configAssetName.Contains('/') && !configAssetName.Contains('\\') && !Path.HasExtension(configAssetName))
@@ -334,30 +251,15 @@ namespace UnityGameFramework.Runtime
         public bool AddConfig(string configName, string value)
         {
             if (string.IsNullOrEmpty(configName) || HasConfig(configName)) return false;
-            bool.TryParse(value, out var b); int.TryParse(value, out var i);
-            float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f);
-            m_Configs.Add(configName, new ConfigData { B = b, I = i, F = f, S = value });
+            int.TryParse(value, out var i);
+            m_Configs.Add(configName, new ConfigData { I = i, S = value });
             return true;
         }
-        public bool AddConfig(string configName, bool boolValue, int intValue, float floatValue, string stringValue)
-        {
-            if (string.IsNullOrEmpty(configName) || HasConfig(configName)) return false;
-            m_Configs.Add(configName, new ConfigData { B = boolValue, I = intValue, F = floatValue, S = stringValue });
-            return true;
-        }
-        public bool RemoveConfig(string configName) => m_Configs.Remove(configName);
-        public void RemoveAllConfigs() => m_Configs.Clear();
 
         ConfigData Get(string configName) => m_Configs.TryGetValue(configName, out var d) ? d
             : throw new GameFrameworkException(Utility.Text.Format("Config name '{0}' is not exist.", configName));
-        public bool GetBool(string configName) => Get(configName).B;
-        public bool GetBool(string configName, bool defaultValue) => m_Configs.TryGetValue(configName, out var d) ? d.B : defaultValue;
         public int GetInt(string configName) => Get(configName).I;
-        public int GetInt(string configName, int defaultValue) => m_Configs.TryGetValue(configName, out var d) ? d.I : defaultValue;
-        public float GetFloat(string configName) => Get(configName).F;
-        public float GetFloat(string configName, float defaultValue) => m_Configs.TryGetValue(configName, out var d) ? d.F : defaultValue;
         public string GetString(string configName) => Get(configName).S;
-        public string GetString(string configName, string defaultValue) => m_Configs.TryGetValue(configName, out var d) ? d.S : defaultValue;
     }
 
     public sealed class LoadConfigSuccessEventArgs : GameEventArgs
@@ -365,15 +267,14 @@ namespace UnityGameFramework.Runtime
         public static readonly int EventId = typeof(LoadConfigSuccessEventArgs).GetHashCode();
         public override int Id => EventId;
         public string ConfigAssetName { get; private set; }
-        public float Duration { get; private set; }
         public object UserData { get; private set; }
         public static LoadConfigSuccessEventArgs Create(string assetName, float duration, object userData)
         {
             var e = ReferencePool.Acquire<LoadConfigSuccessEventArgs>();
-            e.ConfigAssetName = assetName; e.Duration = duration; e.UserData = userData;
+            e.ConfigAssetName = assetName; e.UserData = userData;
             return e;
         }
-        public override void Clear() { ConfigAssetName = null; Duration = 0; UserData = null; }
+        public override void Clear() { ConfigAssetName = null; UserData = null; }
     }
 
     public sealed class LoadConfigFailureEventArgs : GameEventArgs
@@ -397,8 +298,6 @@ namespace UnityGameFramework.Runtime
         static readonly char[] s_Separators = { '.', '/', '\\' };
         readonly DataNodeImpl m_Root = new DataNodeImpl("<Root>", null);
 
-        public IDataNode Root => m_Root;
-
         public IDataNode GetNode(string path) => GetNode(path, null);
         public IDataNode GetNode(string path, IDataNode node)
         {
@@ -410,24 +309,13 @@ namespace UnityGameFramework.Runtime
             }
             return current;
         }
-        public IDataNode GetOrAddNode(string path) => GetOrAddNode(path, null);
         public IDataNode GetOrAddNode(string path, IDataNode node)
         {
             IDataNode current = node ?? m_Root;
             foreach (var part in Split(path)) current = current.GetOrAddChild(part);
             return current;
         }
-        public void RemoveNode(string path, IDataNode node = null)
-        {
-            var target = GetNode(path, node);
-            if (target?.Parent != null) target.Parent.RemoveChild(target.Name);
-        }
-        public Variable GetData(string path, IDataNode node = null) =>
-            (GetNode(path, node) ?? throw new GameFrameworkException(Utility.Text.Format("Data node '{0}' is not exist.", path))).GetData();
-        public T GetData<T>(string path, IDataNode node = null) where T : Variable => (T)GetData(path, node);
-        public void SetData(string path, Variable data, IDataNode node = null) => GetOrAddNode(path, node).SetData(data);
         public void SetData<T>(string path, T data, IDataNode node = null) where T : Variable => GetOrAddNode(path, node).SetData(data);
-        public void Clear() => m_Root.Clear();
 
         static string[] Split(string path) => (path ?? string.Empty).Split(s_Separators, StringSplitOptions.RemoveEmptyEntries);
     }

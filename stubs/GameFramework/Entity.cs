@@ -19,7 +19,6 @@ namespace UnityGameFramework.Runtime
 
         public Entity Entity => m_Entity;
         public string Name { get => gameObject.name; set => gameObject.name = value; }
-        public bool Available => m_Available;
         public Transform CachedTransform => m_CachedTransform;
         public bool Visible
         {
@@ -48,9 +47,7 @@ namespace UnityGameFramework.Runtime
             Visible = false;
             m_Available = false;
         }
-        protected virtual void OnAttached(EntityLogic childEntity, Transform parentTransform, object userData) { }
         protected virtual void OnDetached(EntityLogic childEntity, object userData) { }
-        protected virtual void OnAttachTo(EntityLogic parentEntity, Transform parentTransform, object userData) => CachedTransform.SetParent(parentTransform);
         protected virtual void OnDetachFrom(EntityLogic parentEntity, object userData) => CachedTransform.SetParent(m_OriginalTransform);
         protected virtual void OnUpdate(float elapseSeconds, float realElapseSeconds) { }
         protected virtual void InternalSetVisible(bool visible) => gameObject.SetActive(visible);
@@ -69,9 +66,7 @@ namespace UnityGameFramework.Runtime
         internal void FwRecycle() => Guard("OnRecycle", OnRecycle);
         internal void FwShow(object u) => Guard("OnShow", () => OnShow(u));
         internal void FwHide(bool s, object u) => Guard("OnHide", () => OnHide(s, u));
-        internal void FwAttached(EntityLogic c, Transform p, object u) => Guard("OnAttached", () => OnAttached(c, p, u));
         internal void FwDetached(EntityLogic c, object u) => Guard("OnDetached", () => OnDetached(c, u));
-        internal void FwAttachTo(EntityLogic p, Transform t, object u) => Guard("OnAttachTo", () => OnAttachTo(p, t, u));
         internal void FwDetachFrom(EntityLogic p, object u) => Guard("OnDetachFrom", () => OnDetachFrom(p, u));
         internal void FwUpdate(float e, float r) => Guard("OnUpdate", () => OnUpdate(e, r));
     }
@@ -81,8 +76,6 @@ namespace UnityGameFramework.Runtime
     {
         public int Id { get; private set; }
         public string EntityAssetName { get; private set; }
-        public object Handle => gameObject;
-        public IEntityGroup EntityGroup => Group;
         internal EntityGroup Group { get; private set; }
         public EntityLogic Logic { get; private set; }
         internal bool InUse;
@@ -106,16 +99,12 @@ namespace UnityGameFramework.Runtime
         }
     }
 
-    internal sealed class EntityGroup : IEntityGroup
+    internal sealed class EntityGroup
     {
         internal readonly List<Entity> Entities = new List<Entity>();
         public EntityGroup(string name, Transform root) { Name = name; Root = root; }
         public string Name { get; }
         public Transform Root { get; }
-        public int EntityCount => Entities.Count;
-        public bool HasEntity(int entityId) => Entities.Any(e => e.Id == entityId);
-        public IEntity GetEntity(int entityId) => Entities.FirstOrDefault(e => e.Id == entityId);
-        public IEntity[] GetAllEntities() => Entities.Cast<IEntity>().ToArray();
     }
 
     /// <summary>Entities: groups, show (view instance + logic, OnInit once per instance, OnShow), update, hide, instance reuse.</summary>
@@ -125,9 +114,6 @@ namespace UnityGameFramework.Runtime
         readonly List<Entity> m_Instances = new List<Entity>();
         readonly Queue<Entity> m_RecycleQueue = new Queue<Entity>();
         Transform m_InstanceRoot;
-
-        public int EntityGroupCount => m_Groups.Count;
-        public int EntityCount => m_Groups.Sum(g => g.Entities.Count);
 
         Transform InstanceRoot
         {
@@ -145,8 +131,6 @@ namespace UnityGameFramework.Runtime
 
         EntityGroup FindGroup(string name) => m_Groups.FirstOrDefault(g => g.Name == name);
         public bool HasEntityGroup(string entityGroupName) => FindGroup(entityGroupName) != null;
-        public IEntityGroup GetEntityGroup(string entityGroupName) => FindGroup(entityGroupName);
-        public IEntityGroup[] GetAllEntityGroups() => m_Groups.Cast<IEntityGroup>().ToArray();
         public bool AddEntityGroup(string entityGroupName) => AddEntityGroup(entityGroupName, 60f, 16, 60f, 0);
         public bool AddEntityGroup(string entityGroupName, float instanceAutoReleaseInterval, int instanceCapacity, float instanceExpireTime, int instancePriority)
         {
@@ -158,13 +142,7 @@ namespace UnityGameFramework.Runtime
         }
 
         // ---- show ----
-        public void ShowEntity<T>(int entityId, string entityAssetName, string entityGroupName) where T : EntityLogic => ShowEntity(entityId, typeof(T), entityAssetName, entityGroupName, 0, null);
-        public void ShowEntity<T>(int entityId, string entityAssetName, string entityGroupName, int priority) where T : EntityLogic => ShowEntity(entityId, typeof(T), entityAssetName, entityGroupName, priority, null);
-        public void ShowEntity<T>(int entityId, string entityAssetName, string entityGroupName, object userData) where T : EntityLogic => ShowEntity(entityId, typeof(T), entityAssetName, entityGroupName, 0, userData);
         public void ShowEntity<T>(int entityId, string entityAssetName, string entityGroupName, int priority, object userData) where T : EntityLogic => ShowEntity(entityId, typeof(T), entityAssetName, entityGroupName, priority, userData);
-        public void ShowEntity(int entityId, Type entityLogicType, string entityAssetName, string entityGroupName) => ShowEntity(entityId, entityLogicType, entityAssetName, entityGroupName, 0, null);
-        public void ShowEntity(int entityId, Type entityLogicType, string entityAssetName, string entityGroupName, int priority) => ShowEntity(entityId, entityLogicType, entityAssetName, entityGroupName, priority, null);
-        public void ShowEntity(int entityId, Type entityLogicType, string entityAssetName, string entityGroupName, object userData) => ShowEntity(entityId, entityLogicType, entityAssetName, entityGroupName, 0, userData);
 
         /// <summary>Like the real loader, the entity shows once its asset has loaded: on the next frame.</summary>
         public void ShowEntity(int entityId, Type entityLogicType, string entityAssetName, string entityGroupName, int priority, object userData) =>
@@ -191,7 +169,6 @@ namespace UnityGameFramework.Runtime
                     msg ??= Utility.Text.Format("Can not load entity '{0}': view not found.", entityAssetName);
                     Log.Warning("Show entity failure, entity id '{0}', asset name '{1}', entity group name '{2}', error message '{3}'.",
                         entityId, entityAssetName, entityGroupName, msg);
-                    Events?.Fire(this, ShowEntityFailureEventArgs.Create(entityId, entityLogicType, entityAssetName, entityGroupName, msg, userData));
                     return;
                 }
                 var instance = (GameObject)UnityEngine.Object.Instantiate(template, group.Root);
@@ -208,17 +185,8 @@ namespace UnityGameFramework.Runtime
         // ---- query ----
         IEnumerable<Entity> Shown => m_Groups.SelectMany(g => g.Entities);
         public bool HasEntity(int entityId) => Shown.Any(e => e.Id == entityId);
-        public bool HasEntity(string entityAssetName) => Shown.Any(e => e.EntityAssetName == entityAssetName);
         public Entity GetEntity(int entityId) => Shown.FirstOrDefault(e => e.Id == entityId);
-        public Entity GetEntity(string entityAssetName) => Shown.FirstOrDefault(e => e.EntityAssetName == entityAssetName);
-        public Entity[] GetEntities(string entityAssetName) => Shown.Where(e => e.EntityAssetName == entityAssetName).ToArray();
-        /// <summary>The shown entities, group by group, in show order.</summary>
-        public Entity[] GetAllLoadedEntities() => Shown.ToArray();
-        public int[] GetAllLoadingEntityIds() => Array.Empty<int>();
-        public bool IsLoadingEntity(int entityId) => false;
         public bool IsValidEntity(Entity entity) => entity != null && Shown.Contains(entity);
-        public Entity GetParentEntity(int childEntityId) => GetEntity(childEntityId)?.ParentEntity;
-        public Entity[] GetChildEntities(int parentEntityId) => GetEntity(parentEntityId)?.Children.ToArray() ?? Array.Empty<Entity>();
 
         // ---- hide ----
         public void HideEntity(int entityId) => HideEntity(entityId, null);
@@ -233,8 +201,6 @@ namespace UnityGameFramework.Runtime
             if (entity == null) throw new GameFrameworkException("Entity is invalid.");
             HideEntity(entity.Id, userData);
         }
-        public void HideAllLoadedEntities() => HideAllLoadedEntities(null);
-        public void HideAllLoadedEntities(object userData) { foreach (var e in Shown.ToArray()) if (IsValidEntity(e)) InternalHide(e, false, userData); }
 
         void InternalHide(Entity entity, bool isShutdown, object userData)
         {
@@ -242,23 +208,10 @@ namespace UnityGameFramework.Runtime
             if (entity.ParentEntity != null) DetachEntity(entity.Id, userData);
             entity.Group.Entities.Remove(entity);
             entity.Logic?.FwHide(isShutdown, userData);
-            Events?.Fire(this, HideEntityCompleteEventArgs.Create(entity.Id, entity.EntityAssetName, entity.Group, userData));
             m_RecycleQueue.Enqueue(entity);
         }
 
-        // ---- attach ----
-        public void AttachEntity(int childEntityId, int parentEntityId) => AttachEntity(childEntityId, parentEntityId, null, null);
-        public void AttachEntity(int childEntityId, int parentEntityId, Transform parentTransform, object userData)
-        {
-            var child = GetEntity(childEntityId) ?? throw new GameFrameworkException(Utility.Text.Format("Can not find child entity '{0}'.", childEntityId));
-            var parent = GetEntity(parentEntityId) ?? throw new GameFrameworkException(Utility.Text.Format("Can not find parent entity '{0}'.", parentEntityId));
-            if (child.ParentEntity != null) DetachEntity(childEntityId, userData);
-            child.ParentEntity = parent; parent.Children.Add(child);
-            var t = parentTransform ?? parent.transform;
-            parent.Logic?.FwAttached(child.Logic, t, userData);
-            child.Logic?.FwAttachTo(parent.Logic, t, userData);
-        }
-        public void DetachEntity(int childEntityId) => DetachEntity(childEntityId, null);
+        // ---- detach ----
         public void DetachEntity(int childEntityId, object userData)
         {
             var child = GetEntity(childEntityId);
@@ -292,51 +245,12 @@ namespace UnityGameFramework.Runtime
         public override int Id => EventId;
         public Type EntityLogicType { get; private set; }
         public Entity Entity { get; private set; }
-        public float Duration { get; private set; }
-        public object UserData { get; private set; }
         public static ShowEntitySuccessEventArgs Create(Entity entity, Type logicType, float duration, object userData)
         {
             var e = ReferencePool.Acquire<ShowEntitySuccessEventArgs>();
-            e.Entity = entity; e.EntityLogicType = logicType; e.Duration = duration; e.UserData = userData;
+            e.Entity = entity; e.EntityLogicType = logicType;
             return e;
         }
-        public override void Clear() { EntityLogicType = null; Entity = null; Duration = 0; UserData = null; }
-    }
-
-    public sealed class ShowEntityFailureEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(ShowEntityFailureEventArgs).GetHashCode();
-        public override int Id => EventId;
-        public int EntityId { get; private set; }
-        public Type EntityLogicType { get; private set; }
-        public string EntityAssetName { get; private set; }
-        public string EntityGroupName { get; private set; }
-        public string ErrorMessage { get; private set; }
-        public object UserData { get; private set; }
-        public static ShowEntityFailureEventArgs Create(int id, Type logicType, string assetName, string groupName, string error, object userData)
-        {
-            var e = ReferencePool.Acquire<ShowEntityFailureEventArgs>();
-            e.EntityId = id; e.EntityLogicType = logicType; e.EntityAssetName = assetName; e.EntityGroupName = groupName;
-            e.ErrorMessage = error; e.UserData = userData;
-            return e;
-        }
-        public override void Clear() { EntityId = 0; EntityLogicType = null; EntityAssetName = EntityGroupName = ErrorMessage = null; UserData = null; }
-    }
-
-    public sealed class HideEntityCompleteEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(HideEntityCompleteEventArgs).GetHashCode();
-        public override int Id => EventId;
-        public int EntityId { get; private set; }
-        public string EntityAssetName { get; private set; }
-        public IEntityGroup EntityGroup { get; private set; }
-        public object UserData { get; private set; }
-        public static HideEntityCompleteEventArgs Create(int id, string assetName, IEntityGroup group, object userData)
-        {
-            var e = ReferencePool.Acquire<HideEntityCompleteEventArgs>();
-            e.EntityId = id; e.EntityAssetName = assetName; e.EntityGroup = group; e.UserData = userData;
-            return e;
-        }
-        public override void Clear() { EntityId = 0; EntityAssetName = null; EntityGroup = null; UserData = null; }
+        public override void Clear() { EntityLogicType = null; Entity = null; }
     }
 }

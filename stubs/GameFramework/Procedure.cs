@@ -9,30 +9,7 @@ using UnityEngine;
 
 namespace GameFramework.Fsm
 {
-    public interface IFsm<T> where T : class
-    {
-        string Name { get; }
-        string FullName { get; }
-        T Owner { get; }
-        int FsmStateCount { get; }
-        bool IsRunning { get; }
-        bool IsDestroyed { get; }
-        FsmState<T> CurrentState { get; }
-        float CurrentStateTime { get; }
-        void Start<TState>() where TState : FsmState<T>;
-        void Start(Type stateType);
-        bool HasState<TState>() where TState : FsmState<T>;
-        bool HasState(Type stateType);
-        TState GetState<TState>() where TState : FsmState<T>;
-        FsmState<T> GetState(Type stateType);
-        FsmState<T>[] GetAllStates();
-        bool HasData(string name);
-        TData GetData<TData>(string name) where TData : Variable;
-        Variable GetData(string name);
-        void SetData<TData>(string name, TData data) where TData : Variable;
-        void SetData(string name, Variable data);
-        bool RemoveData(string name);
-    }
+    public interface IFsm<T> where T : class { }
 
     /// <summary>A state of an FSM owned by T.</summary>
     public abstract class FsmState<T> where T : class
@@ -60,7 +37,6 @@ namespace GameFramework.Fsm
     internal sealed class Fsm<T> : IFsm<T> where T : class
     {
         readonly List<FsmState<T>> m_States;
-        readonly Dictionary<string, Variable> m_Datas = new Dictionary<string, Variable>();
 
         public Fsm(string name, T owner, IEnumerable<FsmState<T>> states)
         {
@@ -73,13 +49,10 @@ namespace GameFramework.Fsm
         public string Name { get; }
         public string FullName => typeof(T).FullName + (Name.Length > 0 ? "." + Name : "");
         public T Owner { get; }
-        public int FsmStateCount => m_States.Count;
         public bool IsRunning => CurrentState != null;
-        public bool IsDestroyed { get; private set; }
         public FsmState<T> CurrentState { get; private set; }
         public float CurrentStateTime { get; private set; }
 
-        public void Start<TState>() where TState : FsmState<T> => Start(typeof(TState));
         public void Start(Type stateType)
         {
             if (IsRunning) throw new GameFrameworkException("FSM is running, can not start again.");
@@ -97,18 +70,7 @@ namespace GameFramework.Fsm
             state.FwEnter(this);
         }
 
-        public bool HasState<TState>() where TState : FsmState<T> => HasState(typeof(TState));
-        public bool HasState(Type stateType) => GetState(stateType) != null;
-        public TState GetState<TState>() where TState : FsmState<T> => (TState)GetState(typeof(TState));
         public FsmState<T> GetState(Type stateType) => m_States.FirstOrDefault(s => s.GetType() == stateType);
-        public FsmState<T>[] GetAllStates() => m_States.ToArray();
-
-        public bool HasData(string name) => m_Datas.ContainsKey(name);
-        public TData GetData<TData>(string name) where TData : Variable => (TData)GetData(name);
-        public Variable GetData(string name) => m_Datas.TryGetValue(name, out var v) ? v : null;
-        public void SetData<TData>(string name, TData data) where TData : Variable => m_Datas[name] = data;
-        public void SetData(string name, Variable data) => m_Datas[name] = data;
-        public bool RemoveData(string name) => m_Datas.Remove(name);
 
         internal void Update(float elapse, float real)
         {
@@ -121,22 +83,14 @@ namespace GameFramework.Fsm
         {
             if (CurrentState != null) CurrentState.FwLeave(this, true);
             foreach (var s in m_States) s.FwDestroy(this);
-            CurrentState = null; IsDestroyed = true; m_Datas.Clear();
+            CurrentState = null;
         }
     }
 }
 
 namespace GameFramework.Procedure
 {
-    public interface IProcedureManager
-    {
-        ProcedureBase CurrentProcedure { get; }
-        float CurrentProcedureTime { get; }
-        bool HasProcedure<T>() where T : ProcedureBase;
-        bool HasProcedure(Type procedureType);
-        ProcedureBase GetProcedure<T>() where T : ProcedureBase;
-        ProcedureBase GetProcedure(Type procedureType);
-    }
+    public interface IProcedureManager { }
 
     /// <summary>Base of the project's procedures (Launch, Login, ChangeScene, Main ...).</summary>
     public abstract class ProcedureBase : FsmState<IProcedureManager>
@@ -146,12 +100,6 @@ namespace GameFramework.Procedure
     internal sealed class ProcedureManager : IProcedureManager
     {
         internal Fsm<IProcedureManager> Fsm;
-        public ProcedureBase CurrentProcedure => (ProcedureBase)Fsm?.CurrentState;
-        public float CurrentProcedureTime => Fsm?.CurrentStateTime ?? 0f;
-        public bool HasProcedure<T>() where T : ProcedureBase => HasProcedure(typeof(T));
-        public bool HasProcedure(Type procedureType) => Fsm != null && Fsm.HasState(procedureType);
-        public ProcedureBase GetProcedure<T>() where T : ProcedureBase => GetProcedure(typeof(T));
-        public ProcedureBase GetProcedure(Type procedureType) => (ProcedureBase)Fsm?.GetState(procedureType);
     }
 }
 
@@ -168,14 +116,6 @@ namespace UnityGameFramework.Runtime
         readonly ProcedureManager m_Manager = new ProcedureManager();
         ProcedureBase m_Entrance;
         bool m_Started;
-
-        public ProcedureBase CurrentProcedure => m_Manager.CurrentProcedure;
-        public float CurrentProcedureTime => m_Manager.CurrentProcedureTime;
-        public IProcedureManager ProcedureManager => m_Manager;
-        public bool HasProcedure<T>() where T : ProcedureBase => m_Manager.HasProcedure<T>();
-        public bool HasProcedure(Type procedureType) => m_Manager.HasProcedure(procedureType);
-        public ProcedureBase GetProcedure<T>() where T : ProcedureBase => m_Manager.GetProcedure<T>();
-        public ProcedureBase GetProcedure(Type procedureType) => m_Manager.GetProcedure(procedureType);
 
         void Start()
         {

@@ -25,12 +25,7 @@ namespace UnityGameFramework.Runtime
         };
 
         public void LoadAsset(string assetName, LoadAssetCallbacks loadAssetCallbacks) => LoadAsset(assetName, null, 0, loadAssetCallbacks, null);
-        public void LoadAsset(string assetName, Type assetType, LoadAssetCallbacks loadAssetCallbacks) => LoadAsset(assetName, assetType, 0, loadAssetCallbacks, null);
         public void LoadAsset(string assetName, int priority, LoadAssetCallbacks loadAssetCallbacks) => LoadAsset(assetName, null, priority, loadAssetCallbacks, null);
-        public void LoadAsset(string assetName, LoadAssetCallbacks loadAssetCallbacks, object userData) => LoadAsset(assetName, null, 0, loadAssetCallbacks, userData);
-        public void LoadAsset(string assetName, Type assetType, int priority, LoadAssetCallbacks loadAssetCallbacks) => LoadAsset(assetName, assetType, priority, loadAssetCallbacks, null);
-        public void LoadAsset(string assetName, Type assetType, LoadAssetCallbacks loadAssetCallbacks, object userData) => LoadAsset(assetName, assetType, 0, loadAssetCallbacks, userData);
-        public void LoadAsset(string assetName, int priority, LoadAssetCallbacks loadAssetCallbacks, object userData) => LoadAsset(assetName, null, priority, loadAssetCallbacks, userData);
 
         public void LoadAsset(string assetName, Type assetType, int priority, LoadAssetCallbacks loadAssetCallbacks, object userData)
         {
@@ -75,39 +70,18 @@ namespace UnityGameFramework.Runtime
         }
 
         static Type FindEngineType(string fullName) => typeof(GameObject).Assembly.GetType(fullName);
-
-        public void UnloadAsset(object asset) { }
-        public void ForceUnloadUnusedAssets(bool performGCCollect) { }
-        public bool HasAsset(string assetName) =>
-            Path.GetExtension(assetName).Equals(".prefab", StringComparison.OrdinalIgnoreCase) ? Views.Exists(assetName) : File.Exists(Views.FullPath(assetName));
     }
 
-    /// <summary>Scenes have no content here: LoadScene/UnloadScene only keep the names and raise the events on later frames.</summary>
+    /// <summary>Scenes have no content here: LoadScene only keeps the names and raise the events on later frames.</summary>
     public sealed class SceneComponent : GameFrameworkComponent
     {
         readonly List<string> m_Loaded = new List<string>();
         readonly List<string> m_Loading = new List<string>();
         readonly List<string> m_Unloading = new List<string>();
 
-        public static string GetSceneName(string sceneAssetName)
-        {
-            if (string.IsNullOrEmpty(sceneAssetName)) return null;
-            var name = Path.GetFileName(sceneAssetName);
-            return name.EndsWith(".unity", StringComparison.Ordinal) ? name.Substring(0, name.Length - 6) : name;
-        }
-
         public bool SceneIsLoaded(string sceneAssetName) => m_Loaded.Contains(sceneAssetName);
         public bool SceneIsLoading(string sceneAssetName) => m_Loading.Contains(sceneAssetName);
         public bool SceneIsUnloading(string sceneAssetName) => m_Unloading.Contains(sceneAssetName);
-        public string[] GetLoadedSceneAssetNames() => m_Loaded.ToArray();
-        public string[] GetLoadingSceneAssetNames() => m_Loading.ToArray();
-        public string[] GetUnloadingSceneAssetNames() => m_Unloading.ToArray();
-        public bool HasScene(string sceneAssetName) => File.Exists(Views.FullPath(sceneAssetName));
-
-        public void LoadScene(string sceneAssetName) => LoadScene(sceneAssetName, 0, null);
-        public void LoadScene(string sceneAssetName, int priority) => LoadScene(sceneAssetName, priority, null);
-        public void LoadScene(string sceneAssetName, object userData) => LoadScene(sceneAssetName, 0, userData);
-
         public void LoadScene(string sceneAssetName, int priority, object userData)
         {
             if (string.IsNullOrEmpty(sceneAssetName)) { Log.Error("Scene asset name is invalid."); return; }
@@ -118,29 +92,11 @@ namespace UnityGameFramework.Runtime
             if (SceneIsLoaded(sceneAssetName)) throw new GameFrameworkException(Utility.Text.Format("Scene asset '{0}' is already loaded.", sceneAssetName));
             m_Loading.Add(sceneAssetName);
             float start = Time.unscaledTime;
-            Later(1, () => Events?.FireNow(this, LoadSceneUpdateEventArgs.Create(sceneAssetName, 0.5f, userData)));
             Later(2, () =>
             {
                 m_Loading.Remove(sceneAssetName);
                 m_Loaded.Add(sceneAssetName);
-                Events?.FireNow(this, LoadSceneUpdateEventArgs.Create(sceneAssetName, 1f, userData));
                 Events?.FireNow(this, LoadSceneSuccessEventArgs.Create(sceneAssetName, Time.unscaledTime - start, userData));
-            });
-        }
-
-        public void UnloadScene(string sceneAssetName) => UnloadScene(sceneAssetName, null);
-        public void UnloadScene(string sceneAssetName, object userData)
-        {
-            if (string.IsNullOrEmpty(sceneAssetName)) { Log.Error("Scene asset name is invalid."); return; }
-            if (SceneIsUnloading(sceneAssetName)) throw new GameFrameworkException(Utility.Text.Format("Scene asset '{0}' is being unloaded.", sceneAssetName));
-            if (SceneIsLoading(sceneAssetName)) throw new GameFrameworkException(Utility.Text.Format("Scene asset '{0}' is being loaded.", sceneAssetName));
-            if (!SceneIsLoaded(sceneAssetName)) throw new GameFrameworkException(Utility.Text.Format("Scene asset '{0}' is not loaded yet.", sceneAssetName));
-            m_Unloading.Add(sceneAssetName);
-            Later(1, () =>
-            {
-                m_Unloading.Remove(sceneAssetName);
-                m_Loaded.Remove(sceneAssetName);
-                Events?.FireNow(this, UnloadSceneSuccessEventArgs.Create(sceneAssetName, userData));
             });
         }
 
@@ -163,15 +119,14 @@ namespace UnityGameFramework.Runtime
         public static readonly int EventId = typeof(LoadSceneSuccessEventArgs).GetHashCode();
         public override int Id => EventId;
         public string SceneAssetName { get; private set; }
-        public float Duration { get; private set; }
         public object UserData { get; private set; }
         public static LoadSceneSuccessEventArgs Create(string sceneAssetName, float duration, object userData)
         {
             var e = ReferencePool.Acquire<LoadSceneSuccessEventArgs>();
-            e.SceneAssetName = sceneAssetName; e.Duration = duration; e.UserData = userData;
+            e.SceneAssetName = sceneAssetName; e.UserData = userData;
             return e;
         }
-        public override void Clear() { SceneAssetName = null; Duration = 0; UserData = null; }
+        public override void Clear() { SceneAssetName = null; UserData = null; }
     }
 
     public sealed class LoadSceneFailureEventArgs : GameEventArgs
@@ -181,43 +136,6 @@ namespace UnityGameFramework.Runtime
         public string SceneAssetName { get; private set; }
         public string ErrorMessage { get; private set; }
         public object UserData { get; private set; }
-        public static LoadSceneFailureEventArgs Create(string sceneAssetName, string errorMessage, object userData)
-        {
-            var e = ReferencePool.Acquire<LoadSceneFailureEventArgs>();
-            e.SceneAssetName = sceneAssetName; e.ErrorMessage = errorMessage; e.UserData = userData;
-            return e;
-        }
         public override void Clear() { SceneAssetName = null; ErrorMessage = null; UserData = null; }
-    }
-
-    public sealed class LoadSceneUpdateEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(LoadSceneUpdateEventArgs).GetHashCode();
-        public override int Id => EventId;
-        public string SceneAssetName { get; private set; }
-        public float Progress { get; private set; }
-        public object UserData { get; private set; }
-        public static LoadSceneUpdateEventArgs Create(string sceneAssetName, float progress, object userData)
-        {
-            var e = ReferencePool.Acquire<LoadSceneUpdateEventArgs>();
-            e.SceneAssetName = sceneAssetName; e.Progress = progress; e.UserData = userData;
-            return e;
-        }
-        public override void Clear() { SceneAssetName = null; Progress = 0; UserData = null; }
-    }
-
-    public sealed class UnloadSceneSuccessEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(UnloadSceneSuccessEventArgs).GetHashCode();
-        public override int Id => EventId;
-        public string SceneAssetName { get; private set; }
-        public object UserData { get; private set; }
-        public static UnloadSceneSuccessEventArgs Create(string sceneAssetName, object userData)
-        {
-            var e = ReferencePool.Acquire<UnloadSceneSuccessEventArgs>();
-            e.SceneAssetName = sceneAssetName; e.UserData = userData;
-            return e;
-        }
-        public override void Clear() { SceneAssetName = null; UserData = null; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityGameFramework.Runtime (not served; plain stand-in): component registry, base component, Log, events.
+// Stand-in for UnityGameFramework.Runtime (not served; plain stand-in): component registry, Log, events.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,16 +23,6 @@ namespace UnityGameFramework.Runtime
             return null;
         }
 
-        public static GameFrameworkComponent GetComponent(string typeName)
-        {
-            foreach (var c in s_Components)
-            {
-                var t = c.GetType();
-                if ((t.FullName == typeName || t.Name == typeName) && c) return c;
-            }
-            return null;
-        }
-
         internal static void RegisterComponent(GameFrameworkComponent component)
         {
             if (component == null) { Log.Error("Game Framework component is invalid."); return; }
@@ -45,30 +35,12 @@ namespace UnityGameFramework.Runtime
             }
             s_Components.Add(component);
         }
-
-        /// <summary>Stand-in only: forgets every registered component (for a fresh start in one process).</summary>
-        public static void Reset() => s_Components.Clear();
     }
 
     /// <summary>Base of every framework component; registers itself in Awake.</summary>
     public abstract class GameFrameworkComponent : MonoBehaviour
     {
         protected virtual void Awake() => GameEntry.RegisterComponent(this);
-    }
-
-    public sealed class BaseComponent : GameFrameworkComponent
-    {
-        float m_GameSpeedBeforePause = 1f;
-        public bool EditorResourceMode { get; set; }
-        public int FrameRate { get => Application.targetFrameRate; set => Application.targetFrameRate = value; }
-        public float GameSpeed { get => Time.timeScale; set => Time.timeScale = value >= 0f ? value : 0f; }
-        public bool IsGamePaused => GameSpeed <= 0f;
-        public bool IsNormalGameSpeed => GameSpeed == 1f;
-        public bool RunInBackground { get => Application.runInBackground; set => Application.runInBackground = value; }
-        public void PauseGame() { if (IsGamePaused) return; m_GameSpeedBeforePause = GameSpeed; GameSpeed = 0f; }
-        public void ResumeGame() { if (!IsGamePaused) return; GameSpeed = m_GameSpeedBeforePause; }
-        public void ResetNormalGameSpeed() => GameSpeed = 1f;
-        public void Shutdown() => Application.Quit();
     }
 
     /// <summary>Framework log: writes to stdout with the level as prefix.</summary>
@@ -83,21 +55,13 @@ namespace UnityGameFramework.Runtime
             Write(level, (object)text);
         }
 
-        public static void Debug(object message) => Write("Debug", message);
-        public static void Debug(string message) => Write("Debug", (object)message);
-        public static void Debug(string format, params object[] args) => Write("Debug", format, args);
-        public static void Info(object message) => Write("Info", message);
         public static void Info(string message) => Write("Info", (object)message);
         public static void Info(string format, params object[] args) => Write("Info", format, args);
         public static void Warning(object message) => Write("Warning", message);
         public static void Warning(string message) => Write("Warning", (object)message);
         public static void Warning(string format, params object[] args) => Write("Warning", format, args);
-        public static void Error(object message) => Write("Error", message);
         public static void Error(string message) => Write("Error", (object)message);
         public static void Error(string format, params object[] args) => Write("Error", format, args);
-        public static void Fatal(object message) => Write("Fatal", message);
-        public static void Fatal(string message) => Write("Fatal", (object)message);
-        public static void Fatal(string format, params object[] args) => Write("Fatal", format, args);
     }
 
     /// <summary>Asset names ("Assets/GameMain/...") to files on disk: relative to the folder that holds Assets/.</summary>
@@ -112,12 +76,6 @@ namespace UnityGameFramework.Runtime
     {
         readonly Dictionary<int, List<EventHandler<GameEventArgs>>> m_Handlers = new Dictionary<int, List<EventHandler<GameEventArgs>>>();
         readonly List<(object sender, GameEventArgs e, int frame)> m_Queue = new List<(object, GameEventArgs, int)>();
-
-        public int EventHandlerCount => m_Handlers.Values.Sum(l => l.Count);
-        public int EventCount => m_Queue.Count;
-
-        public int Count(int id) => m_Handlers.TryGetValue(id, out var l) ? l.Count : 0;
-        public bool Check(int id, EventHandler<GameEventArgs> handler) => m_Handlers.TryGetValue(id, out var l) && l.Contains(handler);
 
         public void Subscribe(int id, EventHandler<GameEventArgs> handler)
         {

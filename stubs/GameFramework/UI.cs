@@ -3,14 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameFramework;
-using GameFramework.Event;
 using GameFramework.UI;
 using UnityEngine;
 
 namespace UnityGameFramework.Runtime
 {
     /// <summary>Base of the project's UI group helper (MUGUIGroupHelper).</summary>
-    public abstract class UIGroupHelperBase : MonoBehaviour, IUIGroupHelper
+    public abstract class UIGroupHelperBase : MonoBehaviour
     {
         public abstract void SetDepth(int depth);
     }
@@ -26,14 +25,10 @@ namespace UnityGameFramework.Runtime
     {
         bool m_Available, m_Visible;
         UIForm m_UIForm;
-        Transform m_CachedTransform;
         int m_OriginalLayer;
 
         public UIForm UIForm => m_UIForm;
         public string Name { get => gameObject.name; set => gameObject.name = value; }
-        public bool Available => m_Available;
-        public Transform CachedTransform => m_CachedTransform;
-        public int OriginalLayer => m_OriginalLayer;
         public bool Visible
         {
             get => m_Available && m_Visible;
@@ -48,7 +43,6 @@ namespace UnityGameFramework.Runtime
 
         protected virtual void OnInit(object userData)
         {
-            if (m_CachedTransform == null) m_CachedTransform = transform;
             m_UIForm = GetComponent<UIForm>();
             m_OriginalLayer = gameObject.layer;
         }
@@ -64,7 +58,6 @@ namespace UnityGameFramework.Runtime
         protected virtual void OnResume() { }
         protected virtual void OnCover() { }
         protected virtual void OnReveal() { }
-        protected virtual void OnRefocus(object userData) { }
         protected virtual void OnUpdate(float elapseSeconds, float realElapseSeconds) { }
         protected virtual void OnDepthChanged(int uiGroupDepth, int depthInUIGroup) { }
         protected virtual void InternalSetVisible(bool visible) => gameObject.SetActive(visible);
@@ -87,7 +80,6 @@ namespace UnityGameFramework.Runtime
         internal void FwResume() => Guard("OnResume", OnResume);
         internal void FwCover() => Guard("OnCover", OnCover);
         internal void FwReveal() => Guard("OnReveal", OnReveal);
-        internal void FwRefocus(object u) => Guard("OnRefocus", () => OnRefocus(u));
         internal void FwUpdate(float e, float r) => Guard("OnUpdate", () => OnUpdate(e, r));
         internal void FwDepthChanged(int g, int d) => Guard("OnDepthChanged", () => OnDepthChanged(g, d));
     }
@@ -97,24 +89,21 @@ namespace UnityGameFramework.Runtime
     {
         public int SerialId { get; private set; }
         public string UIFormAssetName { get; private set; }
-        public object Handle => gameObject;
-        public IUIGroup UIGroup => Group;
         internal UIGroup Group { get; private set; }
-        public int DepthInUIGroup { get; private set; }
         public bool PauseCoveredUIForm { get; private set; }
         public UIFormLogic Logic { get; private set; }
         internal bool Paused, Covered, InUse;
 
         internal void OnInit(int serialId, string assetName, UIGroup group, bool pauseCovered, bool isNewInstance, object userData)
         {
-            SerialId = serialId; UIFormAssetName = assetName; PauseCoveredUIForm = pauseCovered; DepthInUIGroup = 0;
+            SerialId = serialId; UIFormAssetName = assetName; PauseCoveredUIForm = pauseCovered;
             if (isNewInstance) Group = group;
             if (!isNewInstance) return;
             Logic = GetComponent<UIFormLogic>();
             if (Logic == null) { Log.Error("UI form '{0}' can not get UI form logic.", gameObject.name); return; }
             Logic.FwInit(userData);
         }
-        internal void OnDepthChanged(int groupDepth, int depthInGroup) { DepthInUIGroup = depthInGroup; Logic?.FwDepthChanged(groupDepth, depthInGroup); }
+        internal void OnDepthChanged(int groupDepth, int depthInGroup) { Logic?.FwDepthChanged(groupDepth, depthInGroup); }
 
         internal static void SetLayerRecursively(GameObject go, int layer)
         {
@@ -123,23 +112,14 @@ namespace UnityGameFramework.Runtime
         }
     }
 
-    internal sealed class UIGroup : IUIGroup
+    internal sealed class UIGroup
     {
         internal readonly List<UIForm> Forms = new List<UIForm>(); // index 0 = top
         int m_Depth; bool m_Pause;
         public UIGroup(string name, int depth, UIGroupHelperBase helper) { Name = name; HelperBehaviour = helper; Depth = depth; }
         public string Name { get; }
         public UIGroupHelperBase HelperBehaviour { get; }
-        public IUIGroupHelper Helper => HelperBehaviour;
         public int Depth { get => m_Depth; set { m_Depth = value; HelperBehaviour.SetDepth(value); Refresh(); } }
-        public bool Pause { get => m_Pause; set { if (m_Pause == value) return; m_Pause = value; Refresh(); } }
-        public int UIFormCount => Forms.Count;
-        public IUIForm CurrentUIForm => Forms.FirstOrDefault();
-        public bool HasUIForm(int serialId) => Forms.Any(f => f.SerialId == serialId);
-        public bool HasUIForm(string assetName) => Forms.Any(f => f.UIFormAssetName == assetName);
-        public IUIForm GetUIForm(int serialId) => Forms.FirstOrDefault(f => f.SerialId == serialId);
-        public IUIForm GetUIForm(string assetName) => Forms.FirstOrDefault(f => f.UIFormAssetName == assetName);
-        public IUIForm[] GetAllUIForms() => Forms.Cast<IUIForm>().ToArray();
 
         public void Refresh()
         {
@@ -191,8 +171,6 @@ namespace UnityGameFramework.Runtime
         Transform m_InstanceRoot;
         int m_Serial;
 
-        public int UIGroupCount => m_Groups.Count;
-
         Transform InstanceRoot
         {
             get
@@ -208,8 +186,6 @@ namespace UnityGameFramework.Runtime
         }
 
         public bool HasUIGroup(string uiGroupName) => FindGroup(uiGroupName) != null;
-        public IUIGroup GetUIGroup(string uiGroupName) => FindGroup(uiGroupName);
-        public IUIGroup[] GetAllUIGroups() => m_Groups.Cast<IUIGroup>().ToArray();
         UIGroup FindGroup(string name) => m_Groups.FirstOrDefault(g => g.Name == name);
 
         public bool AddUIGroup(string uiGroupName) => AddUIGroup(uiGroupName, 0);
@@ -244,14 +220,6 @@ namespace UnityGameFramework.Runtime
         }
 
         // ---- open ----
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName) => OpenUIForm(uiFormAssetName, uiGroupName, 0, false, null);
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName, int priority) => OpenUIForm(uiFormAssetName, uiGroupName, priority, false, null);
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName, bool pauseCoveredUIForm) => OpenUIForm(uiFormAssetName, uiGroupName, 0, pauseCoveredUIForm, null);
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName, object userData) => OpenUIForm(uiFormAssetName, uiGroupName, 0, false, userData);
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName, int priority, bool pauseCoveredUIForm) => OpenUIForm(uiFormAssetName, uiGroupName, priority, pauseCoveredUIForm, null);
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName, int priority, object userData) => OpenUIForm(uiFormAssetName, uiGroupName, priority, false, userData);
-        public int OpenUIForm(string uiFormAssetName, string uiGroupName, bool pauseCoveredUIForm, object userData) => OpenUIForm(uiFormAssetName, uiGroupName, 0, pauseCoveredUIForm, userData);
-
         public int OpenUIForm(string uiFormAssetName, string uiGroupName, int priority, bool pauseCoveredUIForm, object userData)
         {
             if (string.IsNullOrEmpty(uiFormAssetName)) throw new GameFrameworkException("UI form asset name is invalid.");
@@ -277,7 +245,6 @@ namespace UnityGameFramework.Runtime
                     msg ??= Utility.Text.Format("Can not load UI form '{0}': view not found.", uiFormAssetName);
                     Log.Warning("Open UI form failure, asset name '{0}', UI group name '{1}', pause covered UI form '{2}', error message '{3}'.",
                         uiFormAssetName, uiGroupName, pauseCoveredUIForm, msg);
-                    Events?.Fire(this, OpenUIFormFailureEventArgs.Create(serialId, uiFormAssetName, uiGroupName, pauseCoveredUIForm, msg, userData));
                     return serialId;
                 }
                 var instance = (GameObject)UnityEngine.Object.Instantiate(template, helperTransform);
@@ -290,7 +257,6 @@ namespace UnityGameFramework.Runtime
             group.Forms.Insert(0, form);
             form.Logic?.FwOpen(userData);
             group.Refresh();
-            Events?.Fire(this, OpenUIFormSuccessEventArgs.Create(form, 0f, userData));
             return serialId;
         }
 
@@ -299,14 +265,7 @@ namespace UnityGameFramework.Runtime
         public bool HasUIForm(int serialId) => Open.Any(f => f.SerialId == serialId);
         public bool HasUIForm(string uiFormAssetName) => Open.Any(f => f.UIFormAssetName == uiFormAssetName);
         public UIForm GetUIForm(int serialId) => Open.FirstOrDefault(f => f.SerialId == serialId);
-        public UIForm GetUIForm(string uiFormAssetName) => Open.FirstOrDefault(f => f.UIFormAssetName == uiFormAssetName);
-        public UIForm[] GetUIForms(string uiFormAssetName) => Open.Where(f => f.UIFormAssetName == uiFormAssetName).ToArray();
-        /// <summary>The open forms, group by group, top form first.</summary>
-        public UIForm[] GetAllLoadedUIForms() => Open.ToArray();
-        public int[] GetAllLoadingUIFormSerialIds() => Array.Empty<int>();
-        public bool IsLoadingUIForm(int serialId) => false;
         public bool IsLoadingUIForm(string uiFormAssetName) => false;
-        public bool IsValidUIForm(UIForm uiForm) => uiForm != null && Open.Contains(uiForm);
 
         // ---- close ----
         public void CloseUIForm(int serialId) => CloseUIForm(serialId, null);
@@ -317,9 +276,6 @@ namespace UnityGameFramework.Runtime
         }
         public void CloseUIForm(UIForm uiForm) => CloseUIForm(uiForm, null);
         public void CloseUIForm(UIForm uiForm, object userData) => InternalClose(uiForm, false, userData);
-        public void CloseUIForm(UIFormLogic uiFormLogic) => CloseUIForm(uiFormLogic?.UIForm, null);
-        public void CloseAllLoadedUIForms() => CloseAllLoadedUIForms(null);
-        public void CloseAllLoadedUIForms(object userData) { foreach (var f in Open.ToArray()) InternalClose(f, false, userData); }
 
         void InternalClose(UIForm uiForm, bool isShutdown, object userData)
         {
@@ -329,21 +285,8 @@ namespace UnityGameFramework.Runtime
                 throw new GameFrameworkException(Utility.Text.Format("Can not find UI form '{0}'.", uiForm.SerialId));
             uiForm.Logic?.FwClose(isShutdown, userData);
             group.Refresh();
-            Events?.Fire(this, CloseUIFormCompleteEventArgs.Create(uiForm.SerialId, uiForm.UIFormAssetName, group, userData));
             m_RecycleQueue.Enqueue(uiForm);
         }
-
-        public void RefocusUIForm(UIForm uiForm) => RefocusUIForm(uiForm, null);
-        public void RefocusUIForm(UIForm uiForm, object userData)
-        {
-            var group = uiForm?.Group;
-            if (group == null || !group.Forms.Remove(uiForm)) throw new GameFrameworkException("UI form is invalid.");
-            group.Forms.Insert(0, uiForm);
-            uiForm.Logic?.FwRefocus(userData);
-            group.Refresh();
-        }
-
-        EventComponent Events => GameEntry.GetComponent<EventComponent>();
 
         void Update()
         {
@@ -358,58 +301,5 @@ namespace UnityGameFramework.Runtime
             m_Instances.RemoveAll(f => !f);
             foreach (var g in m_Groups.ToArray()) g.Update(Time.deltaTime, Time.unscaledDeltaTime);
         }
-    }
-
-    public sealed class OpenUIFormSuccessEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(OpenUIFormSuccessEventArgs).GetHashCode();
-        public override int Id => EventId;
-        public UIForm UIForm { get; private set; }
-        public float Duration { get; private set; }
-        public object UserData { get; private set; }
-        public static OpenUIFormSuccessEventArgs Create(UIForm uiForm, float duration, object userData)
-        {
-            var e = ReferencePool.Acquire<OpenUIFormSuccessEventArgs>();
-            e.UIForm = uiForm; e.Duration = duration; e.UserData = userData;
-            return e;
-        }
-        public override void Clear() { UIForm = null; Duration = 0; UserData = null; }
-    }
-
-    public sealed class OpenUIFormFailureEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(OpenUIFormFailureEventArgs).GetHashCode();
-        public override int Id => EventId;
-        public int SerialId { get; private set; }
-        public string UIFormAssetName { get; private set; }
-        public string UIGroupName { get; private set; }
-        public bool PauseCoveredUIForm { get; private set; }
-        public string ErrorMessage { get; private set; }
-        public object UserData { get; private set; }
-        public static OpenUIFormFailureEventArgs Create(int serialId, string assetName, string groupName, bool pause, string error, object userData)
-        {
-            var e = ReferencePool.Acquire<OpenUIFormFailureEventArgs>();
-            e.SerialId = serialId; e.UIFormAssetName = assetName; e.UIGroupName = groupName; e.PauseCoveredUIForm = pause;
-            e.ErrorMessage = error; e.UserData = userData;
-            return e;
-        }
-        public override void Clear() { SerialId = 0; UIFormAssetName = UIGroupName = ErrorMessage = null; PauseCoveredUIForm = false; UserData = null; }
-    }
-
-    public sealed class CloseUIFormCompleteEventArgs : GameEventArgs
-    {
-        public static readonly int EventId = typeof(CloseUIFormCompleteEventArgs).GetHashCode();
-        public override int Id => EventId;
-        public int SerialId { get; private set; }
-        public string UIFormAssetName { get; private set; }
-        public IUIGroup UIGroup { get; private set; }
-        public object UserData { get; private set; }
-        public static CloseUIFormCompleteEventArgs Create(int serialId, string assetName, IUIGroup group, object userData)
-        {
-            var e = ReferencePool.Acquire<CloseUIFormCompleteEventArgs>();
-            e.SerialId = serialId; e.UIFormAssetName = assetName; e.UIGroup = group; e.UserData = userData;
-            return e;
-        }
-        public override void Clear() { SerialId = 0; UIFormAssetName = null; UIGroup = null; UserData = null; }
     }
 }

@@ -17,20 +17,7 @@ namespace UnityGameFramework.Runtime
         int m_Serial;
         readonly HashSet<int> m_Pending = new HashSet<int>();
 
-        public float Timeout { get => (float)s_Client.Timeout.TotalSeconds; set { } }
-        public int TotalAgentCount => 1;
-        public int WaitingTaskCount => 0;
-        public int WorkingAgentCount { get { lock (m_Pending) return m_Pending.Count; } }
-
-        public int AddWebRequest(string webRequestUri) => Send(webRequestUri, null, null, null);
-        public int AddWebRequest(string webRequestUri, object userData) => Send(webRequestUri, null, null, userData);
-        public int AddWebRequest(string webRequestUri, byte[] postData) => Send(webRequestUri, postData, null, null);
-        public int AddWebRequest(string webRequestUri, byte[] postData, object userData) => Send(webRequestUri, postData, null, userData);
-        public int AddWebRequest(string webRequestUri, WWWForm wwwForm) => Send(webRequestUri, null, wwwForm ?? new WWWForm(), null);
         public int AddWebRequest(string webRequestUri, WWWForm wwwForm, object userData) => Send(webRequestUri, null, wwwForm ?? new WWWForm(), userData);
-        public int AddWebRequest(string webRequestUri, WWWForm wwwForm, int priority, object userData) => Send(webRequestUri, null, wwwForm ?? new WWWForm(), userData);
-
-        public bool RemoveWebRequest(int serialId) { lock (m_Pending) return m_Pending.Remove(serialId); }
 
         int Send(string uri, byte[] postData, WWWForm form, object userData)
         {
@@ -106,15 +93,14 @@ namespace UnityGameFramework.Runtime
         public static readonly int EventId = typeof(WebRequestFailureEventArgs).GetHashCode();
         public override int Id => EventId;
         public int SerialId { get; private set; }
-        public string WebRequestUri { get; private set; }
         public string ErrorMessage { get; private set; }
         public object UserData { get; private set; }
         public static WebRequestFailureEventArgs Create(int serialId, string uri, string errorMessage, object userData)
         {
             var e = ReferencePool.Acquire<WebRequestFailureEventArgs>();
-            e.SerialId = serialId; e.WebRequestUri = uri; e.ErrorMessage = errorMessage; e.UserData = userData;
+            e.SerialId = serialId; e.ErrorMessage = errorMessage; e.UserData = userData;
             return e;
         }
-        public override void Clear() { SerialId = 0; WebRequestUri = null; ErrorMessage = null; UserData = null; }
+        public override void Clear() { SerialId = 0; ErrorMessage = null; UserData = null; }
     }
 }

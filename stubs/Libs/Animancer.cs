@@ -11,13 +11,11 @@ namespace Animancer
     /// <summary>A clip being played: speed, time (seconds played) and weight.</summary>
     public class AnimancerState
     {
-        public AnimationClip Clip { get; }
         public float Speed { get; set; } = 1f;
         public float Time { get; set; }
         public float Weight { get; internal set; }
-        public bool IsPlaying { get; internal set; }
 
-        public AnimancerState(AnimationClip clip) { Clip = clip; }
+        public AnimancerState(AnimationClip clip) { }
     }
 
     public class AnimancerComponent : MonoBehaviour
@@ -28,8 +26,6 @@ namespace Animancer
 
         [field: NonSerialized] public AnimancerState CurrentState { get; private set; }
 
-        public AnimancerState Play(AnimationClip clip) => Play(clip, 0f, FadeMode.FixedSpeed);
-
         /// <summary>Cross-fades to the clip's state over fadeDuration seconds; playing the current clip again keeps its time.</summary>
         public AnimancerState Play(AnimationClip clip, float fadeDuration, FadeMode mode = FadeMode.FixedSpeed)
         {
@@ -38,9 +34,7 @@ namespace Animancer
             if (state == CurrentState) return state;
             if (mode == FadeMode.FromStart || mode == FadeMode.NormalizedFromStart) state.Time = 0f;
             fadingOut = CurrentState;
-            if (fadingOut != null) fadingOut.IsPlaying = false;
             CurrentState = state;
-            state.IsPlaying = true;
             fadeSpeed = fadeDuration > 0 ? 1f / fadeDuration : float.PositiveInfinity;
             if (float.IsPositiveInfinity(fadeSpeed)) { state.Weight = 1f; if (fadingOut != null) fadingOut.Weight = 0f; fadingOut = null; }
             return state;

@@ -8,8 +8,8 @@ using UnityEngine;
 
 namespace DG.Tweening.Plugins.Options
 {
-    public struct FloatOptions { public bool snapping; }
-    public struct VectorOptions { public bool snapping; }
+    public struct FloatOptions { }
+    public struct VectorOptions { }
     public struct QuaternionOptions { }
 }
 
@@ -170,7 +170,6 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static Sequence Append(this Sequence s, Tween t) => s.Add(t, false);
         public static Sequence Join(this Sequence s, Tween t) => s.Add(t, true);
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s.AddCallback(callback);
@@ -179,7 +178,6 @@ namespace DG.Tweening
     public static class TweenExtensions
     {
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
-        public static T Play<T>(this T t) where T : Tween { if (!t.killed && !t.nested) t.playing = true; return t; }
         public static void PlayForward(this Tween t) { if (t.killed || t.nested) return; t.backwards = false; t.playing = t.position < t.duration; }
         public static void PlayBackwards(this Tween t) { if (t.killed || t.nested) return; t.backwards = true; t.playing = t.position > 0; }
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1) { if (!t.nested) t.Restart(); }

@@ -10,9 +10,6 @@ namespace UnityEngine
         static int frequency, lengthSamples;
         static float startTime;
 
-        /// <summary>The microphones present: one.</summary>
-        public static string[] devices => new[] { DefaultDevice };
-
         /// <summary>Starts recording into a new silent clip of lengthSec seconds (deviceName null or "" is the default device).</summary>
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
@@ -45,13 +42,6 @@ namespace UnityEngine
             if (!Known(deviceName) || !recording) return 0;
             long n = Elapsed();
             return (int)(loop ? n % lengthSamples : System.Math.Min(n, lengthSamples));
-        }
-
-        /// <summary>Any frequency is supported (both 0, as Unity reports for such devices).</summary>
-        public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq)
-        {
-            minFreq = 0;
-            maxFreq = 0;
         }
 
         static long Elapsed() => (long)((Time.time - startTime) * frequency);

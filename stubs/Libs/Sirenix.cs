@@ -18,8 +18,5 @@ namespace Sirenix.Serialization
 namespace Sirenix.Utilities
 {
     /// <summary>Odin's string helpers (the namespace is imported by several scripts).</summary>
-    public static class StringExtensions
-    {
-        public static bool IsNullOrWhitespace(this string s) => string.IsNullOrWhiteSpace(s);
-    }
+    public static class StringExtensions { }
 }

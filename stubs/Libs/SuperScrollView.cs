@@ -9,9 +9,7 @@ namespace SuperScrollView
     public abstract class LoopItemBase : MonoBehaviour
     {
         [field: NonSerialized] public bool IsInitHandlerCalled { get; set; }
-        [field: NonSerialized] public int ItemIndex { get; set; } = -1;
         [field: NonSerialized] public string ItemPrefabName { get; set; }
-        [field: NonSerialized] public object UserObjectData { get; set; }
     }
 
     /// <summary>
@@ -33,9 +31,6 @@ namespace SuperScrollView
         protected readonly List<LoopItemBase> shown = new List<LoopItemBase>();
         [NonSerialized] protected int count;
         [NonSerialized] protected bool inited;
-
-        public int ItemTotalCount => count;
-        public int ShownItemCount => shown.Count;
 
         protected abstract Type ItemType { get; }
         protected abstract LoopItemBase GetItem(int index);
@@ -122,7 +117,6 @@ namespace SuperScrollView
             {
                 var item = GetItem(i);
                 if (item == null) continue;
-                item.ItemIndex = i;
                 item.gameObject.name = item.ItemPrefabName + "_" + i;
                 item.transform.SetAsLastSibling();
                 shown.Add(item);
@@ -132,7 +126,6 @@ namespace SuperScrollView
             foreach (var item in recycled)
             {
                 if (!item) continue;
-                item.ItemIndex = -1;
                 item.gameObject.SetActive(false);
                 Pool(item.ItemPrefabName).Add(item);
             }
@@ -144,14 +137,9 @@ namespace SuperScrollView
             count = Math.Max(0, itemCount);
             RefreshAllShownItem();
         }
-
-        protected LoopItemBase Shown(int index) => shown.Find(x => x && x.ItemIndex == index);
     }
 
-    public class LoopListViewItem2 : LoopItemBase
-    {
-        [field: NonSerialized] public LoopListView2 ParentListView { get; set; }
-    }
+    public class LoopListViewItem2 : LoopItemBase { }
 
     /// <summary>A vertical/horizontal list: InitListView(count, (view, index) => item).</summary>
     public class LoopListView2 : LoopViewBase
@@ -169,22 +157,13 @@ namespace SuperScrollView
 
         public LoopListViewItem2 NewListViewItem(string itemPrefabName)
         {
-            var item = (LoopListViewItem2)NewItem(itemPrefabName);
-            if (item != null) item.ParentListView = this;
-            return item;
+            return (LoopListViewItem2)NewItem(itemPrefabName);
         }
 
         protected override LoopItemBase GetItem(int index) => onGetItemByIndex?.Invoke(this, index);
-
-        public LoopListViewItem2 GetShownItemByItemIndex(int index) => (LoopListViewItem2)Shown(index);
     }
 
-    public class LoopGridViewItem : LoopItemBase
-    {
-        [field: NonSerialized] public int Row { get; set; }
-        [field: NonSerialized] public int Column { get; set; }
-        [field: NonSerialized] public LoopGridView ParentGridView { get; set; }
-    }
+    public class LoopGridViewItem : LoopItemBase { }
 
     /// <summary>A grid with a fixed column count: InitGridView(count, (view, index, row, column) => item).</summary>
     public class LoopGridView : LoopViewBase
@@ -204,19 +183,13 @@ namespace SuperScrollView
 
         public LoopGridViewItem NewListViewItem(string itemPrefabName)
         {
-            var item = (LoopGridViewItem)NewItem(itemPrefabName);
-            if (item != null) item.ParentGridView = this;
-            return item;
+            return (LoopGridViewItem)NewItem(itemPrefabName);
         }
 
         protected override LoopItemBase GetItem(int index)
         {
             int cols = Math.Max(1, fixedColumnCount), row = index / cols, col = index % cols;
-            var item = onGetItemByRowColumn?.Invoke(this, index, row, col);
-            if (item != null) { item.Row = row; item.Column = col; }
-            return item;
+            return onGetItemByRowColumn?.Invoke(this, index, row, col);
         }
-
-        public LoopGridViewItem GetShownItemByItemIndex(int index) => (LoopGridViewItem)Shown(index);
     }
 }

@@ -3,11 +3,10 @@ using UnityEngine;
 
 namespace TMPro
 {
-    /// <summary>A TextMesh Pro text: holds its string and colour (a plain field, so a view can set it).</summary>
+    /// <summary>A TextMesh Pro text: holds its string (a plain field, so a view can set it).</summary>
     public class TMP_Text : MonoBehaviour
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     /// <summary>The UI variant (on a Canvas): TipForm's DescText, TheoryQuestion's title.</summary>

@@ -7,16 +7,7 @@ namespace TreeView
     /// <summary>One node of the tree: its id, the id of its parent and its label.</summary>
     public class SpatialStructure
     {
-        public int id;
-        public int parentId;
-        public string name;
-
-        public SpatialStructure(int id, int parentId, string name)
-        {
-            this.id = id;
-            this.parentId = parentId;
-            this.name = name;
-        }
+        public SpatialStructure(int id, int parentId, string name) { }
     }
 
     public class TreeViewController : MonoBehaviour

@@ -25,8 +25,6 @@ namespace Cysharp.Threading.Tasks
         }
         public void OnCompleted(Action k) { if (IsCompleted) k(); else continuations += k; }
         public T GetResult() { error?.Throw(); return result; }
-        public bool Faulted => error != null;
-        public Exception Error => error?.SourceException;
     }
 
     /// <summary>Frame-loop waits: each check runs after the frame's Updates until it reports done.</summary>
@@ -52,7 +50,6 @@ namespace Cysharp.Threading.Tasks
         readonly Promise<bool> promise; // null: already completed
         internal UniTask(Promise<bool> p) { promise = p; }
         public static UniTask CompletedTask => default;
-        public bool IsCompleted => promise == null || promise.IsCompleted;
 
         /// <summary>Completes once the game clock has moved by delay (unscaled time if ignoreTimeScale).</summary>
         public static UniTask Delay(TimeSpan delay, bool ignoreTimeScale = false)
@@ -63,9 +60,7 @@ namespace Cysharp.Threading.Tasks
             FrameWaits.Add(() => { if (Clock() + 1e-5f < due) return false; p.SetResult(true); return true; });
             return new UniTask(p);
         }
-        public static UniTask Delay(int millisecondsDelay, bool ignoreTimeScale = false) => Delay(TimeSpan.FromMilliseconds(millisecondsDelay), ignoreTimeScale);
 
-        public void Forget() { }
         public Awaiter GetAwaiter() => new Awaiter(promise);
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
@@ -84,8 +79,6 @@ namespace Cysharp.Threading.Tasks
     {
         readonly Promise<T> promise;
         internal UniTask(Promise<T> p) { promise = p; }
-        public bool IsCompleted => promise.IsCompleted;
-        public void Forget() { }
         public Awaiter GetAwaiter() => new Awaiter(promise);
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
@@ -101,10 +94,7 @@ namespace Cysharp.Threading.Tasks
 
     /// <summary>Fire-and-forget async method result: an exception is logged, not thrown.</summary>
     [AsyncMethodBuilder(typeof(AsyncUniTaskVoidMethodBuilder))]
-    public readonly struct UniTaskVoid
-    {
-        public void Forget() { }
-    }
+    public readonly struct UniTaskVoid { }
 
     /// <summary>Shared logic of the builders: the state machine is boxed once (kept on the promise, which all copies share).</summary>
     internal static class BuilderCore

@@ -17,11 +17,8 @@ namespace UnityWebSocket
 
     public class MessageEventArgs : EventArgs
     {
-        public MessageEventArgs(Opcode opcode, byte[] rawData) { Opcode = opcode; RawData = rawData; }
-        public Opcode Opcode { get; }
+        public MessageEventArgs(Opcode opcode, byte[] rawData) { RawData = rawData; }
         public byte[] RawData { get; }
-        public bool IsText => Opcode == Opcode.Text;
-        public bool IsBinary => Opcode == Opcode.Binary;
         string data;
         public string Data => data ??= Encoding.UTF8.GetString(RawData);
     }
@@ -36,9 +33,8 @@ namespace UnityWebSocket
 
     public class ErrorEventArgs : EventArgs
     {
-        public ErrorEventArgs(string message, Exception exception = null) { Message = message; Exception = exception; }
+        public ErrorEventArgs(string message, Exception exception = null) { Message = message; }
         public string Message { get; }
-        public Exception Exception { get; }
     }
 
     /// <summary>
@@ -48,7 +44,6 @@ namespace UnityWebSocket
     public class WebSocket
     {
         public string Address { get; }
-        public WebSocketState ReadyState => (WebSocketState)state;
 
         public event EventHandler<OpenEventArgs> OnOpen;
         public event EventHandler<MessageEventArgs> OnMessage;
@@ -79,8 +74,6 @@ namespace UnityWebSocket
         }
 
         public void SendAsync(string text) => Send(Encoding.UTF8.GetBytes(text ?? ""), WebSocketMessageType.Text);
-
-        public void SendAsync(byte[] data) => Send(data ?? Array.Empty<byte>(), WebSocketMessageType.Binary);
 
         void Send(byte[] data, WebSocketMessageType type)
         {

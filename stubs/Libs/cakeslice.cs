@@ -3,10 +3,5 @@ using UnityEngine;
 
 namespace cakeslice
 {
-    public class Outline : MonoBehaviour
-    {
-        /// <summary>Index of the outline colour set on the effect (0..2).</summary>
-        public int color;
-        public bool eraseRenderer;
-    }
+    public class Outline : MonoBehaviour { }
 }

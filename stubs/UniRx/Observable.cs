@@ -120,12 +120,8 @@ namespace UniRx
         public struct Tag { }
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Tag _ = default)
             => System.ObservableExtensions.Subscribe(source, onNext);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Tag _ = default)
-            => System.ObservableExtensions.Subscribe(source, onNext, onError);
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted, Tag _ = default)
             => System.ObservableExtensions.Subscribe(source, onNext, onCompleted);
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted, Tag _ = default)
-            => System.ObservableExtensions.Subscribe(source, onNext, onError, onCompleted);
 
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
         public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) => Rx.Select(source, selector);

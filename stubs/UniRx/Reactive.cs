@@ -16,8 +16,6 @@ namespace UniRx
         public override bool Equals(object obj) => obj is Unit;
         public override int GetHashCode() => 0;
         public override string ToString() => "()";
-        public static bool operator ==(Unit a, Unit b) => true;
-        public static bool operator !=(Unit a, Unit b) => false;
     }
 
     public static class Disposable
@@ -38,7 +36,6 @@ namespace UniRx
         readonly List<IDisposable> items = new List<IDisposable>();
         public bool IsDisposed { get; private set; }
         public CompositeDisposable() { }
-        public CompositeDisposable(params IDisposable[] disposables) { items.AddRange(disposables); }
         public int Count => items.Count;
         public bool IsReadOnly => false;
         public void Add(IDisposable item) { if (item == null) return; if (IsDisposed) item.Dispose(); else items.Add(item); }
@@ -76,7 +73,6 @@ namespace UniRx
     {
         IObserver<T>[] observers = Array.Empty<IObserver<T>>();
         bool stopped; Exception error;
-        public bool HasObservers => observers.Length > 0;
         public void OnNext(T value) { if (stopped) return; foreach (var o in observers) o.OnNext(value); }
         public void OnError(Exception e)
         {
@@ -106,15 +102,9 @@ namespace UniRx
         public void Dispose() { stopped = true; observers = Array.Empty<IObserver<T>>(); }
     }
 
-    public interface IReadOnlyReactiveProperty<T> : IObservable<T>
+    public interface IReactiveProperty<T> : IObservable<T>
     {
-        T Value { get; }
-        bool HasValue { get; }
-    }
-
-    public interface IReactiveProperty<T> : IReadOnlyReactiveProperty<T>
-    {
-        new T Value { get; set; }
+        T Value { get; set; }
     }
 
     /// <summary>A value that notifies on change; a subscriber first receives the current value. ToString gives the value.
@@ -136,7 +126,6 @@ namespace UniRx
                 subject.OnNext(value);
             }
         }
-        public bool HasValue => true;
         public IDisposable Subscribe(IObserver<T> observer)
         {
             var d = subject.Subscribe(observer);
@@ -148,9 +137,9 @@ namespace UniRx
     }
 
     [Serializable] public class IntReactiveProperty : ReactiveProperty<int> { public IntReactiveProperty() { } public IntReactiveProperty(int v) : base(v) { } }
-    [Serializable] public class FloatReactiveProperty : ReactiveProperty<float> { public FloatReactiveProperty() { } public FloatReactiveProperty(float v) : base(v) { } }
-    [Serializable] public class BoolReactiveProperty : ReactiveProperty<bool> { public BoolReactiveProperty() { } public BoolReactiveProperty(bool v) : base(v) { } }
-    [Serializable] public class StringReactiveProperty : ReactiveProperty<string> { public StringReactiveProperty() { } public StringReactiveProperty(string v) : base(v) { } }
+    [Serializable] public class FloatReactiveProperty : ReactiveProperty<float> { public FloatReactiveProperty() { } }
+    [Serializable] public class BoolReactiveProperty : ReactiveProperty<bool> { public BoolReactiveProperty() { } }
+    [Serializable] public class StringReactiveProperty : ReactiveProperty<string> { public StringReactiveProperty() { } }
 
     /// <summary>Reads a reactive property from its plain JSON value (or {"value": ...}), writes it as its value.</summary>
     public sealed class ReactivePropertyJsonConverter : JsonConverter

@@ -13,7 +13,6 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string m_Name = "";
         public virtual string name { get => m_Name; set => m_Name = value; }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
         public static implicit operator bool(Object o) => !IsNull(o);
@@ -65,8 +64,6 @@ namespace UnityEngine
             if (t <= 0) EngineLoop.destroyQueue.Add(obj);
             else EngineLoop.Delay(t, () => { if (obj) EngineLoop.destroyQueue.Add(obj); });
         }
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj) { }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -82,9 +79,7 @@ namespace UnityEngine
         }
     }
 
-    [Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
     public enum Space { World, Self }
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public sealed class GameObject : Object
     {
@@ -153,17 +148,11 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string typeName) => components.FirstOrDefault(c => c.GetType().Name == typeName);
-        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
 
-        public void SendMessage(string method, object value = null, SendMessageOptions o = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponents<MonoBehaviour>()) EngineLoop.Call(mb, method, value);
-        }
 
         public static GameObject Find(string name)
         {
@@ -180,9 +169,6 @@ namespace UnityEngine
             }
             return SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) => SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -196,19 +182,10 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type t) => gameObject.GetComponent(t);
-        public Component GetComponent(string typeName) => gameObject.GetComponent(typeName);
-        public bool TryGetComponent<T>(out T c) => gameObject.TryGetComponent(out c);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var l = new List<T>();
-            for (var t = transform; t != null; t = t.parent) l.AddRange(t.gameObject.GetComponents<T>());
-            return l.ToArray();
-        }
-        public void SendMessage(string method, object value = null) => gameObject.SendMessage(method, value);
     }
 
     public class Transform : Component, IEnumerable
@@ -218,7 +195,6 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
-        public bool hasChanged { get; set; }
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root => m_Parent == null ? this : m_Parent.root;
@@ -248,8 +224,6 @@ namespace UnityEngine
             var l = Quaternion.Inverse(rotation) * (p - position); var s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -265,7 +239,6 @@ namespace UnityEngine
             bool after = gameObject.activeInHierarchy;
             if (before != after && !gameObject.isAsset) EngineLoop.Activation(gameObject, after);
         }
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
         public void Translate(Vector3 t, Space s = Space.Self) => position += s == Space.Self ? rotation * t : t;
         public void Translate(float x, float y, float z, Space s = Space.Self) => Translate(new Vector3(x, y, z), s);
@@ -279,12 +252,6 @@ namespace UnityEngine
         public void Rotate(Vector3 axis, float angle, Space s = Space.Self)
         {
             var q = Quaternion.AngleAxis(angle, s == Space.Self ? rotation * axis : axis);
-            rotation = q * rotation;
-        }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
             rotation = q * rotation;
         }
         public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - position);
@@ -305,9 +272,7 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string path) => Find(path);
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
         public void SetSiblingIndex(int i)
         {
             if (m_Parent == null) return;
@@ -316,7 +281,6 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         internal IEnumerable<Transform> SelfAndDescendants()
@@ -356,19 +320,9 @@ namespace UnityEngine
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public enum Axis { Horizontal, Vertical }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size) =>
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-        }
     }
 
     public class Behaviour : Component
@@ -401,28 +355,17 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)GetType()
-            .GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
         public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines.Where(c => c.routine == routine).ToArray()) StopCoroutine(c); }
         public void StopAllCoroutines() { foreach (var c in coroutines.ToArray()) c.done = true; coroutines.Clear(); }
 
         public void Invoke(string method, float time) => EngineLoop.Delay(time, () => { if (this) EngineLoop.Call(this, method); }, this);
-        public void InvokeRepeating(string method, float time, float rate)
-        {
-            void Tick() { if (!this) return; EngineLoop.Call(this, method); EngineLoop.Delay(rate, Tick, this); }
-            EngineLoop.Delay(time, Tick, this);
-        }
-        public void CancelInvoke() => EngineLoop.CancelDelays(this);
-        public bool IsInvoking() => EngineLoop.HasDelays(this);
         public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) { seconds = s; } }
-    public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float s) { seconds = s; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -430,21 +373,10 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitUntil(Func<bool> p) { this.p = p; }
-        public override bool keepWaiting => !p();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> p; public WaitWhile(Func<bool> p) { this.p = p; }
-        public override bool keepWaiting => p();
-    }
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; set; } = true;
         public float progress => isDone ? 1 : 0;
-        public bool allowSceneActivation { get; set; } = true;
         public event Action<AsyncOperation> completed;
         public void Complete() { isDone = true; completed?.Invoke(this); }
     }
@@ -486,7 +418,6 @@ namespace UnityEngine
                 switch (y)
                 {
                     case WaitForSeconds w: waitUntil = Time.time + w.seconds; return;
-                    case WaitForSecondsRealtime w: waitUntil = Time.time + w.seconds; return;
                     case Coroutine c: waitingOn = c; if (Ready()) continue; return;
                     case CustomYieldInstruction cy: waitingOn = cy; if (Ready()) continue; return;
                     case IEnumerator e: stack.Push(e); continue;
@@ -505,10 +436,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float timeSinceLevelLoad => time;
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => time;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -519,18 +447,11 @@ namespace UnityEngine
         public static string persistentDataPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "RepairMachine");
         public static string streamingAssetsPath => System.IO.Path.Combine(dataPath, "StreamingAssets");
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static string version => "1.0.0";
-        public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
         public static bool IsQuitting { get; private set; }
         public static event Action Quitting;
-        public static event Action quitting { add => Quitting += value; remove => Quitting -= value; }
         public static void Quit() { IsQuitting = true; Quitting?.Invoke(); }
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
-    public enum RuntimePlatform { WindowsPlayer, WindowsEditor, LinuxPlayer, Android, IPhonePlayer, WebGLPlayer }
 
     /// <summary>Stand-in only: the frame loop that the host runs.</summary>
     public static class EngineLoop
@@ -552,7 +473,6 @@ namespace UnityEngine
         public static void Track(System.Threading.Tasks.Task t) { lock (tracked) tracked.Add(t); }
         internal static void Delay(float t, Action a, object owner = null) => delays.Add((Time.time + t, a, owner));
         internal static void CancelDelays(object owner) => delays.RemoveAll(d => d.owner == owner);
-        internal static bool HasDelays(object owner) => delays.Any(d => d.owner == owner);
         internal static void Register(MonoBehaviour mb) => behaviours.Add(mb);
 
         public static void RunFor(float seconds)

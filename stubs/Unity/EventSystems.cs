@@ -30,9 +30,6 @@ namespace UnityEngine.EventSystems
     {
         readonly EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public bool used { get; private set; }
-        public void Use() => used = true;
-        public void Reset() => used = false;
         public GameObject selectedObject
         {
             get => m_EventSystem.currentSelectedGameObject;
@@ -40,39 +37,22 @@ namespace UnityEngine.EventSystems
         }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
-    }
-
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
-        public int pointerId { get; set; } = -1;
         public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public InputButton button { get; set; }
-        public int clickCount { get; set; }
-        public float clickTime { get; set; }
         public bool eligibleForClick { get; set; }
         public bool dragging { get; set; }
         public GameObject pointerEnter { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject rawPointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
         public List<GameObject> hovered = new List<GameObject>();
         /// <summary>No camera projects here (screen-space overlay canvases): null, as Unity gives for them.</summary>
         public Camera enterEventCamera => null;
         public Camera pressEventCamera => null;
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0;
     }
 
     public class EventSystem : UIBehaviour
@@ -114,7 +94,6 @@ namespace UnityEngine.EventSystems
         }
 
         public bool IsPointerOverGameObject() => pointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => pointerOverUI;
 
         protected override void OnEnable() { if (!s_Current) s_Current = this; }
         protected override void OnDisable() { if (s_Current == this) s_Current = null; }
@@ -211,17 +190,11 @@ namespace UnityEngine.EventSystems
             MoveTo(target);
             Hover(target);
             d.button = (PointerEventData.InputButton)button;
-            d.delta = Vector2.zero;
-            d.pressPosition = d.position;
             d.eligibleForClick = true;
-            d.clickCount = 1;
-            d.clickTime = Time.unscaledTime;
-            d.pointerPressRaycast = d.pointerCurrentRaycast;
             if (GetEventHandler<ISelectHandler>(target) != EventSystem.current.currentSelectedGameObject)
                 EventSystem.current.SetSelectedGameObject(null, d);
             var press = ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(d));
             d.pointerPress = press ? press : GetEventHandler<IPointerClickHandler>(target);
-            d.rawPointerPress = target;
             d.pointerDrag = GetEventHandler<IDragHandler>(target);
             Input.Hold(KeyCode.Mouse0 + button);
             return press || d.pointerPress || d.pointerDrag;
@@ -243,7 +216,6 @@ namespace UnityEngine.EventSystems
                 any |= ExecuteHierarchy<IDropHandler>(target, h => h.OnDrop(d));
             d.eligibleForClick = false;
             d.pointerPress = null;
-            d.rawPointerPress = null;
             if (d.pointerDrag && d.dragging) any |= Execute<IEndDragHandler>(d.pointerDrag, h => h.OnEndDrag(d));
             d.dragging = false;
             d.pointerDrag = null;
@@ -278,7 +250,7 @@ namespace UnityEngine.EventSystems
                     if (d.pointerPress != d.pointerDrag)
                     {
                         if (d.pointerPress) Execute<IPointerUpHandler>(d.pointerPress, h => h.OnPointerUp(d));
-                        d.eligibleForClick = false; d.pointerPress = null; d.rawPointerPress = null;
+                        d.eligibleForClick = false; d.pointerPress = null;
                     }
                     any |= Execute<IDragHandler>(d.pointerDrag, h => h.OnDrag(d));
                 }
@@ -335,9 +307,7 @@ namespace UnityEngine.EventSystems
         static void SetPosition(Vector2 p, GameObject over)
         {
             var d = Data;
-            d.delta = p - d.position;
             d.position = p;
-            d.pointerCurrentRaycast = new RaycastResult { gameObject = over, worldPosition = over ? over.transform.position : Vector3.zero, screenPosition = p };
             Input.SetMouse(p);
             EventSystem.pointerOverUI = over && over.transform is RectTransform;
         }

@@ -6,7 +6,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>The inspector's persistent calls (target object, method name), called before the run-time listeners;
     /// a view sets them, Instantiate copies them with the targets remapped into the copy.</summary>
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
         readonly List<TAction> listeners = new List<TAction>();
         public void AddListener(TAction call) { if (call != null) listeners.Add(call); }
         public void RemoveListener(TAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         protected TAction[] Snapshot() => listeners.ToArray();
     }
 
@@ -44,10 +42,5 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase<UnityAction<T0>>
     {
         public void Invoke(T0 arg0) { InvokePersistent(arg0); foreach (var a in Snapshot()) a(arg0); }
-    }
-
-    public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
-    {
-        public void Invoke(T0 arg0, T1 arg1) { InvokePersistent(arg0, arg1); foreach (var a in Snapshot()) a(arg0, arg1); }
     }
 }

@@ -12,13 +12,10 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static Vector3 mousePosition { get; private set; }
         /// <summary>"Mouse ScrollWheel" and any other axis the host set for this frame; 0 otherwise.</summary>
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 
         // ---- stand-in only: the host's hands ----
 
@@ -31,8 +28,6 @@ namespace UnityEngine
         public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); releaseAfterFrame.Remove(key); }
         /// <summary>The pointer's screen position (screen space = the x, y of world positions here).</summary>
         public static void SetMouse(Vector3 position) => mousePosition = position;
-        /// <summary>An axis value for the next frame, e.g. SetAxis("Mouse ScrollWheel", 0.1f).</summary>
-        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
         /// <summary>Called by the frame loop at the end of each frame: clears downs, ups and axes; pressed keys come up.</summary>
         public static void EndFrame()

@@ -21,8 +21,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         /// <summary>Seconds before the request is abandoned; 0 = no limit.</summary>
         public int timeout { get; set; }
-        public long responseCode { get; private set; }
-        public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public bool isDone => operation != null && operation.isDone;
         public bool isNetworkError => result == Result.ConnectionError;
@@ -59,33 +57,24 @@ namespace UnityEngine.Networking
 
         void Finish(Result r, long code, byte[] body, string err)
         {
-            result = r; responseCode = code; error = err;
+            result = r;
             if (body != null) downloadHandler?.Receive(body);
             operation.Complete();
         }
 
-        public void Abort() => cancel.Cancel();
         public void Dispose() { if (!isDone) cancel.Cancel(); }
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() };
     }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; }
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { webRequest = request; }
+        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { }
     }
 
     public abstract class DownloadHandler : IDisposable
     {
-        public byte[] data { get; private set; }
-        public string text => data == null ? null : System.Text.Encoding.UTF8.GetString(data);
-        public bool isDone => data != null;
-        internal virtual void Receive(byte[] body) => data = body;
+        internal virtual void Receive(byte[] body) { }
         public void Dispose() { }
     }
-
-    public class DownloadHandlerBuffer : DownloadHandler { }
 
     /// <summary>Receives an image: the texture gets the image's size (its pixels are not kept).</summary>
     public class DownloadHandlerTexture : DownloadHandler

@@ -5,9 +5,8 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
+        public Vector3 origin;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; }
     }
 
     public struct RaycastHit
@@ -15,8 +14,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Transform transform => collider ? collider.transform : null;
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -28,15 +25,7 @@ namespace UnityEngine
         /// <summary>Stand-in only: the world point the host points at on PointedObject.</summary>
         public static Vector3 PointedPoint;
 
-        /// <summary>Stand-in only: points at an object (at point, or at the object's position).</summary>
-        public static void PointAt(GameObject target, Vector3? point = null)
-        {
-            PointedObject = target;
-            PointedPoint = point ?? (target ? target.transform.position : Vector3.zero);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
 
         /// <summary>Hits PointedObject when it is active, has an enabled collider, is on a layer of the mask and lies within maxDistance.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
@@ -48,7 +37,7 @@ namespace UnityEngine
             if (!col || !col.enabled) return false;
             float d = Vector3.Distance(ray.origin, PointedPoint);
             if (d > maxDistance) return false;
-            hitInfo = new RaycastHit { collider = col, point = PointedPoint, normal = -ray.direction, distance = d };
+            hitInfo = new RaycastHit { collider = col, point = PointedPoint };
             return true;
         }
     }
@@ -57,24 +46,17 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
     }
-    public class BoxCollider : Collider { public Vector3 center { get; set; } public Vector3 size { get; set; } = Vector3.one; }
-    public class SphereCollider : Collider { public Vector3 center { get; set; } public float radius { get; set; } = 0.5f; }
-    public class MeshCollider : Collider { }
+    public class BoxCollider : Collider { public Vector3 size { get; set; } = Vector3.one; }
 
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
     /// <summary>Moves its transform by what it is told (no obstacles here).</summary>
     public class CharacterController : Collider
     {
-        public Vector3 velocity { get; private set; }
-        public bool isGrounded => true;
-
         public CollisionFlags Move(Vector3 motion)
         {
             transform.position += motion;
-            velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
             return CollisionFlags.Below;
         }
 
@@ -100,9 +82,6 @@ namespace UnityEngine.AI
         public bool updateRotation { get; set; } = true;
         public bool hasPath { get; private set; }
         public Vector3 velocity { get; private set; }
-        public float remainingDistance => hasPath ? Vector3.Distance(transform.position, m_Destination) : 0f;
-
-        public Vector3 destination { get => m_Destination; set => SetDestination(value); }
 
         public bool SetDestination(Vector3 target)
         {
@@ -112,8 +91,6 @@ namespace UnityEngine.AI
         }
 
         public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
-
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
 
         void Update()
         {

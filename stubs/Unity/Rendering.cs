@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine cameras, renderers, textures, sprites, sprite atlases, animation and audio clips (engine, not rebuilt): nothing is drawn or heard; they hold their state, art is a blank placeholder, audio plays on the game clock.
+// Stand-in for UnityEngine cameras, renderers, textures, sprites, sprite atlases, animation and audio clips (engine, not rebuilt): nothing is drawn or heard; they hold their state, art is a blank placeholder; an audio source plays nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,12 +9,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public RenderTexture targetTexture { get; set; }
 
         /// <summary>The first enabled camera tagged MainCamera, else the first enabled camera.</summary>
         public static Camera main
@@ -28,14 +22,9 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
         public Ray ViewportPointToRay(Vector3 position) => new Ray(transform.position, transform.forward);
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
-        public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
+    public class Renderer : Component { }
 
     public class SpriteRenderer : Renderer
     {
@@ -47,8 +36,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
-        public int fontSize;
     }
 
     public class Texture : Object
@@ -98,30 +85,15 @@ namespace UnityEngine
         }
     }
 
-    public class RenderTexture : Texture
-    {
-        protected RenderTexture() { }
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-    }
-
-    /// <summary>A sprite: its texture and the rect on it (blank placeholders here).</summary>
     public class Sprite : Object
     {
-        [NonSerialized] Texture2D m_Texture;
         protected Sprite() { }
-        public Texture2D texture => m_Texture ?? (m_Texture = new Texture2D(2, 2) { name = name });
-        public Rect rect { get; private set; } = new Rect(0, 0, 2, 2);
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { m_Texture = texture, rect = rect, pivot = pivot, name = texture ? texture.name : "" };
+            new Sprite { name = texture ? texture.name : "" };
     }
 
-    public class AnimationClip : Object
-    {
-        public float length { get; set; } = 1f;
-        public float frameRate { get; set; } = 30f;
-    }
+    public class AnimationClip : Object { }
 
     /// <summary>Samples in memory (silence unless set).</summary>
     public class AudioClip : Object
@@ -129,11 +101,9 @@ namespace UnityEngine
         [NonSerialized] float[] m_Data = new float[0];
         public int samples { get; private set; }
         public int channels { get; private set; } = 1;
-        public int frequency { get; private set; } = 44100;
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency,
+            new AudioClip { name = name, samples = lengthSamples, channels = channels,
                 m_Data = new float[Math.Max(0, lengthSamples) * Math.Max(1, channels)] };
 
         public bool GetData(float[] data, int offsetSamples)
@@ -151,29 +121,11 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Plays its clip on the game clock: isPlaying until the clip's length has elapsed (or until Stop; forever when looping).</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
-        public bool playOnAwake;
-        [NonSerialized] bool playing;
-        [NonSerialized] float startTime;
-
-        public bool isPlaying
-        {
-            get
-            {
-                if (playing && !loop && clip && Time.time - startTime >= clip.length) playing = false;
-                return playing && clip;
-            }
-        }
-
-        public float time => playing && clip ? (loop && clip.length > 0 ? (Time.time - startTime) % clip.length : Mathf.Min(Time.time - startTime, clip.length)) : 0f;
-
-        public void Play() { playing = clip; startTime = Time.time; }
-        public void Stop() => playing = false;
+        public void Play() { }
+        public void Stop() { }
     }
 }
 

@@ -7,14 +7,9 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
     }
 
     public class CanvasGroup : Behaviour
@@ -41,9 +36,6 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(world);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam = null) =>
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var local) && rect.rect.Contains(local);
     }
 }
 
@@ -54,7 +46,6 @@ namespace UnityEngine.UI
         [SerializeField] Color m_Color = Color.white;
         public virtual Color color { get => m_Color; set => m_Color = value; }
         public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -75,7 +66,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
-        public int fontSize = 14;
     }
 
     /// <summary>Base of the controls: interactable (also through parent CanvasGroups), selection by the EventSystem.</summary>
@@ -209,14 +199,6 @@ namespace UnityEngine.UI
         public bool AnyTogglesOn() => m_Toggles.Any(t => t.isOn);
         public IEnumerable<Toggle> ActiveToggles() => m_Toggles.Where(t => t.isOn);
 
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-            m_AllowSwitchOff = old;
-        }
-
         /// <summary>As Unity at start: without switch-off one toggle is on (the first), and never more than one.</summary>
         protected virtual void Start()
         {
@@ -254,8 +236,6 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-
-        public bool isFocused => m_AllowInput;
 
         public void ActivateInputField()
         {
@@ -297,11 +277,7 @@ namespace UnityEngine.UI
         [SerializeField] float m_MinValue, m_MaxValue = 1f, m_Value;
         [SerializeField] bool m_WholeNumbers;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
         public float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-        public void SetValueWithoutNotify(float input) => Set(input, false);
 
         public float normalizedValue
         {
@@ -345,26 +321,10 @@ namespace UnityEngine.UI
         public float size = 0.2f;
     }
 
-    /// <summary>A scroll view: the normalized positions are its scrollbars' values (0 = bottom/left), or its own when it has none.</summary>
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
-        public Scrollbar horizontalScrollbar, verticalScrollbar;
-        [SerializeField] float m_Horizontal, m_Vertical = 1f;
-
-        public float verticalNormalizedPosition
-        {
-            get => verticalScrollbar ? verticalScrollbar.value : m_Vertical;
-            set { m_Vertical = Mathf.Clamp01(value); if (verticalScrollbar) verticalScrollbar.value = m_Vertical; }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get => horizontalScrollbar ? horizontalScrollbar.value : m_Horizontal;
-            set { m_Horizontal = Mathf.Clamp01(value); if (horizontalScrollbar) horizontalScrollbar.value = m_Horizontal; }
-        }
-    }
+        public Scrollbar verticalScrollbar;    }
 
     /// <summary>A choice among options; value is the chosen index (setting it refreshes the caption and notifies onValueChanged).</summary>
     public class Dropdown : Selectable, IPointerClickHandler
@@ -373,9 +333,7 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
             public OptionData() { }
-            public OptionData(string text) { this.text = text; }
         }
 
         public class DropdownEvent : UnityEvent<int> { }
@@ -390,7 +348,6 @@ namespace UnityEngine.UI
         public List<OptionData> options { get => m_Options; set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
 
         public int value { get => m_Value; set => Set(value, true); }
-        public void SetValueWithoutNotify(int input) => Set(input, false);
 
         void Set(int input, bool sendCallback)
         {
@@ -432,9 +389,4 @@ namespace UnityEngine.UI
 
         public void Hide() { if (m_List) Destroy(m_List); m_List = null; }
     }
-
-    // Layout and rendering helpers a view may carry: nothing to do without drawing.
-    public class GraphicRaycaster : UIBehaviour { }
-    public class CanvasScaler : UIBehaviour { public Vector2 referenceResolution = new Vector2(1920, 1080); }
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; }
 }
