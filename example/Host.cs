@@ -43,6 +43,7 @@ namespace RepairMachine.Example
             var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return !Application.IsQuitting;
             var arg = parts.Length > 1 ? parts[1].Trim() : "";
+            EngineLoop.StartPending();
             try
             {
                 switch (parts[0])
@@ -61,6 +62,7 @@ namespace RepairMachine.Example
                     case "type":
                         var pt = arg.Split(' ', 2);
                         Type(Resolve(pt[0]), pt.Length > 1 ? pt[1] : ""); break;
+                    case "scroll": Input.SetAxis("Mouse ScrollWheel", float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "key": Input.Press(Key(arg)); break;
                     case "hold": Input.Hold(Key(arg)); break;
                     case "up": Input.Release(Key(arg)); break;
@@ -160,6 +162,7 @@ namespace RepairMachine.Example
                 case UnityEngine.UI.Text x: return $"\"{x.text}\"" + (x.color == Color.white || x.color == Color.black ? "" : " " + ColorName(x.color));
                 case TMPro.TMP_Text x: return $"\"{x.text}\"";
                 case TextMesh x: return $"\"{x.text}\"";
+                case Camera x: return $"camera fov {x.fieldOfView:0.#}";
                 case UnityEngine.UI.Image i when i.fillAmount < 1: return $"fill {i.fillAmount:0.##}";
                 case UnityEngine.UI.Image i when i.sprite != null: return "image " + i.sprite.name;
             }

@@ -49,6 +49,15 @@ namespace RepairMachine.Tests
         }
 
         [Fact]
+        public void PartsSelectionZoomsThePreviewWithTheWheelWithinItsLimits()
+        {
+            var zoom = Enumerable.Repeat("scroll 0.1", 20).Concat(new[] { "show PartsSelectionTaskModel/Camera", "scroll -0.1", "show PartsSelectionTaskModel/Camera" });
+            var host = server.Run(ExamServer.Login("task37").Concat(new[] { "worldclick TaskTrigger", "wait 0.1" }).Concat(zoom).Append("quit")).host;
+            Assert.Contains("[camera fov 10]", host);
+            Assert.Contains("[camera fov 12]", host);
+        }
+
+        [Fact]
         public void ComponentPositioningScoresTheCameraAlone()
         {
             const string f = "ComponentpositioningChangeForm";

@@ -496,9 +496,8 @@ namespace UnityEngine
                 Safe(a);
             }
             foreach (var d in delays.Where(d => d.due <= Time.time + 1e-5f).ToArray()) { delays.Remove(d); Safe(d.a); }
+            StartPending();
             var snapshot = behaviours.ToArray();
-            foreach (var mb in snapshot)
-                if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
             foreach (var mb in snapshot) if (mb.started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
             foreach (var mb in snapshot) if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
             Safe(Updated);
@@ -513,6 +512,14 @@ namespace UnityEngine
                 foreach (var o in list) DestroyNow(o);
             }
             Input.EndFrame();
+        }
+
+        /// <summary>Start for the behaviours that have not started; a frame begins with it, and so does the host's input,
+        /// as Unity's input arrives in a frame after the Start of what the last frame showed.</summary>
+        public static void StartPending()
+        {
+            foreach (var mb in behaviours.ToArray())
+                if (!mb.started && mb.awoken && mb.isActiveAndEnabled) { mb.started = true; Call(mb, "Start"); }
         }
 
         static void Safe(Action a)

@@ -28,6 +28,8 @@ namespace UnityEngine
         public static void Release(KeyCode key) { if (held.Remove(key)) up.Add(key); releaseAfterFrame.Remove(key); }
         /// <summary>The pointer's screen position (screen space = the x, y of world positions here).</summary>
         public static void SetMouse(Vector3 position) => mousePosition = position;
+        /// <summary>An axis (e.g. "Mouse ScrollWheel") holds this value for the next frame.</summary>
+        public static void SetAxis(string axisName, float value) => axes[axisName] = value;
 
         /// <summary>Called by the frame loop at the end of each frame: clears downs, ups and axes; pressed keys come up.</summary>
         public static void EndFrame()
