@@ -29,7 +29,7 @@ namespace RepairMachine.Example
         public void Start()
         {
             Application.dataPath = Path.Combine(FindRoot(), "Assets");
-            Console.Out.Flush(); // the project's assembly is loaded before its views name its types
+            // the project's assembly is loaded before its views name its types
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameEntry).TypeHandle);
             var launch = Object.Instantiate(Views.Load("Assets/GameMain/Launch.json"));
             foreach (Transform child in launch.transform) child.SetParent(null);
@@ -62,21 +62,26 @@ namespace RepairMachine.Example
                     case "type":
                         var pt = arg.Split(' ', 2);
                         Type(Resolve(pt[0]), pt.Length > 1 ? pt[1] : ""); break;
-                    case "scroll": Input.SetAxis("Mouse ScrollWheel", float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
+                    case "scroll": Input.SetAxis("Mouse ScrollWheel", Number(arg)); break;
                     case "key": Input.Press(Key(arg)); break;
                     case "hold": Input.Hold(Key(arg)); break;
                     case "up": Input.Release(Key(arg)); break;
                     case "worldclick": WorldClick(arg); break;
                     case "say": SpeechStub.Heard = arg; break;
-                    case "wait": EngineLoop.RunFor(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); return !Application.IsQuitting;
+                    case "wait": EngineLoop.RunFor(Number(arg)); return !Application.IsQuitting;
                     case "quit": Application.Quit(); return false;
                     default: output.WriteLine("unknown command: " + parts[0]); break;
                 }
             }
-            catch (ArgumentException e) { output.WriteLine(e.Message); }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            {
+                output.WriteLine(e is ArgumentException ? e.Message : "cannot read: " + line);
+            }
             EngineLoop.Frame();
             return !Application.IsQuitting;
         }
+
+        static float Number(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
         static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 
@@ -95,7 +100,7 @@ namespace RepairMachine.Example
             var go = Resolve(p[0]);
             Physics.PointedObject = go;
             Physics.PointedPoint = p.Length >= 4
-                ? new Vector3(float.Parse(p[1]), float.Parse(p[2]), float.Parse(p[3])) : go.transform.position;
+                ? new Vector3(Number(p[1]), Number(p[2]), Number(p[3])) : go.transform.position;
             EventSystem.pointerOverUI = false;
             Input.PressMouse(0);
         }
