@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace RepairMachine.Tests
@@ -17,13 +16,6 @@ namespace RepairMachine.Tests
                 .Concat(commands.Concat(last.Length > 0 ? last : new[] { "click @SubBtn" }).Select(c => c.Replace("@", form + "/")))
                 .Concat(new[] { "wait 1", "show", "quit" }));
 
-        /// <summary>The scores of the SCORE line.</summary>
-        string Scores(int task, string form, params string[] commands)
-        {
-            var line = Run(task, form, commands).server.Split('\n').Single(l => l.StartsWith("SCORE "));
-            return string.Join(" ", Regex.Matches(line, "\"score\":\"([^\"]*)\"").Select(m => m.Groups[1].Value));
-        }
-
         /// <summary>Drags from the first path of each pair to the second.</summary>
         static string[] Drags(params string[] pairs) =>
             Enumerable.Range(0, pairs.Length / 2).Select(i => $"drag @{pairs[2 * i]} @{pairs[2 * i + 1]}").ToArray();
@@ -41,52 +33,52 @@ namespace RepairMachine.Tests
 
         [Fact]
         public void WorkSitePreparationScoresPlacesAndClutter() =>
-            Assert.Equal("1", Scores(54, "WorkSitePreparationTaskForm", Worksite.Concat(Clutter("SortOut", "Clean", "SortOut", "Clean", "Clean")).ToArray()));
+            Assert.Equal("1", server.Scores(54, "WorkSitePreparationTaskForm", Worksite.Concat(Clutter("SortOut", "Clean", "SortOut", "Clean", "Clean")).ToArray()));
 
         [Fact]
         public void VehicleConsultationScoresTheFiveRelevantQuestions() =>
             // the seeded shuffle puts questions 0..4 at cards 1, 2, 7, 9, 10
-            Assert.Equal("1", Scores(51, "VehicleConsultationTaskForm", new[] { 10, 9, 7, 2, 1 }.Select(i => $"drag @Items/Item(Clone)#{i} @Answer").ToArray()));
+            Assert.Equal("1", server.Scores(51, "VehicleConsultationTaskForm", new[] { 10, 9, 7, 2, 1 }.Select(i => $"drag @Items/Item(Clone)#{i} @Answer").ToArray()));
 
         [Fact]
-        public void InstallationStepsScoreTheOrder() => Assert.Equal("1", Scores(31, "InstallationStepsTaskForm", Install("1234")));
+        public void InstallationStepsScoreTheOrder() => Assert.Equal("1", server.Scores(31, "InstallationStepsTaskForm", Install("1234")));
 
         [Fact]
         public void RemoveSortScoresOrderAndSwitch() =>
-            Assert.Equal("0.5 0.5", Scores(40, "RemoveSortTaskForm", Drags("Sort/Cards/P3", "Sort/Steps/S1", "Sort/Cards/P2", "Sort/Steps/S2",
+            Assert.Equal("0.5 0.5", server.Scores(40, "RemoveSortTaskForm", Drags("Sort/Cards/P3", "Sort/Steps/S1", "Sort/Cards/P2", "Sort/Steps/S2",
                 "Sort/Cards/P4", "Sort/Steps/S3", "Sort/Cards/P1", "Sort/Steps/S4").Append("click @Switch/OFF").ToArray()));
 
         [Fact]
         public void PlaceItemsScoresDisassemblyCleaningAndPlacement() =>
-            Assert.Equal("0.1 0.3 0.6", Scores(38, "PlaceItemsTaskForm", new[] { "click @Dis/DisBtn", "click @Next", "click @Clean/Socket",
+            Assert.Equal("0.1 0.3 0.6", server.Scores(38, "PlaceItemsTaskForm", new[] { "click @Dis/DisBtn", "click @Next", "click @Clean/Socket",
                 "click @Clean/Ratchet", "click @Clean/Rod", "click @Next" }.Concat(Drags("Place/Ratchet", "Place/ToolsArea", "Place/Socket", "Place/ToolsArea",
                 "Place/Rod", "Place/ToolsArea", "Place/Camera", "Place/PartsArea", "Place/Bolt", "Place/PartsArea", "Place/Bracket", "Place/PartsArea")).ToArray()));
 
         [Fact]
         public void CalibrationStepsScoreTheOrder() =>
-            Assert.Equal("1", Scores(13, "CalibrationstepsequenceForm", Drags("Left/B", "Right/R1", "Left/D", "Right/R2", "Left/A", "Right/R3",
+            Assert.Equal("1", server.Scores(13, "CalibrationstepsequenceForm", Drags("Left/B", "Right/R1", "Left/D", "Right/R2", "Left/A", "Right/R3",
                 "Left/E", "Right/R4", "Left/C", "Right/R5")));
 
         [Fact]
-        public void ToolHomingScoresReturnedToolsAndTheBonus() => Assert.Equal("1", Scores(48, "ToolHomingTaskForm", ToolsHome));
+        public void ToolHomingScoresReturnedToolsAndTheBonus() => Assert.Equal("1", server.Scores(48, "ToolHomingTaskForm", ToolsHome));
 
         [Fact]
         public void FaultTreeScoresBothTrees() =>
-            Assert.Equal("0.5 0.5", Scores(26, "FaulttreeForm", Drags("Options1/O2", "Tree1/G1", "Options1/O4", "Tree1/G2", "Options1/O1", "Tree1/G3",
+            Assert.Equal("0.5 0.5", server.Scores(26, "FaulttreeForm", Drags("Options1/O2", "Tree1/G1", "Options1/O4", "Tree1/G2", "Options1/O1", "Tree1/G3",
                 "Options1/O3", "Tree1/G4").Append("click @Next").Concat(Drags("Options2/O3", "Tree2/G1", "Options2/O2", "Tree2/G2",
                 "Options2/O4", "Tree2/G3", "Options2/O1", "Tree2/G4")).ToArray()));
 
         [Fact]
         public void VehicleLocationScoresBothLines() =>
-            Assert.Equal("0.5 0.5", Scores(52, "VehicleLocationTaskForm", Drags("RightQuestion/BG/CarImage", "RightQuestion/BG/Cross")));
+            Assert.Equal("0.5 0.5", server.Scores(52, "VehicleLocationTaskForm", Drags("RightQuestion/BG/CarImage", "RightQuestion/BG/Cross")));
 
         /// <summary>Ordering: either of the two right installation orders; per-slot marks in the fault tree.</summary>
         [Fact]
         public void OrderingRules()
         {
-            Assert.Equal("1", Scores(31, "InstallationStepsTaskForm", Install("2134")));
-            Assert.Equal("0", Scores(31, "InstallationStepsTaskForm", Install("3124")));
-            Assert.Equal("0.25 0.5", Scores(26, "FaulttreeForm", Drags("Options1/O4", "Tree1/G1", "Options1/O2", "Tree1/G2", "Options1/O1", "Tree1/G3",
+            Assert.Equal("1", server.Scores(31, "InstallationStepsTaskForm", Install("2134")));
+            Assert.Equal("0", server.Scores(31, "InstallationStepsTaskForm", Install("3124")));
+            Assert.Equal("0.25 0.5", server.Scores(26, "FaulttreeForm", Drags("Options1/O4", "Tree1/G1", "Options1/O2", "Tree1/G2", "Options1/O1", "Tree1/G3",
                 "Options1/O3", "Tree1/G4").Append("click @Next").Concat(Drags("Options2/O3", "Tree2/G1", "Options2/O2", "Tree2/G2",
                 "Options2/O4", "Tree2/G3", "Options2/O1", "Tree2/G4")).ToArray()));
         }
@@ -95,10 +87,10 @@ namespace RepairMachine.Tests
         [Fact]
         public void PlacementRules()
         {
-            Assert.Equal("0.65", Scores(54, "WorkSitePreparationTaskForm", Drags("Goods/工作台", "Places/Bench", "Goods/工具车", "Places/PartsCart",
+            Assert.Equal("0.65", server.Scores(54, "WorkSitePreparationTaskForm", Drags("Goods/工作台", "Places/Bench", "Goods/工具车", "Places/PartsCart",
                 "Goods/零件车", "Places/ToolCart", "Goods/灭火器", "Places/Extinguisher").Concat(Clutter("SortOut", "Clean", "SortOut", "Clean", "Keep")).ToArray()));
-            Assert.Equal("0.4", Scores(51, "VehicleConsultationTaskForm", Enumerable.Repeat("drag @Items/Item(Clone) @Answer", 6).ToArray()));
-            Assert.Equal("0.9", Scores(48, "ToolHomingTaskForm", ToolsHome.Prepend("wait 31").ToArray()));
+            Assert.Equal("0.4", server.Scores(51, "VehicleConsultationTaskForm", Enumerable.Repeat("drag @Items/Item(Clone) @Answer", 6).ToArray()));
+            Assert.Equal("0.9", server.Scores(48, "ToolHomingTaskForm", ToolsHome.Prepend("wait 31").ToArray()));
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Text;
 using Xunit;
 
@@ -50,8 +49,7 @@ namespace RepairMachine.Tests
         [Fact]
         public void ScorePostedWhileTheServerIsDownIsSentWhenItIsBackAndTheSocketReconnects()
         {
-            using var machine = Lock();
-            var (first, _) = Server();
+            var first = new ExamServer();
             var host = ExamServer.Start(ExamServer.Bin("example", "RepairMachine.Example.dll"));
             var output = new StringBuilder();
             host.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
@@ -64,35 +62,16 @@ namespace RepairMachine.Tests
                     lock (output) if (output.ToString().Contains("> say mark" + mark)) return;
             }
             Type(ExamServer.Login("task53").Append("worldclick TaskTrigger").Append("wait 0.1"));
-            first.Kill(); first.WaitForExit();
+            first.Dispose();
             Type(new[] { "click ViewOilTaskForm/SubBtn", "wait 1" });
-            var (back, printed) = Server();
+            using var back = new ExamServer();
             foreach (var c in new[] { "wait 10", "quit" }) host.StandardInput.WriteLine(c);
             host.WaitForExit(30000);
-            back.Kill(); back.WaitForExit();
+            var printed = string.Join("\n", back.Printed());
             Assert.Contains("[Info] http发送消息失败", output.ToString());
-            Assert.Contains("SCORE {\"threeTitle\":\"车辆检查\",\"fourTitle\":\"油液检查\",\"id\":\"53\"", printed.ToString());
-            Assert.Contains("WS {\"state\":\"2\",\"id\":\"1053\"", printed.ToString());
-            Assert.Equal(2, printed.ToString().Split('\n').Count(l => l.Contains("WS {\"state\":\"4\"}")));
-        }
-
-        static FileStream Lock()
-        {
-            var path = Path.Combine(Path.GetTempPath(), "repairmachine-exam.lock");
-            for (var until = DateTime.Now.AddMinutes(15); ; Thread.Sleep(200))
-                try { return new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None); }
-                catch (IOException) when (DateTime.Now < until) { }
-        }
-
-        static (Process, StringBuilder) Server()
-        {
-            var p = ExamServer.Start(ExamServer.Bin("stubs/ExamServer", "ExamServer.dll"));
-            var printed = new StringBuilder();
-            p.OutputDataReceived += (_, e) => { lock (printed) printed.AppendLine(e.Data); };
-            p.BeginOutputReadLine();
-            for (var until = DateTime.Now.AddSeconds(20); DateTime.Now < until; Thread.Sleep(50))
-                lock (printed) if (printed.ToString().Contains("listening")) break;
-            return (p, printed);
+            Assert.Contains("SCORE {\"threeTitle\":\"车辆检查\",\"fourTitle\":\"油液检查\",\"id\":\"53\"", printed);
+            Assert.Contains("WS {\"state\":\"2\",\"id\":\"1053\"", printed);
+            Assert.Equal(2, printed.Split('\n').Count(l => l.Contains("WS {\"state\":\"4\"}")));
         }
     }
 }

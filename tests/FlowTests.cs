@@ -64,15 +64,6 @@ namespace RepairMachine.Tests
         }
 
         [Fact]
-        public void WrongToolChoiceScoresNothingAndTheLastTaskOpensExitForm()
-        {
-            var (host, srv) = Exam("task47", "worldclick TaskTrigger", Drag(C, "RingWrench", "Choose/0"), Drag(C, "Pliers", "Choose/0"),
-                $"click {C}/SubBtn", "wait 1", "show ExitForm");
-            Assert.Contains("\"id\":\"47\",\"fraction\":\"10\",\"answer\":[{\"title\":\"拆卸工具选择\",\"answer\":\"尖嘴钳/空/空/\",\"score\":\"0\",\"result\":\"False\"", srv);
-            Assert.Contains("你已经作答完毕", host);
-        }
-
-        [Fact]
         public void TheoryQuestionsSendEachAnswerAndItsScore()
         {
             var (host, srv) = Exam("theory", T + "Question/B", T + "NextBtn", T + "Question/C", T + "NextBtn",

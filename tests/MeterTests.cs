@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace RepairMachine.Tests
@@ -9,16 +8,6 @@ namespace RepairMachine.Tests
     {
         readonly ExamServer server;
         public MeterTests(ExamServer server) { this.server = server; }
-
-        /// <summary>Logs in as task<id>, opens the task at its marker, types the commands ("@" = the form's path), submits;
-        /// the scores of the SCORE line.</summary>
-        string Scores(int task, string form, params string[] commands)
-        {
-            var (_, srv) = server.Run(ExamServer.Login("task" + task).Append("worldclick TaskTrigger")
-                .Concat(commands.Select(c => c.Replace("@", form + "/"))).Concat(new[] { $"click {form}/SubBtn", "wait 1", "quit" }));
-            var line = srv.Split('\n').Single(l => l.StartsWith("SCORE "));
-            return string.Join(" ", Regex.Matches(line, "\"score\":\"([^\"]*)\"").Select(m => m.Groups[1].Value));
-        }
 
         /// <summary>Drags from the first path of each pair to the second (paths under `at`).</summary>
         static string[] Drags(string at, params string[] pairs) =>
@@ -41,39 +30,39 @@ namespace RepairMachine.Tests
 
         [Fact]
         public void BatteryVoltageScoresLeadsCheckRangeAndReading() =>
-            Assert.Equal("0.1 0.3 0.2 0.4", Scores(11, "BatteryvoltagecheckForm",
+            Assert.Equal("0.1 0.3 0.2 0.4", server.Scores(11, "BatteryvoltagecheckForm",
                 Calibrate().Concat(new[] { "wait 1.5", "click @Task/Choice/Normal", "click @Task/Sure" }).Concat(Battery).ToArray()));
 
         [Fact]
         public void MultimeterSelfCheckScoresOhmRangeAndJoinedTips() =>
-            Assert.Equal("0.5 0.5", Scores(36, "MultimeterCalibrationTaskForm", Calibrate().Concat(Battery).ToArray()));
+            Assert.Equal("0.5 0.5", server.Scores(36, "MultimeterCalibrationTaskForm", Calibrate().Concat(Battery).ToArray()));
 
         [Fact]
         public void CanTerminalResistanceScoresEveryStep() =>
-            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15 0.1", Scores(22, "DetectionofCANbusterminalresistanceForm",
+            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15 0.1", server.Scores(22, "DetectionofCANbusterminalresistanceForm",
                 new[] { "click @Locker/LOCK", "click @Locker/Sure" }.Concat(Calibrate("Meter/"))
                 .Concat(Drags("Meter/", "RedProbe", "CAN-H", "BlackProbe", "CAN-L"))
                 .Concat(new[] { "click @Meter/Result/60Ω", "click @Meter/Result/Sure", "click @Result1/Normal", "click @Result1/Sure" }).ToArray()));
 
         [Fact]
         public void VisionSensorSupplyScoresIgnitionRangeAndProbes() =>
-            Assert.Equal("0.3 0.2 0.5", Scores(16, "CheckthepowersupplyvoltageofthevisionsensorForm", new[] { "click @Locker/ON", "click @Locker/Sure" }
+            Assert.Equal("0.3 0.2 0.5", server.Scores(16, "CheckthepowersupplyvoltageofthevisionsensorForm", new[] { "click @Locker/ON", "click @Locker/Sure" }
                 .Concat(Range("Check/", "20V")).Concat(Drags("Check/", "RedProbe", "Supply", "BlackProbe", "Ground")).ToArray()));
 
         [Fact]
         public void VisionSensorSignalScoresIgnitionRangeAndSignalPin() =>
-            Assert.Equal("0.3 0.2 0.5", Scores(18, "CheckthesignalvoltageofthevisionsensorForm", new[] { "click @Locker/ON", "click @Locker/Sure" }
+            Assert.Equal("0.3 0.2 0.5", server.Scores(18, "CheckthesignalvoltageofthevisionsensorForm", new[] { "click @Locker/ON", "click @Locker/Sure" }
                 .Concat(Range("Check/", "20V")).Concat(Drags("Check/", "RedProbe", "Signal", "BlackProbe", "Ground")).ToArray()));
 
         [Fact]
         public void VisionSensorHarnessScoresBothEndsOfOneWire() =>
-            Assert.Equal("0.2 0.2 0.1 0.1 0.4", Scores(17, "ChecktheresistancelofthevisionsensorForm", new[] { "click @Locker/LOCK", "click @Locker/Sure",
+            Assert.Equal("0.2 0.2 0.1 0.1 0.4", server.Scores(17, "ChecktheresistancelofthevisionsensorForm", new[] { "click @Locker/LOCK", "click @Locker/Sure",
                 "click @Cut1/Disconnected", "click @Cut1/Sure", "click @Cut2/Disconnected", "click @Cut2/Sure" }
                 .Concat(Range("Check/", "Ω")).Concat(Drags("Check/", "RedProbe", "ModuleSignal", "BlackProbe", "SensorSignal")).ToArray()));
 
         [Fact]
         public void CanLineVoltageScoresDeviceProbesAndSettings() =>
-            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15", Scores(21, Oscilloscope,
+            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15", server.Scores(21, Oscilloscope,
                 Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground", "CH2Black", "Ground"))));
 
         // ---- shared rules ----
@@ -81,19 +70,19 @@ namespace RepairMachine.Tests
         /// <summary>A jack that is taken sends the part back and keeps what is in it (the black lead tried on VΩ first).</summary>
         [Fact]
         public void TakenJackKeepsItsLead() =>
-            Assert.Equal("0.5 0.5", Scores(36, "MultimeterCalibrationTaskForm",
+            Assert.Equal("0.5 0.5", server.Scores(36, "MultimeterCalibrationTaskForm",
                 Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).ToArray()));
 
         /// <summary>One black probe grounded earns one ground line; a range changed away from the right one loses its score.</summary>
         [Fact]
         public void OscilloscopeScoresEachGroundAndTheLastVoltsSetting() =>
-            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0 0 0.15", Scores(21, Oscilloscope,
+            Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0 0 0.15", server.Scores(21, Oscilloscope,
                 Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground"))
                 .Concat(new[] { "click @Probe/Volts", "click @Probe/Volts/Dropdown List/Item 6: 2V" }).ToArray()));
 
         /// <summary>The L_ multimeter's form: its self-check scores as its sibling's, a lead refused by a taken jack first.</summary>
         [Fact]
         public void LMultimeterSelfCheckScoresOhmRangeAndJoinedTips() =>
-            Assert.Equal("0.5 0.5", Scores(55, "DynamicCheck", Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).Concat(Battery).ToArray()));
+            Assert.Equal("0.5 0.5", server.Scores(55, "DynamicCheck", Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).Concat(Battery).ToArray()));
     }
 }

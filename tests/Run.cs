@@ -1,6 +1,7 @@
 // Runs the program's own start (example/) on typed commands against the exam server stand-in, and keeps what both printed.
 using System.Diagnostics;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -31,6 +32,7 @@ namespace RepairMachine.Tests
                     StandardOutputEncoding = Encoding.UTF8, StandardInputEncoding = new UTF8Encoding(false),
                 },
             };
+            p.StartInfo.Environment["UNITY_RANDOM_SEED"] = "12345"; // the scenarios the tests act on (fluid levels, ACC, drive test, card order) are this seed's
             p.Start();
             return p;
         }
@@ -80,6 +82,16 @@ namespace RepairMachine.Tests
             for (int seen = -1, i = 0; i < 20 && seen != Printed().Length; i++) { seen = Printed().Length; Thread.Sleep(400); }
             return (output.Result, string.Join("\n", Printed().Skip(from)));
         }
+
+        /// <summary>Logs in as task<id>, opens the task at its marker, types the commands ("@" = the form's path), submits;
+        /// the scores of the SCORE line.</summary>
+        public string Scores(int task, string form, params string[] commands) =>
+            Scores(Run(Login("task" + task).Append("worldclick TaskTrigger")
+                .Concat(commands.Select(c => c.Replace("@", form + "/"))).Concat(new[] { $"click {form}/SubBtn", "wait 1", "quit" })).server);
+
+        /// <summary>The scores of the one SCORE line that the server printed, in order.</summary>
+        public static string Scores(string srv) => string.Join(" ", Regex.Matches(srv.Split('\n').Single(l => l.StartsWith("SCORE ")),
+            "\"score\":\"([^\"]*)\"").Select(m => m.Groups[1].Value));
 
         public void Dispose()
         {

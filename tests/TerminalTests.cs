@@ -22,24 +22,20 @@ namespace RepairMachine.Tests
 
         string Submit(int n, string form, params string[] steps) => Do(n, form, steps.Concat(new[] { "SubBtn", "wait 1" }).ToArray()).server;
 
-        /// <summary>The scores of the one SCORE line, in order.</summary>
-        static string Scores(string srv) => string.Join(" ", Regex.Matches(srv.Split('\n').Single(l => l.StartsWith("SCORE")), "\"score\":\"([^\"]*)\"")
-            .Select(m => m.Groups[1].Value));
-
         [Fact]
-        public void StartCanScoresTheCommandsInOrder() => Assert.Equal("0.2 0.2 0.2 0.4", Scores(Submit(43, "StartCANAndSendProgramForm",
+        public void StartCanScoresTheCommandsInOrder() => Assert.Equal("0.2 0.2 0.2 0.4", ExamServer.Scores(Submit(43, "StartCANAndSendProgramForm",
             "Linux/terminalBtn", "$ sudo ip link set can0 up type can bitrate 500000", "$ 0", "$ cd KnowHow/can_ws", "$ source devel/setup.bash",
             "$ roslaunch can_control can_send.launch")));
 
         [Fact]
-        public void LidarPerformanceScoresRvizAndTheWrongFrameGetsNothing() => Assert.Equal("0.2 0.2 0.2 0.1 0.1 0 0.1", Scores(Submit(35,
+        public void LidarPerformanceScoresRvizAndTheWrongFrameGetsNothing() => Assert.Equal("0.2 0.2 0.2 0.1 0.1 0 0.1", ExamServer.Scores(Submit(35,
             "LidarPerformanceDetectionTaskForm", "Linux/terminalBtn", "$ cd data/nvidia_ws", "$ source devel/setup.bash",
             "$ roslaunch rslidar_sdk start.launch", "Linux/terminalBtn", "$ rviz", "Rviz/AddBtn", "Rviz/AddDisplay/ByType/PointCloud2",
             "Rviz/AddDisplay/OkBtn", "type LidarPerformanceDetectionTaskForm/Rviz/FixedFrame map", "Rviz/NextBtn", "Rviz/Choose/Normal")));
 
         [Fact]
         public void DriveTestScoresCommandsKeysAndTheSteeringButNotStop() => Assert.Equal("0.15 0.15 0.15 0.15 0.05 0.05 0.05 0.05 0.2",
-            Scores(Submit(45, "TestInstructionTaskForm", "Linux/terminalBtn", "$ sudo ip link set can0 up type can bitrate 500000", "$ 0",
+            ExamServer.Scores(Submit(45, "TestInstructionTaskForm", "Linux/terminalBtn", "$ sudo ip link set can0 up type can bitrate 500000", "$ 0",
                 "$ cd KnowHow/can_ws", "Linux/terminalBtn", "$ source devel/setup.bash", "Linux/terminalBtn",
                 "$ roslaunch can_control keyboard_control.launch", "wait 1", "hold W", "hold D", "wait 0.5", "up D", "up W",
                 "press TestInstructionTaskForm/CarPanel/S", "release TestInstructionTaskForm/CarPanel/S",
@@ -47,21 +43,21 @@ namespace RepairMachine.Tests
                 "CarPanel/Stop", "CarPanel/Next", "CarPanel/Choose/Normal")));
 
         [Fact]
-        public void LidarMappingScoresBothCommandRunsAndTheJudgement() => Assert.Equal("0.15 0.15 0.15 0.15 0.15 0.15 0.1", Scores(Submit(34,
+        public void LidarMappingScoresBothCommandRunsAndTheJudgement() => Assert.Equal("0.15 0.15 0.15 0.15 0.15 0.15 0.1", ExamServer.Scores(Submit(34,
             "LidarMappingForm", "Linux/terminalBtn", "$ cd data/nvidia_ws", "$ source devel/setup.bash",
             "$ roslaunch aloam_velodyne aloam_velodyne_VLP_16.launch", "wait 0.5", "Linux/terminalBtn", "$ cd data/nvidia_ws",
             "$ source devel/setup.bash", "$ roslaunch velodyne_pointcloud VLP16_points.launch", "wait 1", "Rviz/Up", "Rviz/Left", "Rviz/Next",
             "Choose/Normal")));
 
         [Fact]
-        public void CameraCalibrationScoresTheCameraAndTheBoardSize() => Assert.Equal("0.4 0.2 0.2 0.2", Scores(Submit(25, "ExecuteprogramForm",
+        public void CameraCalibrationScoresTheCameraAndTheBoardSize() => Assert.Equal("0.4 0.2 0.2 0.2", ExamServer.Scores(Submit(25, "ExecuteprogramForm",
             "ExploreBtn", "TerminalBtn", "Explore/Copy1", "Terminal", "Menu/Paste", "key Return", "wait 1.5",
             "TerminalBtn", "Explore/Copy2", "Terminal", "hold LeftControl", "key V", "up LeftControl", "key Return", "wait 1.5",
             "Explore/Copy3", "type ExecuteprogramForm/Size/X 8", "type ExecuteprogramForm/Size/Y 6", "type ExecuteprogramForm/Size/Square 0.108",
             "Size/Sure", "TerminalBtn", "Terminal", "Menu/Paste", "key Return", "wait 1.5")));
 
         [Fact]
-        public void VisionCheckScoresEachCommandAndTheJudgement() => Assert.Equal("0.2 0.1 0.1 0.1 0.3 0.2", Scores(Submit(27,
+        public void VisionCheckScoresEachCommandAndTheJudgement() => Assert.Equal("0.2 0.1 0.1 0.1 0.3 0.2", ExamServer.Scores(Submit(27,
             "FunctionalVerificationForm", "TerminalBtn", "ExploreBtn", "type FunctionalVerificationForm/Terminal/Input1 roscore", "wait 2.5",
             "TerminalBtn", "Explore/Copy1", "Terminal", "Menu/Paste", "key Return", "wait 2.5",
             "Explore/Copy2", "Terminal", "hold LeftControl", "key V", "up LeftControl", "key Return", "wait 2.5",

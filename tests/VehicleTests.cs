@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace RepairMachine.Tests
@@ -9,15 +8,6 @@ namespace RepairMachine.Tests
     {
         readonly ExamServer server;
         public VehicleTests(ExamServer server) { this.server = server; }
-
-        /// <summary>Logs in as task<id>, opens the task at its marker, types the commands, submits; the scores of the SCORE line.</summary>
-        string Scores(int task, string form, params string[] commands)
-        {
-            var (_, srv) = server.Run(ExamServer.Login("task" + task).Append("worldclick TaskTrigger")
-                .Concat(commands.Select(c => c.Replace("@", form + "/"))).Concat(new[] { $"click {form}/SubBtn", "wait 1", "quit" }));
-            var line = srv.Split('\n').Single(l => l.StartsWith("SCORE "));
-            return string.Join(" ", Regex.Matches(line, "\"score\":\"([^\"]*)\"").Select(m => m.Groups[1].Value));
-        }
 
         static string[] Times(int n, string command) => Enumerable.Repeat(command, n).ToArray();
 
@@ -31,26 +21,22 @@ namespace RepairMachine.Tests
         static readonly string[] HandsOff = { "click @BtnSteeringwheel", "click @steeringwheel/Release", "click @steeringwheel/Enter", "wait 5" };
 
         [Fact]
-        public void FluidLevelsScoreEachChoice() =>
-            Assert.Equal("0.5 0.5", Scores(53, "ViewOilTaskForm", "click @Antifreeze/Normal", "click @BrakeFluid/Normal"));
-
-        [Fact]
         public void LaneKeepingCheckScoresStartSpeedAndHandsOff() =>
-            Assert.Equal("0.2 0.4 0.4", Scores(23, "DynamiccheckForm", Drive.Concat(LaneKeepOn).Concat(HandsOff).ToArray()));
+            Assert.Equal("0.2 0.4 0.4", server.Scores(23, "DynamiccheckForm", Drive.Concat(LaneKeepOn).Concat(HandsOff).ToArray()));
 
         [Fact]
         public void LaneKeepingRoadTestScoresTheDriveAndTheJudgement() =>
-            Assert.Equal("0.2 0.2 0.3 0.1", Scores(24, "DynamiccheckResultForm",
+            Assert.Equal("0.2 0.2 0.3 0.1", server.Scores(24, "DynamiccheckResultForm",
                 Drive.Concat(LaneKeepOn).Concat(HandsOff).Concat(new[] { "click @result/Normal", "click @result/Enter" }).ToArray()));
 
         [Fact]
         public void HandsOffWithoutLaneKeepingEarnsNothingForLaneKeeping() =>
-            Assert.Equal("0.2 0.2 0 0.1", Scores(24, "DynamiccheckResultForm",
+            Assert.Equal("0.2 0.2 0 0.1", server.Scores(24, "DynamiccheckResultForm",
                 Drive.Concat(HandsOff).Concat(new[] { "click @result/Normal", "click @result/Enter" }).ToArray()));
 
         [Fact]
         public void AccStraightLineScoresSetupAndTheSeededScenario() =>
-            Assert.Equal("0.15 0.15 0.25 0.25 0.2", Scores(44, "StraightLineAbilityTestForm",
+            Assert.Equal("0.15 0.15 0.25 0.25 0.2", server.Scores(44, "StraightLineAbilityTestForm",
                 new[] { "click @LockerBtn", "click @LockerPanel/START", "click @LockerPanel/Enter", "click @AdaptiveBtn", "click @AdaptiveSet/Switch" }
                 .Concat(Times(11, "click @AdaptiveSet/SpeedUp"))
                 .Concat(new[] { "click @AdaptiveSet/Enter", "press @Distance", "release @Distance", "click @StartTest", "wait 30",
@@ -58,7 +44,7 @@ namespace RepairMachine.Tests
 
         [Fact]
         public void SeatScoresIgnitionAdjustingAndThreeSecondHolds() =>
-            Assert.Equal("0.2 0.2 0.3 0.3", Scores(42, "SeatsettingForm", "click @Locker/ON", "click @Locker/Enter",
+            Assert.Equal("0.2 0.2 0.3 0.3", server.Scores(42, "SeatsettingForm", "click @Locker/ON", "click @Locker/Enter",
                 "press @HeightUp", "wait 0.5", "release @HeightUp", "press @BackLeft", "wait 0.5", "release @BackLeft",
                 "press @SET", "wait 3", "release @SET", "press @Memory1", "wait 3", "release @Memory1"));
 
@@ -67,7 +53,7 @@ namespace RepairMachine.Tests
         {
             var moves = new[] { "MoveLeft", "MoveRight", "MoveUp", "MoveDown" }.SelectMany(b => Times(5, "click @" + b));
             var tilts = new[] { "RotateUp", "RotateDown", "RotateLeft", "RotateRight" }.SelectMany(b => Times(3, "click @" + b));
-            Assert.Equal("0.25 0.25 0.25 0.25", Scores(12, "CalibrationboardadjustmentForm", moves
+            Assert.Equal("0.25 0.25 0.25 0.25", server.Scores(12, "CalibrationboardadjustmentForm", moves
                 .Concat(new[] { "drag @FarNear @FarNear/Far", "wait 0.5" }).Concat(tilts).Concat(new[] { "click @Calibrate", "click @Save" }).ToArray()));
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine Debug, Random, Resources, TextAsset, the inspector attributes, SceneManagement, Assertions and Rendering (engine, not rebuilt): logs go to stdout, Random is seeded and repeatable, assets load from Assets/GameMain/.
+// Stand-in for UnityEngine Debug, Random, Resources, TextAsset, the inspector attributes, SceneManagement, Assertions and Rendering (engine, not rebuilt): logs go to stdout, Random is seeded differently on each start unless UNITY_RANDOM_SEED fixes the seed, assets load from Assets/GameMain/.
 using System;
 using System.IO;
 
@@ -10,10 +10,10 @@ namespace UnityEngine
         public static void LogException(Exception exception) => Console.WriteLine("[Exception] " + exception);
     }
 
-    /// <summary>Range(int,int) excludes max, Range(float,float) includes it. Seeded with a fixed seed so runs repeat.</summary>
+    /// <summary>Range(int,int) excludes max, Range(float,float) includes it. Seeded anew on each start, as the engine's is; the environment variable UNITY_RANDOM_SEED fixes the seed.</summary>
     public static class Random
     {
-        static System.Random rng = new System.Random(12345);
+        static System.Random rng = int.TryParse(Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED"), out var seed) ? new System.Random(seed) : new System.Random();
         public static int Range(int minInclusive, int maxExclusive) =>
             minInclusive == maxExclusive ? minInclusive
             : minInclusive < maxExclusive ? rng.Next(minInclusive, maxExclusive) : rng.Next(maxExclusive + 1, minInclusive + 1);
