@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace UnityGameFramework.Runtime
 {
-    /// <summary>AddWebRequest sends at once on a background task (GET without post data, POST otherwise) and returns the serial id;
+    /// <summary>AddWebRequest posts the form at once on a background task and returns the serial id;
     /// the outcome comes as WebRequestSuccessEventArgs (2xx) or WebRequestFailureEventArgs, fired on the main loop.</summary>
     public sealed class WebRequestComponent : GameFrameworkComponent
     {
@@ -17,32 +17,24 @@ namespace UnityGameFramework.Runtime
         int m_Serial;
         readonly HashSet<int> m_Pending = new HashSet<int>();
 
-        public int AddWebRequest(string webRequestUri, WWWForm wwwForm, object userData) => Send(webRequestUri, null, wwwForm ?? new WWWForm(), userData);
-
-        int Send(string uri, byte[] postData, WWWForm form, object userData)
+        public int AddWebRequest(string uri, WWWForm wwwForm, object userData)
         {
             if (string.IsNullOrEmpty(uri)) throw new GameFrameworkException("Web request uri is invalid.");
             int serialId = ++m_Serial;
             lock (m_Pending) m_Pending.Add(serialId);
-            HttpContent content = null;
-            if (form != null) content = FormContent(form);
-            else if (postData != null)
-            {
-                content = new ByteArrayContent(postData);
-                content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-            }
+            var content = FormContent(wwwForm ?? new WWWForm());
             EngineLoop.Track(Task.Run(async () =>
             {
                 byte[] bytes = null; string error = null;
                 try
                 {
-                    using var response = content == null ? await s_Client.GetAsync(uri) : await s_Client.PostAsync(uri, content);
+                    using var response = await s_Client.PostAsync(uri, content);
                     bytes = await response.Content.ReadAsByteArrayAsync();
                     if (!response.IsSuccessStatusCode) error = Utility.Text.Format("HTTP/1.1 {0} {1}", (int)response.StatusCode, response.ReasonPhrase);
                 }
                 catch (TaskCanceledException) { error = "Request timeout"; }
                 catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
-                finally { content?.Dispose(); }
+                finally { content.Dispose(); }
                 EngineLoop.Post(() =>
                 {
                     lock (m_Pending) if (!m_Pending.Remove(serialId)) return; // removed meanwhile

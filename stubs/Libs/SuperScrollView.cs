@@ -13,14 +13,12 @@ namespace SuperScrollView
     }
 
     /// <summary>
-    /// What the list and grid views share. An item template is found by name: a GameObject in <see cref="itemPrefabs"/>
-    /// or a descendant of the view with that name (kept inactive). Items are cloned under <see cref="content"/> (else the
+    /// What the list and grid views share. An item template is found by name: a descendant of the view with
+    /// that name (kept inactive). Items are cloned under <see cref="content"/> (else the
     /// template's parent), recycled on refresh, and named "TEMPLATE_INDEX" so the host can point at one.
     /// </summary>
     public abstract class LoopViewBase : MonoBehaviour
     {
-        /// <summary>Item templates (optional: a descendant with the asked name is found otherwise).</summary>
-        public List<GameObject> itemPrefabs = new List<GameObject>();
         /// <summary>Where the items go (optional).</summary>
         public Transform content;
 
@@ -73,8 +71,7 @@ namespace SuperScrollView
         GameObject FindTemplate(string prefabName)
         {
             if (templates.TryGetValue(prefabName, out var t) && t) return t;
-            t = itemPrefabs.Find(p => p && p.name == prefabName);
-            if (!t) t = FindDescendant(transform, prefabName);
+            t = FindDescendant(transform, prefabName);
             if (t)
             {
                 templates[prefabName] = t;

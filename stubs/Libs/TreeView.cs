@@ -1,10 +1,10 @@
-// Stand-in for the TreeView package: the controller's list of nodes (id, parent id, name) that TaskNoteForm fills.
+// Stand-in for the TreeView package: the controller's list of nodes that TaskNoteForm fills; a node keeps nothing, nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace TreeView
 {
-    /// <summary>One node of the tree: its id, the id of its parent and its label.</summary>
+    /// <summary>One node of the tree (its id, parent id and label are taken and not kept).</summary>
     public class SpatialStructure
     {
         public SpatialStructure(int id, int parentId, string name) { }

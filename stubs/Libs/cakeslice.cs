@@ -1,4 +1,4 @@
-// Stand-in for cakeslice Outline: the highlight outline on a 3D part; its state (enabled, colour index) is all there is, nothing is drawn.
+// Stand-in for cakeslice Outline: the highlight outline on a 3D part: an empty component that scripts add, enable and disable; nothing is drawn.
 using UnityEngine;
 
 namespace cakeslice

@@ -51,7 +51,7 @@ namespace UnityEngine
             GameObject src = original is GameObject g ? g : original is Component c ? c.gameObject : null;
             if (src == null) return original;
             var copy = Cloner.CloneTree(src, parent, stays);
-            copy.name = src.name + (src.isAsset ? "(Clone)" : "(Clone)");
+            copy.name = src.name + "(Clone)";
             if (original is GameObject) return copy;
             var comps = src.GetComponents<Component>();
             return copy.GetComponents<Component>()[Array.IndexOf(comps, original)];
@@ -254,8 +254,6 @@ namespace UnityEngine
             var q = Quaternion.AngleAxis(angle, s == Space.Self ? rotation * axis : axis);
             rotation = q * rotation;
         }
-        public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - position);
-        public void LookAt(Transform target) => LookAt(target.position);
 
         public Transform Find(string path)
         {
@@ -319,7 +317,6 @@ namespace UnityEngine
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
@@ -436,7 +433,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -446,10 +442,8 @@ namespace UnityEngine
         public static string dataPath { get; set; } = System.IO.Path.Combine(Environment.CurrentDirectory, "Assets");
         public static string persistentDataPath => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "RepairMachine");
         public static string streamingAssetsPath => System.IO.Path.Combine(dataPath, "StreamingAssets");
-        public static bool isPlaying => true;
         public static bool IsQuitting { get; private set; }
-        public static event Action Quitting;
-        public static void Quit() { IsQuitting = true; Quitting?.Invoke(); }
+        public static void Quit() { IsQuitting = true; }
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
     }
 

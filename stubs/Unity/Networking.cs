@@ -30,10 +30,10 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (operation != null) throw new InvalidOperationException("UnityWebRequest has already been sent");
-            operation = new UnityWebRequestAsyncOperation(this) { isDone = false };
+            operation = new UnityWebRequestAsyncOperation { isDone = false };
             if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out var uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
             {
-                EngineLoop.Post(() => Finish(Result.ConnectionError, 0, null, "Cannot resolve destination host"));
+                EngineLoop.Post(() => Finish(Result.ConnectionError, null));
                 return operation;
             }
             if (timeout > 0) cancel.CancelAfter(TimeSpan.FromSeconds(timeout));
@@ -48,14 +48,14 @@ namespace UnityEngine.Networking
                 if (t.Status == TaskStatus.RanToCompletion)
                 {
                     var (code, body) = t.Result;
-                    Finish(code >= 400 ? Result.ProtocolError : Result.Success, code, body, code >= 400 ? "HTTP/1.1 " + code : null);
+                    Finish(code >= 400 ? Result.ProtocolError : Result.Success, body);
                 }
-                else Finish(Result.ConnectionError, 0, null, t.IsCanceled ? "Request timeout" : t.Exception?.GetBaseException().Message);
+                else Finish(Result.ConnectionError, null);
             })));
             return operation;
         }
 
-        void Finish(Result r, long code, byte[] body, string err)
+        void Finish(Result r, byte[] body)
         {
             result = r;
             if (body != null) downloadHandler?.Receive(body);
@@ -67,7 +67,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request) { }
+        internal UnityWebRequestAsyncOperation() { }
     }
 
     public abstract class DownloadHandler : IDisposable
@@ -89,8 +89,7 @@ namespace UnityEngine.Networking
 
     public static class UnityWebRequestTexture
     {
-        public static UnityWebRequest GetTexture(string uri) => GetTexture(uri, false);
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) =>
+        public static UnityWebRequest GetTexture(string uri) =>
             new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerTexture() };
     }
 }

@@ -220,8 +220,6 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit => m_OnEndEdit;
 
         [SerializeField] string m_Text = "";
-        /// <summary>The Text that shows the field's content (kept in step with text when the view names it).</summary>
-        public Text textComponent;
         [NonSerialized] bool m_AllowInput;
 
         public string text
@@ -232,7 +230,6 @@ namespace UnityEngine.UI
                 value = value ?? "";
                 if (m_Text == value) return;
                 m_Text = value;
-                if (textComponent) textComponent.text = value;
                 onValueChanged.Invoke(value);
             }
         }
@@ -342,10 +339,8 @@ namespace UnityEngine.UI
 
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
-        /// <summary>The Text showing the chosen option (optional in a view).</summary>
-        public Text captionText;
 
-        public List<OptionData> options { get => m_Options; set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
+        public List<OptionData> options { get => m_Options; set => m_Options = value ?? new List<OptionData>(); }
 
         public int value { get => m_Value; set => Set(value, true); }
 
@@ -354,13 +349,7 @@ namespace UnityEngine.UI
             int v = Mathf.Clamp(input, 0, Math.Max(0, m_Options.Count - 1));
             if (m_Value == v) return;
             m_Value = v;
-            RefreshShownValue();
             if (sendCallback) onValueChanged.Invoke(v);
-        }
-
-        public void RefreshShownValue()
-        {
-            if (captionText) captionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
         }
 
         [NonSerialized] GameObject m_List;

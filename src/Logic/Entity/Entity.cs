@@ -9,17 +9,6 @@ namespace RepairMachine
     {
         protected EntityData m_EntityData = null;
 
-        /// <summary>
-        /// 实体编号。
-        /// </summary>
-        public int Id
-        {
-            get
-            {
-                return Entity.Id;
-            }
-        }
-
         protected override void OnShow(object userData)
         {
             base.OnShow(userData);

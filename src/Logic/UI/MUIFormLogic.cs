@@ -4,7 +4,7 @@ using UnityGameFramework.Runtime;
 namespace RepairMachine
 {
     /// <summary>
-    /// 项目界面基类：初始化时取得界面的 Canvas 与 CanvasGroup，打开时显示，并可关闭自身。
+    /// 项目界面基类：初始化时取得界面的 Canvas 与 CanvasGroup，并可关闭自身。
     /// </summary>
     public abstract class MUIFormLogic : UIFormLogic
     {
@@ -33,12 +33,6 @@ namespace RepairMachine
             {
                 m_CanvasGroup = gameObject.AddComponent<CanvasGroup>();
             }
-        }
-
-        protected override void OnOpen(object userData)
-        {
-            base.OnOpen(userData);
-            m_CanvasGroup.alpha = 1f;
         }
     }
 }

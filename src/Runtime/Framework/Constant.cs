@@ -22,7 +22,6 @@ namespace RepairMachine
         /// </summary>
         public static class AssetPriority
         {
-            public const int ConfigAsset = 100;
             public const int DataTableAsset = 100;
             public const int SceneAsset = 0;
             public const int UIFormAsset = 50;
