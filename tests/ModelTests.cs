@@ -13,13 +13,13 @@ namespace RepairMachine.Tests
             server.Run(ExamServer.Login("task" + task).Concat(new[] { "worldclick TaskTrigger", "wait 0.1" }).Concat(steps)
                 .Concat(new[] { "wait 1", "quit" })).server;
 
-        static string[] Covers(string f, string[] outside, string[] inside) =>
+        internal static string[] Covers(string f, string[] outside, string[] inside) =>
             new[] { $"click {f}/QuestionBtns/Hood", "wait 1.2" }.Concat(outside.Select(c => $"click {f}/Outside/{c}"))
                 .Concat(new[] { $"click {f}/Reset", "wait 1.2", $"click {f}/QuestionBtns/CarDoor", "wait 1.2" })
                 .Concat(inside.Select(c => $"click {f}/Inside/{c}")).Append($"click {f}/SubBtn").ToArray();
 
-        static readonly string[] Outside = { "Grille", "LeftFender", "RightFender", "WheelChock" };
-        static readonly string[] Inside = { "SeatCover", "WheelCover", "FloorMat", "GearCover" };
+        internal static readonly string[] Outside = { "Grille", "LeftFender", "RightFender", "WheelChock" };
+        internal static readonly string[] Inside = { "SeatCover", "WheelCover", "FloorMat", "GearCover" };
 
         [Fact]
         public void ProtectCarScoresEachCoverPutOn()
@@ -36,16 +36,45 @@ namespace RepairMachine.Tests
             Assert.Contains("\"answer\":\"撤销了：-座椅套-方向盘套-脚垫-换挡杆套-前格栅布-左翼子板布-右翼子板布-车轮挡块\",\"score\":\"1\"", srv);
         }
 
+        /// <summary>The camera on the car, then (a cross bolt picked and dropped) the hex bolt; "@" = the form's path.</summary>
+        internal static readonly string[] PartsSelection =
+        {
+            "worldclick PartsSelectionTaskModel", "drag @ShowCar @Steps/Step0",
+            "worldclick PartsSelectionTaskModel/Model/单目摄像头", "click @ShowCar", "click @FirstSub", "wait 0.1",
+            "worldclick PartsSelectionTwoTaskModel/Model/十字螺丝钉", "click @ShowCar", "click @ShowCar",
+            "worldclick PartsSelectionTwoTaskModel/Model/六角螺丝钉", "click @ShowCar",
+        };
+
         [Fact]
         public void PartsSelectionScoresTheCameraThenTheHexBolt()
         {
-            const string f = "PartsSelectionTaskForm";
-            var srv = Do(37, "worldclick PartsSelectionTaskModel", $"drag {f}/ShowCar {f}/Steps/Step0",
-                "worldclick PartsSelectionTaskModel/Model/单目摄像头", $"click {f}/ShowCar", $"click {f}/FirstSub", "wait 0.1",
-                "worldclick PartsSelectionTwoTaskModel/Model/十字螺丝钉", $"click {f}/ShowCar", $"click {f}/ShowCar",
-                "worldclick PartsSelectionTwoTaskModel/Model/六角螺丝钉", $"click {f}/ShowCar", $"click {f}/SubBtn");
+            var srv = Do(37, PartsSelection.Append("click @SubBtn").Select(c => c.Replace("@", "PartsSelectionTaskForm/")).ToArray());
             Assert.Contains("{\"title\":\"拆卸部件选择\",\"answer\":\"单目摄像头/\",\"score\":\"0.5\"", srv);
             Assert.Contains("{\"title\":\"拆卸螺栓选择\",\"answer\":\"六角螺丝钉/\",\"score\":\"0.5\"", srv);
+        }
+
+        /// <summary>Each form, left by ExitBtn after its first steps (the hood opened; the camera chosen and on to the bolts)
+        /// and opened again at its marker, scores as on a first open.</summary>
+        [Theory]
+        [InlineData(39, "ProtectCarTaskForm", "1")]
+        [InlineData(50, "UnProtectCarTaskForm", "1")]
+        [InlineData(37, "PartsSelectionTaskForm", "0.5 0.5")]
+        [InlineData(44, "StraightLineAbilityTestForm", "0.15 0.15 0.25 0.25 0.2")]
+        [InlineData(23, "DynamiccheckForm", "0.2 0.4 0.4")]
+        [InlineData(24, "DynamiccheckResultForm", "0.2 0.2 0.3 0.1")]
+        public void ReopenedFormScoresAsOnTheFirstOpen(int task, string form, string scores)
+        {
+            var steps = task switch
+            {
+                39 or 50 => Covers(form, Outside, Inside).SkipLast(1).ToArray(),
+                37 => PartsSelection,
+                44 => VehicleTests.Acc(18), // the road shown again draws the front car anew (8.87 km/h with the seed): 9 km/h is right
+                _ => VehicleTests.Drive.Concat(VehicleTests.LaneKeepOn).Concat(VehicleTests.HandsOff)
+                    .Concat(task == 24 ? new[] { "click @result/Normal", "click @result/Enter" } : new string[0]).ToArray(),
+            };
+            var first = steps.Take(task == 37 ? 5 : task == 39 || task == 50 ? 2 : 0);
+            Assert.Equal(scores, server.Scores(task, form, first.Prepend("wait 0.1")
+                .Concat(new[] { "click @ExitBtn", "wait 0.5", "worldclick TaskTrigger", "wait 0.1" }).Concat(steps).ToArray()));
         }
 
         [Fact]

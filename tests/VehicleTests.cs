@@ -11,14 +11,14 @@ namespace RepairMachine.Tests
 
         static string[] Times(int n, string command) => Enumerable.Repeat(command, n).ToArray();
 
-        static readonly string[] Drive =
+        internal static readonly string[] Drive =
         {
             "click @BtnLocker", "click @locker/START", "click @locker/Enter",
             "click @BtnAccelerator", "click @accelerator/Accelerate", "click @accelerator/Enter", "wait 7",
             "click @BtnAccelerator", "click @accelerator/Hold", "click @accelerator/Enter",
         };
-        static readonly string[] LaneKeepOn = { "click @BtnLanekeepbutton", "click @lanekeepbutton/On", "click @lanekeepbutton/Enter" };
-        static readonly string[] HandsOff = { "click @BtnSteeringwheel", "click @steeringwheel/Release", "click @steeringwheel/Enter", "wait 5" };
+        internal static readonly string[] LaneKeepOn = { "click @BtnLanekeepbutton", "click @lanekeepbutton/On", "click @lanekeepbutton/Enter" };
+        internal static readonly string[] HandsOff = { "click @BtnSteeringwheel", "click @steeringwheel/Release", "click @steeringwheel/Enter", "wait 5" };
 
         [Fact]
         public void LaneKeepingCheckScoresStartSpeedAndHandsOff() =>
@@ -34,13 +34,16 @@ namespace RepairMachine.Tests
             Assert.Equal("0.2 0.2 0 0.1", server.Scores(24, "DynamiccheckResultForm",
                 Drive.Concat(HandsOff).Concat(new[] { "click @result/Normal", "click @result/Enter" }).ToArray()));
 
+        /// <summary>The ACC steps, the rear car set to speedUps half km/h.</summary>
+        internal static string[] Acc(int speedUps) =>
+            new[] { "click @LockerBtn", "click @LockerPanel/START", "click @LockerPanel/Enter", "click @AdaptiveBtn", "click @AdaptiveSet/Switch" }
+                .Concat(Times(speedUps, "click @AdaptiveSet/SpeedUp"))
+                .Concat(new[] { "click @AdaptiveSet/Enter", "press @Distance", "release @Distance", "click @StartTest", "wait 30",
+                    "click @Result/Normal", "click @Result/Enter" }).ToArray();
+
         [Fact]
         public void AccStraightLineScoresSetupAndTheSeededScenario() =>
-            Assert.Equal("0.15 0.15 0.25 0.25 0.2", server.Scores(44, "StraightLineAbilityTestForm",
-                new[] { "click @LockerBtn", "click @LockerPanel/START", "click @LockerPanel/Enter", "click @AdaptiveBtn", "click @AdaptiveSet/Switch" }
-                .Concat(Times(11, "click @AdaptiveSet/SpeedUp"))
-                .Concat(new[] { "click @AdaptiveSet/Enter", "press @Distance", "release @Distance", "click @StartTest", "wait 30",
-                    "click @Result/Normal", "click @Result/Enter" }).ToArray()));
+            Assert.Equal("0.15 0.15 0.25 0.25 0.2", server.Scores(44, "StraightLineAbilityTestForm", Acc(11)));
 
         [Fact]
         public void SeatScoresIgnitionAdjustingAndThreeSecondHolds() =>

@@ -110,6 +110,10 @@ namespace RepairMachine
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
+            stepOneName.Clear();
+            stepTwoName.Clear();
+            stepIndex.Value = 0;
+            btn_firstSub.gameObject.SetActive(true);
             GameEntry.Event.Subscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
             eneityId = GameEntry.Entity.GenerateSerialId();
             GameEntry.Entity.ShowTaskFormEntity<PartsSelectionTaskModel>(new TaskFormData(eneityId, EntityID.PartsSelectionTaskModel));

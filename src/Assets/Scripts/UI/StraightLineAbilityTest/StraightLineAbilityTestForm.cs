@@ -174,13 +174,17 @@ namespace RepairMachine
         /// </summary>
         private float score5;
 
-        protected override void OnInit(object userData)
+        protected override void OnOpen(object userData)
         {
-            base.OnInit(userData);
+            base.OnOpen(userData);
             GameEntry.Event.Subscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
             entityId = GameEntry.Entity.GenerateSerialId();
             GameEntry.Entity.ShowTaskFormEntity<StraightLineAbilityTest_road>(new TaskFormData(entityId,
                                 EntityID.StraightLineAbilityTest_road));
+        }
+        protected override void OnInit(object userData)
+        {
+            base.OnInit(userData);
 
             resultType = UnityEngine.Random.Range(0, 2);
             //锁定面板打开

@@ -8,7 +8,7 @@ namespace RepairMachine
     {
         public Outline outline;
 
-        void Start()
+        void OnEnable()
         {
             outline = GetComponent<Outline>();
             outline.enabled = false;

@@ -27,10 +27,15 @@ namespace RepairMachine {
         public StreetController streetController;
         private float rate=60f/70;
         public float maxSpeed;
-        private void Start()
+        private void OnEnable()
         {
+            if (streetController == null) return; // the car's OnInit sets it after the first OnEnable: Start runs the first time
             StartCoroutine(SpeedController());
             streetController.StartRun();
+        }
+        private void Start()
+        {
+            OnEnable();
             speed.Subscribe((float a) =>
             {
                 if(maxSpeed < a)

@@ -45,6 +45,10 @@ namespace RepairMachine
             {
                 carOutsideObjs.Add(item.gameObject);
             }
+        }
+        protected override void OnShow(object userData)
+        {
+            base.OnShow(userData);
             hoodSequence = DOTween.Sequence();
             hoodSequence.Append(Model.DOLocalRotate(new Vector3(0, -70, 0), 1));
             hoodSequence.Join(hoodTf.DOLocalRotate(new Vector3(0, 0, -64), 1));
