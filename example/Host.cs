@@ -109,7 +109,7 @@ namespace RepairMachine.Example
         {
             var field = go.GetComponent<UnityEngine.UI.InputField>();
             if (field == null) throw new ArgumentException("not an input field: " + go.name);
-            field.text = text; field.onEndEdit.Invoke(text);
+            field.ActivateInputField(); field.text = text; field.DeactivateInputField(); // click, type, Enter
         }
 
         /// <summary>The open forms and shown entities, then any other scene root.</summary>

@@ -33,10 +33,14 @@ namespace RepairMachine.Tests
         }
 
         [Fact]
-        public void GroomingScoresHairAndAccessories() =>
+        public void GroomingScoresHairAndAccessories()
+        {
             Assert.Contains("\"answer\":\"额前长发：剪短/两耳长发：剪短/后部长发：剪短/戒指：摘下/项链：摘下/皮带：内藏/胸牌：左侧佩戴\",\"score\":\"1\"",
                 Submit(33, "JewelryTaskForm", "Hair/Front", "Hair/FrontPanel/Cut", "Hair/LeftEar", "Hair/EarPanel/Cut", "Hair/Back",
                     "Hair/BackPanel/Cut", "RemoveRing", "RemoveNecklace", "TuckBelt", "BadgeLeft"));
+            Assert.Contains("\"answer\":\"额前长发：保留/两耳长发：保留/后部长发：保留/戒指：摘下/项链：摘下/皮带：内藏/胸牌：左侧佩戴\",\"score\":\"0.5\"",
+                Submit(33, "JewelryTaskForm", "RemoveRing", "RemoveNecklace", "TuckBelt", "BadgeLeft"));
+        }
 
         [Fact]
         public void ToolUseScoresGripAndDirectionAndSaysWhatWasNotChosen()

@@ -15,11 +15,12 @@ namespace RepairMachine.Tests
         [Fact]
         public void PresenceAndRecordingGoOutWhileTheExamRuns()
         {
-            var (_, srv) = server.Run(ExamServer.Login("task53").Concat(new[] { "wait 72", "quit" }));
+            var (host, srv) = server.Run(ExamServer.Login("task53").Concat(new[] { "wait 72", "quit" }));
             Assert.Contains("WS {\"state\":\"2\",\"id\":\"1053\",\"idNumber\":\"110101200001010011\",\"exNumber\":\"20240053\",\"name\":\"张三\"", srv);
             Assert.Equal(14, Count(srv, "WS {\"state\":\"4\"}"));
             Assert.Matches(@"UPLOAD 20240053/20240053-[-\d]+\.testlog \d+ bytes", srv);
             Assert.Equal(1, Count(srv, "UPLOAD"));
+            Assert.Contains("发送了视频", host);
         }
 
         [Fact]

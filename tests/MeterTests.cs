@@ -60,10 +60,11 @@ namespace RepairMachine.Tests
                 "click @Cut1/Disconnected", "click @Cut1/Sure", "click @Cut2/Disconnected", "click @Cut2/Sure" }
                 .Concat(Range("Check/", "Ω")).Concat(Drags("Check/", "RedProbe", "ModuleSignal", "BlackProbe", "SensorSignal")).ToArray()));
 
+        /// <summary>CH2's red probe, sent back from the taken CAN_H, leaves CH1's red probe counted there.</summary>
         [Fact]
         public void CanLineVoltageScoresDeviceProbesAndSettings() =>
             Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15", server.Scores(21, Oscilloscope,
-                Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground", "CH2Black", "Ground"))));
+                Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground", "CH2Black", "Ground"))));
 
         // ---- shared rules ----
 
@@ -73,16 +74,23 @@ namespace RepairMachine.Tests
             Assert.Equal("0.5 0.5", server.Scores(36, "MultimeterCalibrationTaskForm",
                 Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).ToArray()));
 
-        /// <summary>One black probe grounded earns one ground line; a range changed away from the right one loses its score.</summary>
+        /// <summary>One black probe grounded (twice) earns one ground line; a range changed away from the right one loses its score.</summary>
         [Fact]
         public void OscilloscopeScoresEachGroundAndTheLastVoltsSetting() =>
             Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0 0 0.15", server.Scores(21, Oscilloscope,
-                Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground"))
+                Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground", "CH1Black", "Ground"))
                 .Concat(new[] { "click @Probe/Volts", "click @Probe/Volts/Dropdown List/Item 6: 2V" }).ToArray()));
 
-        /// <summary>The L_ multimeter's form: its self-check scores as its sibling's, a lead refused by a taken jack first.</summary>
+        /// <summary>The L_ multimeter's form: its self-check scores as its sibling's, a lead refused by a taken jack first;
+        /// the display goes back to 0 when the red probe leaves the battery.</summary>
         [Fact]
-        public void LMultimeterSelfCheckScoresOhmRangeAndJoinedTips() =>
-            Assert.Equal("0.5 0.5", server.Scores(55, "DynamicCheck", Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).Concat(Battery).ToArray()));
+        public void LMultimeterSelfCheckScoresOhmRangeAndJoinedTips()
+        {
+            var (host, srv) = server.Run(ExamServer.Login("task55").Append("worldclick TaskTrigger").Concat(Drags("", "RedLead", "VΩ", "BlackLead", "VΩ")
+                .Concat(Calibrate()).Concat(Battery).Concat(Drags("", "RedProbe", "Multimeter"))
+                .Concat(new[] { "show @Multimeter/Value", "click @SubBtn", "wait 1", "quit" }).Select(c => c.Replace("@", "DynamicCheck/"))));
+            Assert.Equal("0.5 0.5", ExamServer.Scores(srv));
+            Assert.Contains("> show DynamicCheck/Multimeter/Value\nValue [\"0\"]", host);
+        }
     }
 }

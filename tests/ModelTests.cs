@@ -13,8 +13,9 @@ namespace RepairMachine.Tests
             server.Run(ExamServer.Login("task" + task).Concat(new[] { "worldclick TaskTrigger", "wait 0.1" }).Concat(steps)
                 .Concat(new[] { "wait 1", "quit" })).server;
 
+        /// <summary>A cover tried before the hood opens (its panel still hidden), then each cover with the hood and then the door open.</summary>
         static string[] Covers(string f, string[] outside, string[] inside) =>
-            new[] { $"click {f}/QuestionBtns/Hood", "wait 1.2" }.Concat(outside.Select(c => $"click {f}/Outside/{c}"))
+            new[] { $"click {f}/Outside/Grille", $"click {f}/QuestionBtns/Hood", "wait 1.2" }.Concat(outside.Select(c => $"click {f}/Outside/{c}"))
                 .Concat(new[] { $"click {f}/Reset", "wait 1.2", $"click {f}/QuestionBtns/CarDoor", "wait 1.2" })
                 .Concat(inside.Select(c => $"click {f}/Inside/{c}")).Append($"click {f}/SubBtn").ToArray();
 

@@ -58,7 +58,8 @@ namespace RepairMachine.Tests
 
         [Fact]
         public void VisionCheckScoresEachCommandAndTheJudgement() => Assert.Equal("0.2 0.1 0.1 0.1 0.3 0.2", ExamServer.Scores(Submit(27,
-            "FunctionalVerificationForm", "TerminalBtn", "ExploreBtn", "type FunctionalVerificationForm/Terminal/Input1 roscore", "wait 2.5",
+            "FunctionalVerificationForm", "TerminalBtn", "ExploreBtn", "type FunctionalVerificationForm/Terminal/Input1 rocore", // a wrong line first
+            "type FunctionalVerificationForm/Terminal/Input1 roscore", "wait 2.5",
             "TerminalBtn", "Explore/Copy1", "Terminal", "Menu/Paste", "key Return", "wait 2.5",
             "Explore/Copy2", "Terminal", "hold LeftControl", "key V", "up LeftControl", "key Return", "wait 2.5",
             "Explore/Copy3", "Terminal", "Menu/Paste", "key Return", "wait 2.5",

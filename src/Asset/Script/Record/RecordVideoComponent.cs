@@ -61,6 +61,9 @@ namespace RepairMachine
 
             path = GetCurrentVideoFolderPath();
 
+            GameEntry.Event.Subscribe(WebRequestFailureEventArgs.EventId, OnWebRequestFailure);
+            GameEntry.Event.Subscribe(WebRequestSuccessEventArgs.EventId, OnWebRequestSuccess);
+
             Observable.Interval(TimeSpan.FromSeconds(11)).Where(_ =>
             {
                 return videoInfos.Count > 0;

@@ -31,7 +31,7 @@ namespace RepairMachine
 
         void Init()
         {
-            carInsideBtns = carInsideParent.GetComponentsInChildren<Button>();
+            carInsideBtns = carInsideParent.GetComponentsInChildren<Button>(true);
             for (int i = 0; i < carInsideBtns.Length; i++)
             {
                 int temp = i;
@@ -40,7 +40,7 @@ namespace RepairMachine
                     carController.SetInsideCarObj(temp);
                 });
             }
-            carOutsideBtns = carOutsideParent.GetComponentsInChildren<Button>();
+            carOutsideBtns = carOutsideParent.GetComponentsInChildren<Button>(true);
             for (int i = 0; i < carOutsideBtns.Length; i++)
             {
                 int temp = i;

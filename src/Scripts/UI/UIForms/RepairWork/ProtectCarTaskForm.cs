@@ -30,7 +30,7 @@ namespace RepairMachine
         void Init()
         {
             //车内三按钮
-            carInsideBtns = carInsideParent.GetComponentsInChildren<Button>();
+            carInsideBtns = carInsideParent.GetComponentsInChildren<Button>(true);
             for (int i = 0; i < carInsideBtns.Length; i++)
             {
                 int temp = i;
@@ -39,7 +39,7 @@ namespace RepairMachine
                 });
             }
             //车外三按钮
-            carOutsideBtns = carOutsideParent.GetComponentsInChildren<Button>();
+            carOutsideBtns = carOutsideParent.GetComponentsInChildren<Button>(true);
             for (int i = 0; i < carOutsideBtns.Length; i++)
             {
                 int temp = i;

@@ -35,6 +35,19 @@ namespace RepairMachine
 
         public void ResetState()
         {
+            switch (dorperType)
+            {
+                case DorperType.CAN_H:
+                    dynamiccheck.CAN_H = -1;
+                    break;
+                case DorperType.CAN_L:
+                    dynamiccheck.CAN_L = -1;
+                    break;
+                case DorperType.Negetive:
+                    dynamiccheck.negative = dynamiccheck.negative == 3 ? 2 : -1;
+                    break;
+            }
+            dynamiccheck.Jugement();
         }
 
         //当零件放到插槽中
@@ -49,6 +62,7 @@ namespace RepairMachine
             if (contents.Count >= limitCount)
             {
                 drager.transform.position = drager.original;
+                drager.droperCan = null;
                 return;
             }
             

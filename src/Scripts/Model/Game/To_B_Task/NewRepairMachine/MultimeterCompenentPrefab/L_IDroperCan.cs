@@ -52,6 +52,7 @@ namespace RepairMachine
                 default:
                     break;
             }
+            dynamiccheck.Jugement();
         }
 
         public void Judgment(DragerType dragerType, L_IDrager drager)
