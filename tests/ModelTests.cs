@@ -13,8 +13,9 @@ namespace RepairMachine.Tests
             server.Run(ExamServer.Login("task" + task).Concat(new[] { "worldclick TaskTrigger", "wait 0.1" }).Concat(steps)
                 .Concat(new[] { "wait 1", "quit" })).server;
 
+        /// <summary>A cover tried before the hood opens (its panel still hidden), then each cover with the hood and then the door open.</summary>
         internal static string[] Covers(string f, string[] outside, string[] inside) =>
-            new[] { $"click {f}/QuestionBtns/Hood", "wait 1.2" }.Concat(outside.Select(c => $"click {f}/Outside/{c}"))
+            new[] { $"click {f}/Outside/Grille", $"click {f}/QuestionBtns/Hood", "wait 1.2" }.Concat(outside.Select(c => $"click {f}/Outside/{c}"))
                 .Concat(new[] { $"click {f}/Reset", "wait 1.2", $"click {f}/QuestionBtns/CarDoor", "wait 1.2" })
                 .Concat(inside.Select(c => $"click {f}/Inside/{c}")).Append($"click {f}/SubBtn").ToArray();
 
@@ -72,7 +73,7 @@ namespace RepairMachine.Tests
                 _ => VehicleTests.Drive.Concat(VehicleTests.LaneKeepOn).Concat(VehicleTests.HandsOff)
                     .Concat(task == 24 ? new[] { "click @result/Normal", "click @result/Enter" } : new string[0]).ToArray(),
             };
-            var first = steps.Take(task == 37 ? 5 : task == 39 || task == 50 ? 2 : 0);
+            var first = steps.Take(task == 37 ? 5 : task == 39 || task == 50 ? 3 : 0);
             Assert.Equal(scores, server.Scores(task, form, first.Prepend("wait 0.1")
                 .Concat(new[] { "click @ExitBtn", "wait 0.5", "worldclick TaskTrigger", "wait 0.1" }).Concat(steps).ToArray()));
         }
