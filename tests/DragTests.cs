@@ -9,13 +9,6 @@ namespace RepairMachine.Tests
         readonly ExamServer server;
         public DragTests(ExamServer server) { this.server = server; }
 
-        /// <summary>Logs in as task<id>, opens the task at its marker, types the commands ("@" = the form's path), then the last
-        /// commands (submit by default); what the host and the server printed.</summary>
-        (string host, string server) Run(int task, string form, string[] commands, params string[] last) =>
-            server.Run(ExamServer.Login("task" + task).Append("worldclick TaskTrigger")
-                .Concat(commands.Concat(last.Length > 0 ? last : new[] { "click @SubBtn" }).Select(c => c.Replace("@", form + "/")))
-                .Concat(new[] { "wait 1", "show", "quit" }));
-
         /// <summary>Drags from the first path of each pair to the second.</summary>
         static string[] Drags(params string[] pairs) =>
             Enumerable.Range(0, pairs.Length / 2).Select(i => $"drag @{pairs[2 * i]} @{pairs[2 * i + 1]}").ToArray();
@@ -96,7 +89,8 @@ namespace RepairMachine.Tests
         [Fact]
         public void ExitClosesWithoutSubmitting()
         {
-            var (host, srv) = Run(31, "InstallationStepsTaskForm", Install("1234"), "click @ExitBtn");
+            var (host, srv) = server.Run(ExamServer.Login("task31").Append("worldclick TaskTrigger")
+                .Concat(Install("1234").Append("click @ExitBtn").Select(c => c.Replace("@", "InstallationStepsTaskForm/"))).Concat(new[] { "wait 1", "show", "quit" }));
             Assert.DoesNotContain("SCORE", srv);
             Assert.DoesNotContain("InstallationStepsTaskForm", host.Substring(host.LastIndexOf("> show")));
         }

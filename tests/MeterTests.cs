@@ -33,9 +33,11 @@ namespace RepairMachine.Tests
             Assert.Equal("0.1 0.3 0.2 0.4", server.Scores(11, "BatteryvoltagecheckForm",
                 Calibrate().Concat(new[] { "wait 1.5", "click @Task/Choice/Normal", "click @Task/Sure" }).Concat(Battery).ToArray()));
 
+        /// <summary>A jack that is taken sends the part back and keeps what is in it (the black lead tried on VΩ first).</summary>
         [Fact]
         public void MultimeterSelfCheckScoresOhmRangeAndJoinedTips() =>
-            Assert.Equal("0.5 0.5", server.Scores(36, "MultimeterCalibrationTaskForm", Calibrate().Concat(Battery).ToArray()));
+            Assert.Equal("0.5 0.5", server.Scores(36, "MultimeterCalibrationTaskForm",
+                Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).Concat(Battery).ToArray()));
 
         [Fact]
         public void CanTerminalResistanceScoresEveryStep() =>
@@ -67,12 +69,6 @@ namespace RepairMachine.Tests
                 Scope(Drags("Probe/", "CH1Red", "CAN_H", "CH2Red", "CAN_H", "CH2Red", "CAN_L", "CH1Black", "Ground", "CH2Black", "Ground"))));
 
         // ---- shared rules ----
-
-        /// <summary>A jack that is taken sends the part back and keeps what is in it (the black lead tried on VΩ first).</summary>
-        [Fact]
-        public void TakenJackKeepsItsLead() =>
-            Assert.Equal("0.5 0.5", server.Scores(36, "MultimeterCalibrationTaskForm",
-                Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).ToArray()));
 
         /// <summary>One black probe grounded (twice) earns one ground line; a range changed away from the right one loses its score.</summary>
         [Fact]

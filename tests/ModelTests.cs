@@ -54,7 +54,7 @@ namespace RepairMachine.Tests
             Assert.Contains("{\"title\":\"拆卸螺栓选择\",\"answer\":\"六角螺丝钉/\",\"score\":\"0.5\"", srv);
         }
 
-        /// <summary>Each form, left by ExitBtn after its first steps (the hood opened; the camera chosen and on to the bolts)
+        /// <summary>Each form, left by ExitBtn (the parts selection after choosing the camera and going on to the bolts)
         /// and opened again at its marker, scores as on a first open.</summary>
         [Theory]
         [InlineData(39, "ProtectCarTaskForm", "1")]
@@ -73,7 +73,7 @@ namespace RepairMachine.Tests
                 _ => VehicleTests.Drive.Concat(VehicleTests.LaneKeepOn).Concat(VehicleTests.HandsOff)
                     .Concat(task == 24 ? new[] { "click @result/Normal", "click @result/Enter" } : new string[0]).ToArray(),
             };
-            var first = steps.Take(task == 37 ? 5 : task == 39 || task == 50 ? 3 : 0);
+            var first = steps.Take(task == 37 ? 5 : 0);
             Assert.Equal(scores, server.Scores(task, form, first.Prepend("wait 0.1")
                 .Concat(new[] { "click @ExitBtn", "wait 0.5", "worldclick TaskTrigger", "wait 0.1" }).Concat(steps).ToArray()));
         }

@@ -59,6 +59,8 @@ namespace RepairMachine.Tests
 
         public ExamServer()
         {
+            // the server's and the program's output are read on pool threads while a test blocks one: none may wait for a thread
+            ThreadPool.SetMinThreads(16, 16);
             process = Start(Bin("stubs/ExamServer", "ExamServer.dll"));
             process.OutputDataReceived += (_, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
             process.BeginOutputReadLine();
