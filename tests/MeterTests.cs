@@ -82,9 +82,8 @@ namespace RepairMachine.Tests
         [Fact]
         public void LMultimeterSelfCheckScoresOhmRangeAndJoinedTips()
         {
-            var (host, srv) = server.Run(ExamServer.Login("task55").Append("worldclick TaskTrigger").Concat(Drags("", "RedLead", "VΩ", "BlackLead", "VΩ")
-                .Concat(Calibrate()).Concat(Battery).Concat(Drags("", "RedProbe", "Multimeter"))
-                .Concat(new[] { "show @Multimeter/Value", "click @SubBtn", "wait 1", "quit" }).Select(c => c.Replace("@", "DynamicCheck/"))));
+            var (host, srv) = server.Submit(55, "DynamicCheck", Drags("", "RedLead", "VΩ", "BlackLead", "VΩ")
+                .Concat(Calibrate()).Concat(Battery).Concat(Drags("", "RedProbe", "Multimeter")).Append("show @Multimeter/Value").ToArray());
             Assert.Equal("0.5 0.5", ExamServer.Scores(srv));
             Assert.Contains("> show DynamicCheck/Multimeter/Value\nValue [\"0\"]", host);
         }

@@ -86,10 +86,13 @@ namespace RepairMachine.Tests
         }
 
         /// <summary>Logs in as task<id>, opens the task at its marker, types the commands ("@" = the form's path), submits;
-        /// the scores of the SCORE line.</summary>
-        public string Scores(int task, string form, params string[] commands) =>
-            Scores(Run(Login("task" + task).Append("worldclick TaskTrigger")
-                .Concat(commands.Select(c => c.Replace("@", form + "/"))).Concat(new[] { $"click {form}/SubBtn", "wait 1", "quit" })).server);
+        /// what the program and the server printed.</summary>
+        public (string host, string server) Submit(int task, string form, params string[] commands) =>
+            Run(Login("task" + task).Append("worldclick TaskTrigger")
+                .Concat(commands.Select(c => c.Replace("@", form + "/"))).Concat(new[] { $"click {form}/SubBtn", "wait 1", "quit" }));
+
+        /// <summary>As Submit; the scores of the SCORE line.</summary>
+        public string Scores(int task, string form, params string[] commands) => Scores(Submit(task, form, commands).server);
 
         /// <summary>The scores of the one SCORE line that the server printed, in order.</summary>
         public static string Scores(string srv) => string.Join(" ", Regex.Matches(srv.Split('\n').Single(l => l.StartsWith("SCORE ")),
