@@ -65,7 +65,8 @@ namespace RepairMachine.Tests
         public void VehicleLocationScoresBothLines() =>
             Assert.Equal("0.5 0.5", server.Scores(52, "VehicleLocationTaskForm", Drags("RightQuestion/BG/CarImage", "RightQuestion/BG/Cross")));
 
-        /// <summary>Ordering: either of the two right installation orders; per-slot marks in the fault tree.</summary>
+        /// <summary>Ordering: either of the two right installation orders; per-slot marks in the fault tree, which stays on its first tree
+        /// until that is full.</summary>
         [Fact]
         public void OrderingRules()
         {
@@ -74,9 +75,12 @@ namespace RepairMachine.Tests
             Assert.Equal("0.25 0.5", server.Scores(26, "FaulttreeForm", Drags("Options1/O4", "Tree1/G1", "Options1/O2", "Tree1/G2", "Options1/O1", "Tree1/G3",
                 "Options1/O3", "Tree1/G4").Append("click @Next").Concat(Drags("Options2/O3", "Tree2/G1", "Options2/O2", "Tree2/G2",
                 "Options2/O4", "Tree2/G3", "Options2/O1", "Tree2/G4")).ToArray()));
+            Assert.Equal("0.5 0.5", server.Scores(26, "FaulttreeForm", Drags("Options1/O2", "Tree1/G1", "Options1/O4", "Tree1/G2", "Options1/O1", "Tree1/G3")
+                .Append("click @Next").Concat(Drags("Options1/O3", "Tree1/G4")).Append("click @Next").Concat(Drags("Options2/O3", "Tree2/G1",
+                "Options2/O2", "Tree2/G2", "Options2/O4", "Tree2/G3", "Options2/O1", "Tree2/G4")).ToArray()));
         }
 
-        /// <summary>Placement: wrong places and actions lose their share; a full answer slot takes no more; no bonus after 30 s.</summary>
+        /// <summary>Placement: wrong places and actions lose their share; a full answer slot takes no more; no bonus after 30 s, counted from the last opening.</summary>
         [Fact]
         public void PlacementRules()
         {
@@ -84,6 +88,8 @@ namespace RepairMachine.Tests
                 "Goods/零件车", "Places/ToolCart", "Goods/灭火器", "Places/Extinguisher").Concat(Clutter("SortOut", "Clean", "SortOut", "Clean", "Keep")).ToArray()));
             Assert.Equal("0.4", server.Scores(51, "VehicleConsultationTaskForm", Enumerable.Repeat("drag @Items/Item(Clone) @Answer", 6).ToArray()));
             Assert.Equal("0.9", server.Scores(48, "ToolHomingTaskForm", ToolsHome.Prepend("wait 31").ToArray()));
+            Assert.Equal("1", server.Scores(48, "ToolHomingTaskForm", new[] { "wait 31", "click @ExitBtn", "wait 0.5", "worldclick TaskTrigger" }
+                .Concat(ToolsHome).ToArray()));
         }
 
         [Fact]

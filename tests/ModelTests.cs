@@ -54,12 +54,13 @@ namespace RepairMachine.Tests
             Assert.Contains("{\"title\":\"拆卸螺栓选择\",\"answer\":\"六角螺丝钉/\",\"score\":\"0.5\"", srv);
         }
 
-        /// <summary>Each form, left by ExitBtn (the parts selection after choosing the camera and going on to the bolts)
-        /// and opened again at its marker, scores as on a first open.</summary>
+        /// <summary>Each form, left by ExitBtn (the parts selection after choosing the camera and going on to the bolts, the positioning
+        /// after choosing the camera) and opened again at its marker, scores as on a first open.</summary>
         [Theory]
         [InlineData(39, "ProtectCarTaskForm", "1")]
         [InlineData(50, "UnProtectCarTaskForm", "1")]
         [InlineData(37, "PartsSelectionTaskForm", "0.5 0.5")]
+        [InlineData(19, "ComponentpositioningChangeForm", "1")]
         [InlineData(44, "StraightLineAbilityTestForm", "0.15 0.15 0.25 0.25 0.2")]
         [InlineData(23, "DynamiccheckForm", "0.2 0.4 0.4")]
         [InlineData(24, "DynamiccheckResultForm", "0.2 0.2 0.3 0.1")]
@@ -69,11 +70,12 @@ namespace RepairMachine.Tests
             {
                 39 or 50 => Covers(form, Outside, Inside).SkipLast(1).ToArray(),
                 37 => PartsSelection,
+                19 => new[] { "worldclick PartsSelectionTaskModel/Model/单目摄像头", "click @ShowCar" },
                 44 => VehicleTests.Acc(18), // the road shown again draws the front car anew (8.87 km/h with the seed): 9 km/h is right
                 _ => VehicleTests.Drive.Concat(VehicleTests.LaneKeepOn).Concat(VehicleTests.HandsOff)
                     .Concat(task == 24 ? new[] { "click @result/Normal", "click @result/Enter" } : new string[0]).ToArray(),
             };
-            var first = steps.Take(task == 37 ? 5 : 0);
+            var first = steps.Take(task switch { 37 => 5, 19 => 2, _ => 0 });
             Assert.Equal(scores, server.Scores(task, form, first.Prepend("wait 0.1")
                 .Concat(new[] { "click @ExitBtn", "wait 0.5", "worldclick TaskTrigger", "wait 0.1" }).Concat(steps).ToArray()));
         }

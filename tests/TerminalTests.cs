@@ -66,6 +66,11 @@ namespace RepairMachine.Tests
             "TerminalBtn", "Explore/Copy5", "Terminal", "Menu/Paste", "key Return", "wait 4.5", "Result/Normal", "Result/Sure")));
 
         [Fact]
+        public void VisionCheckScoresTheLastJudgement() => Assert.Equal("0 0 0 0 0.3 0", ExamServer.Scores(Submit(27, "FunctionalVerificationForm",
+            "TerminalBtn", "type FunctionalVerificationForm/Terminal/Input1 rqt_image_view", "wait 4.5", "Result/Normal", "Result/Sure",
+            "Result/Abnormal", "Result/Sure")));
+
+        [Fact]
         public void TerminalChecksCommandsAndPasswordPastesAndRecycles()
         {
             const string F = "StartCANAndSendProgramForm", P = F + "/Linux/CommandPanel/ScrollView/Viewport/Content", C = F + "/Linux/terminal/ScrollView/Viewport/Content";

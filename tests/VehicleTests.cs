@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace RepairMachine.Tests
@@ -44,6 +45,16 @@ namespace RepairMachine.Tests
         [Fact]
         public void AccStraightLineScoresSetupAndTheSeededScenario() =>
             Assert.Equal("0.15 0.15 0.25 0.25 0.2", server.Scores(44, "StraightLineAbilityTestForm", Acc(11)));
+
+        /// <summary>Once the cars come close, the rear car slows by one step a frame.</summary>
+        [Fact]
+        public void AccRearCarSlowsOneStepAFrame()
+        {
+            var host = server.Run(ExamServer.Login("task44").Append("worldclick TaskTrigger").Concat(Acc(11).TakeWhile(c => c != "wait 30")
+                .Concat(new[] { "wait 12.5", "show @BehindSpeed", "show @BehindSpeed", "show @BehindSpeed" })
+                .Select(c => c.Replace("@", "StraightLineAbilityTestForm/"))).Append("quit")).host;
+            Assert.Equal("5.45 5.40 5.35", string.Join(" ", Regex.Matches(host, "后车车速：([0-9.]+)").Select(m => m.Groups[1].Value)));
+        }
 
         [Fact]
         public void SeatScoresIgnitionAdjustingAndThreeSecondHolds() =>

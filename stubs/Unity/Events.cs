@@ -31,6 +31,7 @@ namespace UnityEngine.Events
         readonly List<TAction> listeners = new List<TAction>();
         public void AddListener(TAction call) { if (call != null) listeners.Add(call); }
         public void RemoveListener(TAction call) => listeners.Remove(call);
+        public void RemoveAllListeners() => listeners.Clear();
         protected TAction[] Snapshot() => listeners.ToArray();
     }
 

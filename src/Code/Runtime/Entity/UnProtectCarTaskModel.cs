@@ -104,6 +104,7 @@ namespace RepairMachine
             resetSequence.AppendCallback(() => resetEvent.OnNext(true));
             resetSequence.Append(Model.DOLocalRotate(Vector3.zero, 1));
             resetSequence.Join(carDoorTf.DOLocalRotate(Vector3.zero, 1));
+            resetSequence.Join(hoodTf.DOLocalRotate(Vector3.zero, 1));
             resetSequence.AppendCallback(() => resetEvent.OnNext(false));
             resetSequence.SetEase(Ease.Linear);
 
@@ -155,6 +156,7 @@ namespace RepairMachine
 
         public float GetScore()
         {
+            score = 0;
             for (int i = 0; i < carInsideObjs.Count; i++)
             {
                 if (carInsideObjs[i].activeSelf == false)

@@ -122,6 +122,7 @@ namespace RepairMachine
             base.OnClose(isShutdown, userData);
             GameEntry.Entity.HideEntity(eneityId);
             carController = null;
+            carDoorBtn.onClick.RemoveAllListeners();
             GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
         }
 

@@ -173,6 +173,10 @@ namespace RepairMachine
         /// 用于评分的属性
         /// </summary>
         private float score5;
+        /// <summary>
+        /// 两车距离过近时后车逐帧减速的订阅
+        /// </summary>
+        private System.IDisposable slowDown;
 
         protected override void OnOpen(object userData)
         {
@@ -296,8 +300,8 @@ namespace RepairMachine
             {
                 GameEntry.Entity.HideEntity(entityId);
                 straightLineAbilityTest_Road = null;
-                GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
             }
+            GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
         }
 
         /// <summary>
@@ -456,7 +460,7 @@ namespace RepairMachine
                         {
                             if (value <= 3)
                             {
-                                Observable.EveryUpdate().Where(_ => behindSpeed.Value > frontSpeed.Value).Subscribe((a) =>
+                                slowDown ??= Observable.EveryUpdate().Where(_ => behindSpeed.Value > frontSpeed.Value).Subscribe((a) =>
                                 {
                                     behindSpeed.Value -= 0.05f;
                                     straightLineAbilityTest_Road.street.speed = behindSpeed.Value * 5;

@@ -5,6 +5,7 @@ using RepairMachine;
 using System;
 using System.Collections.Generic;
 using UniRx;
+using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.Rendering;
@@ -186,7 +187,7 @@ namespace RepairMachine
                 clipboard.CopyIn("rqt_image_view");
                 currentCommond = 4;
             });
-            Observable.EveryUpdate().Where(_ => Input.GetKey(KeyCode.LeftControl) && UnityEngine.Input.GetKeyDown(KeyCode.V)).Subscribe(_ =>
+            this.UpdateAsObservable().Where(_ => Input.GetKey(KeyCode.LeftControl) && UnityEngine.Input.GetKeyDown(KeyCode.V)).Subscribe(_ =>
             {
                 if (clipboard.state)
                 {
@@ -335,6 +336,7 @@ namespace RepairMachine
            
             resultBtn.OnClickAsObservable().Subscribe(_ =>
             {
+                score6 = 0;
                 if (result.GetComponentInChildren<ToggleGroupSelected>().toggleIndex.Value == 0)
                 {
                     score6 = 0.2f;

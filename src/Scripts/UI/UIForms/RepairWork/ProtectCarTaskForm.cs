@@ -114,6 +114,7 @@ namespace RepairMachine
             base.OnClose(isShutdown, userData);
             GameEntry.Entity.HideEntity(entityId);
             carController = null;
+            carDoorBtn.onClick.RemoveAllListeners();
             GameEntry.Event.Unsubscribe(UnityGameFramework.Runtime.ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
 
         }

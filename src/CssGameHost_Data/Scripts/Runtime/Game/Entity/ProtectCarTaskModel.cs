@@ -104,6 +104,7 @@ namespace RepairMachine
             });
             resetSequence.Append(Model.DOLocalRotate(Vector3.zero, 1));
             resetSequence.Join(carDoorTf.DOLocalRotate(Vector3.zero, 1));
+            resetSequence.Join(hoodTf.DOLocalRotate(Vector3.zero, 1));
             resetSequence.AppendCallback(() => {
                 resetEvent.OnNext(false);
             });

@@ -88,6 +88,7 @@ namespace RepairMachine
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
+            selectedNames.Clear();
             GameEntry.Event.Subscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
             eneityId = EntityExtension.GenerateSerialId(GameEntry.Entity);
             GameEntry.Entity.ShowTaskFormEntity<PartsSelectionTaskModel>(new TaskFormData(eneityId,
@@ -123,6 +124,8 @@ namespace RepairMachine
 
         private void GetAnswer()
         {
+            answer = null;
+            score = 0;
             foreach (var name in selectedNames)
             {
                 answer += name + "/";

@@ -19,6 +19,7 @@ namespace RepairMachine
 
         protected override System.Collections.Generic.List<QuestionAnswerInfo> SubQuestion()
         {
+            score = 0;
             if (groupSelected.toggleIndex.Value == 2)
             {
                 score = 1;

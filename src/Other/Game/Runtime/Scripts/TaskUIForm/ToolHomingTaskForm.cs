@@ -16,16 +16,16 @@ namespace RepairMachine
         protected override void OnInit(object userData)
         {
             base.OnInit(userData);
-            time = 0;
-            disposable.Disposable = Observable.Interval(TimeSpan.FromSeconds(1)).Subscribe(_=>
-            {
-                time++;
-            }).AddTo(this);
         }
 
         protected override void OnOpen(object userData)
         {
             base.OnOpen(userData);
+            time = 0;
+            disposable.Disposable = Observable.Interval(TimeSpan.FromSeconds(1)).Subscribe(_=>
+            {
+                time++;
+            }).AddTo(this);
             toolBoxPanel.SetDelName(new string[] { "棘轮扳手", "六角套筒", "转向接杆"});
         }
 

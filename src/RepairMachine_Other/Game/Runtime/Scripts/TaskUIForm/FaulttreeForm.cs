@@ -32,6 +32,7 @@ namespace RepairMachine
                     if (grids1[i].transform.childCount == 0)
                     {
                         tip.SetActive(true);
+                        return;
                     }
                 }
                 for (int i = 0; i < grids1.Length; i++)
