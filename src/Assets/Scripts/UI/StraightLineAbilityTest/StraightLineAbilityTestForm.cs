@@ -302,6 +302,8 @@ namespace RepairMachine
                 straightLineAbilityTest_Road = null;
             }
             GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
+            slowDown?.Dispose();
+            slowDown = null;
         }
 
         /// <summary>
