@@ -39,6 +39,13 @@ namespace RepairMachine.Tests
             Assert.Equal("0.5 0.5", server.Scores(36, "MultimeterCalibrationTaskForm",
                 Drags("", "RedLead", "VΩ", "BlackLead", "VΩ").Concat(Calibrate()).Concat(Battery).ToArray()));
 
+        /// <summary>The black lead tried on the negative post and put back in COM leaves the red probe counted on the positive one.</summary>
+        [Fact]
+        public void MultimeterReadsTheBatteryAfterALeadTriedOnTheNegativePost() =>
+            Assert.Contains("> show MultimeterCalibrationTaskForm/Multimeter/Value\nValue [\"13.7\"]", server.Submit(36, "MultimeterCalibrationTaskForm",
+                Drags("", "RedLead", "VΩ", "BlackLead", "COM", "RedProbe", "Positive", "BlackLead", "Negative", "BlackLead", "COM", "BlackProbe", "Negative")
+                .Concat(Range("", "20V")).Append("show @Multimeter/Value").ToArray()).host);
+
         [Fact]
         public void CanTerminalResistanceScoresEveryStep() =>
             Assert.Equal("0.1 0.1 0.1 0.1 0.1 0.1 0.15 0.15 0.1", server.Scores(22, "DetectionofCANbusterminalresistanceForm",

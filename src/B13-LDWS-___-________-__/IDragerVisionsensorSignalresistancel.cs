@@ -36,9 +36,9 @@ namespace RepairMachine
         public virtual void Init()
         {
 
-            //点击
+            //开始拖动
             EventTrigger.Entry entry1 = new EventTrigger.Entry();
-            entry1.eventID = EventTriggerType.PointerDown;
+            entry1.eventID = EventTriggerType.BeginDrag;
             entry1.callback.AddListener((eventdata) =>
             {
                 PointerEventData data = eventdata as PointerEventData;

@@ -306,6 +306,10 @@ namespace RepairMachine
         public void ReSetLinux(int[] correctIds)
         {
             reset = true;
+            if (commandindex >= correctCommandIds.Length)
+            {
+                answerStream = new Subject<int>();
+            }
             commandindex = 0;
             while (objs.Count > 0)
             {

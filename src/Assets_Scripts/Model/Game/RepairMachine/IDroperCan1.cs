@@ -152,11 +152,11 @@ namespace RepairMachine
                     }
                     if (drager.dragerType == DragerType.knob1)
                     {
-                        dynamiccheck.positive = -1;
+                        dynamiccheck.negitive = -1;
                     }
                     if (drager.dragerType == DragerType.knob2)
                     {
-                        dynamiccheck.positive = -1;
+                        dynamiccheck.negitive = -1;
                     }
                     dynamiccheck.Jugement();
                     break;

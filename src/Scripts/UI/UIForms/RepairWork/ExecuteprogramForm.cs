@@ -129,7 +129,7 @@ namespace RepairMachine
 
             sizeSub_btn.OnClickAsObservable().Subscribe(_ =>
             {
-                if (xSize.text == null || ySize.text == null || square.text == null)
+                if (string.IsNullOrEmpty(xSize.text) || string.IsNullOrEmpty(ySize.text) || string.IsNullOrEmpty(square.text))
                 {
                     return;
                 }
@@ -159,7 +159,7 @@ namespace RepairMachine
                        termiinal.GetComponentInChildren<InputField>().text = clipboard.CopyOut();
                        commonding = true;
                    }
-               });
+               }).AddTo(this);
             //执行
             Observable.EveryUpdate().Where(_ => Input.GetKeyDown(KeyCode.Return)||Input.GetKeyDown(KeyCode.KeypadEnter))
                 .Do(_ => {
@@ -196,7 +196,7 @@ namespace RepairMachine
                     
                     commonding = false;
 
-                });
+                }).AddTo(this);
         }
 
        

@@ -170,7 +170,7 @@ namespace RepairMachine
                     multimeter.valueText.text = "0";
                 }
             }
-            else
+            else if (multimeter.module != MultimeterVisionsensor.Module.off)
             {
                 if (pen1 == 0 || pen2 == 0)
                 {

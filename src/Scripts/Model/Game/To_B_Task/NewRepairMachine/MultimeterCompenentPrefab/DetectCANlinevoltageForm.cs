@@ -101,20 +101,21 @@ namespace RepairMachine
 
             lockerBtn.OnClickAsObservable().Subscribe(_ =>
             {
+                score3 = 0;
                 switch (locker.toggleIndex.Value)
                 {
                     case 0:
-                        lockerState += "LOCK档";
+                        lockerState = "LOCK档";
                         break;
                     case 1:
-                        lockerState += "ACC档";
+                        lockerState = "ACC档";
                         break;
                     case 2:
-                        lockerState += "ON档";
+                        lockerState = "ON档";
                         score3 = 0.1f;
                         break;
                     case 3:
-                        lockerState += "START档";
+                        lockerState = "START档";
                         break;
                     default:
                         break;

@@ -30,10 +30,7 @@ namespace RepairMachine
             {
                str= selected.toggles[selected.toggleIndex.Value].GetComponentInChildren<Text>().text;
             }
-            if (selected.toggleIndex.Value == 2)
-            {
-                score = selected.toggleIndex.Value == 2 ? 0.5f : 0;
-            }
+            score = selected.toggleIndex.Value == 2 ? 0.5f : 0;
 
             List<QuestionAnswerInfo> questionAnsweres = new List<QuestionAnswerInfo>();
 
