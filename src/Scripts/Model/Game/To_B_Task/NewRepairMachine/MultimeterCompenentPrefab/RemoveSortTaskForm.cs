@@ -30,7 +30,11 @@ namespace RepairMachine
             {
                str= selected.toggles[selected.toggleIndex.Value].GetComponentInChildren<Text>().text;
             }
-            score = selected.toggleIndex.Value == 2 ? 0.5f : 0;
+            score = 0;
+            if (selected.toggleIndex.Value == 2)
+            {
+                score = selected.toggleIndex.Value == 2 ? 0.5f : 0;
+            }
 
             List<QuestionAnswerInfo> questionAnsweres = new List<QuestionAnswerInfo>();
 
