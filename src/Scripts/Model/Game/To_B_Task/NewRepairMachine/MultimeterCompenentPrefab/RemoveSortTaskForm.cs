@@ -30,6 +30,7 @@ namespace RepairMachine
             {
                str= selected.toggles[selected.toggleIndex.Value].GetComponentInChildren<Text>().text;
             }
+            score = 0;
             if (selected.toggleIndex.Value == 2)
             {
                 score = selected.toggleIndex.Value == 2 ? 0.5f : 0;
