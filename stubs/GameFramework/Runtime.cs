@@ -92,6 +92,8 @@ namespace UnityGameFramework.Runtime
                 throw new GameFrameworkException(Utility.Text.Format("Event '{0}' not exists specified handler.", id));
         }
 
+        public bool Check(int id, EventHandler<GameEventArgs> handler) => m_Handlers.TryGetValue(id, out var l) && l.Contains(handler);
+
         public void Fire(object sender, GameEventArgs e)
         {
             if (e == null) throw new GameFrameworkException("Event is invalid.");

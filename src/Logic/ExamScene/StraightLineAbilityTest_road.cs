@@ -35,7 +35,7 @@ namespace RepairMachine
                 frontCar.Translate(-Vector3.right* (frontSpeed.Value - behindSpeed.Value) * 0.3f * Time.deltaTime);
                 speedText.GetComponent<TextMesh>().text = behindSpeed.Value.ToString("00.0");
                 currentDistance.Value = Mathf.Abs(frontCar.localPosition.x - behindCar.localPosition.x);
-            });
+            }).AddTo(this);
 
             carsDistance.Subscribe(value =>
             {

@@ -91,11 +91,11 @@ namespace RepairMachine
                 downValue = Mathf.Clamp(downValue, 0f, 0.5f);
             });
 
-          
+            float startZ = calibration.localPosition.z;
             farNear.OnValueChangedAsObservable().Subscribe(a =>
             {
                 Vector3 targetPos = calibration.localPosition;
-                targetPos.z += (a-0.5f) * 0.1f;
+                targetPos.z = startZ + (a-0.5f) * 0.1f;
                 targetPos.z = Mathf.Clamp(targetPos.z, 0.03f, 0.11f);
                 calibration.localPosition = targetPos;
                 if (a >= 0.9f)

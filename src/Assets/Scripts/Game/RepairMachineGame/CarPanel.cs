@@ -118,11 +118,11 @@ namespace RepairMachine
 
                 modelController.answerStream.Where(a => answerDic.ContainsKey(a)).Subscribe(a => {
                     answerDic[a] = true;
-                }).AddTo(this);
+                }).AddTo(disposables);
 
                 chooseQue.toggleIndex.Where(a => a == modelController.randomNum).Subscribe(_ => {
                     answerDic["Choose"] = true;
-                }).AddTo(this);
+                }).AddTo(disposables);
             }
         }
 
@@ -137,8 +137,10 @@ namespace RepairMachine
             {
                 GameEntry.Entity.HideEntity(entityId);
                 modelController = null;
-                GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
             }
+            disposables.Clear();
+            if (GameEntry.Event.Check(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess))
+                GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
         }
     }
 }

@@ -47,11 +47,11 @@ namespace RepairMachine
 
         private void SetDragRange()
         {
-            minX = container.position.x - container.pivot.x * container.rect.width + rt.rect.width * rt.pivot.x;
-            maxX = container.position.x + (1 - container.pivot.x) * container.rect.width - rt.rect.width * (1- rt.pivot.x);
+            minX = container.position.x - container.pivot.x * container.rect.width * container.lossyScale.x + rt.rect.width * rt.pivot.x * rt.lossyScale.x;
+            maxX = container.position.x + (1 - container.pivot.x) * container.rect.width * container.lossyScale.x - rt.rect.width * (1- rt.pivot.x) * rt.lossyScale.x;
 
-            minY = container.position.y - container.pivot.y * container.rect.height + rt.rect.height * rt.pivot.y;
-            maxY = container.position.y + (1 - container.pivot.y) * container.rect.height - rt.rect.height * (1- rt.pivot.y);
+            minY = container.position.y - container.pivot.y * container.rect.height * container.lossyScale.y + rt.rect.height * rt.pivot.y * rt.lossyScale.y;
+            maxY = container.position.y + (1 - container.pivot.y) * container.rect.height * container.lossyScale.y - rt.rect.height * (1- rt.pivot.y) * rt.lossyScale.y;
         }
 
         private Vector3 DragRangeLimit(Vector3 pos)

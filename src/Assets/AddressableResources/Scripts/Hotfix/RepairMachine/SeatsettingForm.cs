@@ -89,7 +89,7 @@ namespace RepairMachine
                         chair.Translate(Vector3.up * 1f, Space.Self);
                     score2 = 0.2f;
                     seatAnswer1 = "高度已调节";
-                });
+                }).AddTo(this);
 
             Observable.EveryUpdate().Where(_ => down).Subscribe(down =>
                 {
@@ -97,7 +97,7 @@ namespace RepairMachine
                         chair.Translate(-Vector3.up * 1f, Space.Self);
                     score2 = 0.2f;
                     seatAnswer1 = "高度已调节";
-                });
+                }).AddTo(this);
 
             float angle = 0f;
             Observable.EveryUpdate().Where(_ => right).Subscribe(right =>
@@ -110,7 +110,7 @@ namespace RepairMachine
                 }
                 score2 = 0.2f;
                 seatAnswer2 = "靠背已调节";
-            });
+            }).AddTo(this);
 
             Observable.EveryUpdate().Where(_ => left).Subscribe(left =>
             {
@@ -122,7 +122,7 @@ namespace RepairMachine
                 }
                 score2 = 0.2f;
                 seatAnswer2 = "靠背已调节";
-            });
+            }).AddTo(this);
 
             float timer1 = 0f;
             bool timeOut1 = false;
@@ -147,14 +147,14 @@ namespace RepairMachine
                     setBtn.transform.Find("LED").GetComponent<UnityEngine.UI.Image>().color = Color.green;
                     score3 = 0.3f;
                 }
-                setbtnTime = timer1;
-            });
+                setbtnTime = Mathf.Max(setbtnTime, timer1);
+            }).AddTo(this);
 
             Observable.EveryUpdate().Where(_ => !set).Subscribe(_ =>
             {
                 timer1 = 0;
                 timeOut1 = false;
-            });
+            }).AddTo(this);
 
             float timer2 = 0f;
             bool timeOut2 = false;
@@ -208,14 +208,14 @@ namespace RepairMachine
                     });
                     score4 = 0.3f;
                 }
-                savePosbtnTime = timer2;
-            });
+                savePosbtnTime = Mathf.Max(savePosbtnTime, timer2);
+            }).AddTo(this);
 
             Observable.EveryUpdate().Where(_ => !num).Subscribe(_ =>
             {
                 timer2 = 0;
                 timeOut2 = false;
-            });
+            }).AddTo(this);
         }
         private System.Collections.IEnumerator NumCount()
         {
@@ -237,7 +237,7 @@ namespace RepairMachine
                         });
                         score4 = 0.3f;
                     }
-                    savePosbtnTime = timer;
+                    savePosbtnTime = Mathf.Max(savePosbtnTime, timer);
                 }
                 else
                 {

@@ -176,6 +176,7 @@ namespace RepairMachine
         /// </summary>
         private void GetAnswer()
         {
+            answer.Clear();
             answer.Append(GameFramework.Utility.Text.Format("传感器外观选择：{0}", cameraGroupSelected.toggleIndex.Value == 0 ? "外观无破损" : "外观有破损"));
             answer.Append(GameFramework.Utility.Text.Format("传感器线束外观选择:{0}", lineGroupSelected.toggleIndex.Value == 0 ? "/线束无断裂" : "/线束有断裂"));
         }

@@ -87,18 +87,18 @@ namespace RepairMachine
                 Dynamiccheck_Car = (DynamiccheckCar)args.Entity.Logic;
                 Dynamiccheck_Car.transform.Find("方向盘/双手").gameObject.SetActive(true);
                 dashboard = Dynamiccheck_Car.dashboard;
+                dashboard.speed.Subscribe((float a) =>
+                {
+                    if(a>=60 && acceleratorState==1)
+                    {
+                        score2 = 0.4f;
+                    }
+                    if (a >= 60 && lanekeepbuttonState == 0&&steeringwheelState ==1)
+                    {
+                        score3 = 0.4f;
+                    }
+                }).AddTo(this);
             }
-            dashboard.speed.Subscribe((float a) =>
-            {
-                if(a>=60 && acceleratorState==1)
-                {
-                    score2 = 0.4f;
-                }
-                if (a >= 60 && lanekeepbuttonState == 0&&steeringwheelState ==1)
-                {
-                    score3 = 0.4f;
-                }
-            }).AddTo(this);
         }
         protected override void OnClose(bool isShutdown, object userData)
         {

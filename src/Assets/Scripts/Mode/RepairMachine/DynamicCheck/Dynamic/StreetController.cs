@@ -42,17 +42,16 @@ namespace RepairMachine
                     {
                         streets[i].transform.localPosition = streets[i].transform.localPosition - new Vector3(32.4f,0,0);
                     }
-
-                    if (change && transform.localPosition.z <= 0.35f)
-                    {
-                        transform.Translate(Vector3.forward*Time.deltaTime*0.08f,Space.Self);
-                    }
-                    if(!change && transform.localPosition.z >= -0.52f)
-                    {
-                        transform.Translate(-Vector3.forward * Time.deltaTime * 0.03f, Space.Self);
-                    }
                 }
-               
+
+                if (change && transform.localPosition.z <= 0.35f)
+                {
+                    transform.Translate(Vector3.forward*Time.deltaTime*0.08f,Space.Self);
+                }
+                if(!change && transform.localPosition.z >= -0.52f)
+                {
+                    transform.Translate(-Vector3.forward * Time.deltaTime * 0.03f, Space.Self);
+                }
             }
         }
     }
