@@ -72,9 +72,10 @@ namespace RepairMachine.Tests
             Assert.Contains("\"answer\":\"视觉传感器\",\"score\":\"1\"", Submit(20, "ComponentpositioningForm", "Choices/Camera"));
 
         [Fact]
-        public void InquiryMatchesEachSpokenQuestionAgainstItsOwnKeywords()
+        public void InquiryMatchesEachSpokenQuestionAgainstItsOwnKeywordsAndARecordingMadeAgainReplacesTheFirst()
         {
-            var srv = Submit(30, "InquiryTaskForm", "Record/RecordBtn", "wait 3.5", "say 请问您的车有什么问题、故障？", "wait 2", "Record/RecordBtn",
+            var srv = Submit(30, "InquiryTaskForm", "Record/RecordBtn", "wait 3.5", "say 你好", "wait 2", "Record/RecordBtn", "wait 1",
+                "Record/RecordBtn", "wait 3.5", "say 请问您的车有什么问题、故障？", "wait 2", "Record/RecordBtn",
                 "wait 0.5", "Record/Next", "wait 1", "Record/RecordBtn", "wait 3.5", "say 您请稍等，我们需要对您的车进行检查", "wait 2",
                 "Record/RecordBtn", "wait 0.5", "Record/Next", "wait 1");
             Assert.Contains("\"answer\":\"请问您的车有什么问题、故障？/您请稍等，我们需要对您的车进行检查\",\"score\":\"1\",\"result\":\"True\"", srv);

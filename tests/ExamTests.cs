@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Text;
 using Xunit;
 
@@ -47,32 +48,65 @@ namespace RepairMachine.Tests
     /// holding the same machine-wide lock).</summary>
     public class ServerDownTests
     {
+        /// <summary>The program, taking commands while the test stops and starts the server.</summary>
+        sealed class Host
+        {
+            readonly Process process = ExamServer.Start(ExamServer.Bin("example", "RepairMachine.Example.dll"));
+            readonly StringBuilder output = new StringBuilder();
+            int mark;
+            public Host()
+            {
+                process.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+                process.BeginOutputReadLine();
+            }
+
+            /// <summary>Types the commands and waits until the program has done them.</summary>
+            public void Type(IEnumerable<string> commands)
+            {
+                foreach (var c in commands.Append("say mark" + ++mark)) process.StandardInput.WriteLine(c);
+                for (var until = DateTime.Now.AddSeconds(60); DateTime.Now < until; Thread.Sleep(50))
+                    lock (output) if (output.ToString().Contains("> say mark" + mark)) return;
+            }
+
+            /// <summary>Types the last commands and returns all that the program printed.</summary>
+            public string Quit(params string[] commands)
+            {
+                foreach (var c in commands.Append("quit")) process.StandardInput.WriteLine(c);
+                process.WaitForExit(30000);
+                lock (output) return output.ToString();
+            }
+        }
+
         [Fact]
         public void ScorePostedWhileTheServerIsDownIsSentWhenItIsBackAndTheSocketReconnects()
         {
             var first = new ExamServer();
-            var host = ExamServer.Start(ExamServer.Bin("example", "RepairMachine.Example.dll"));
-            var output = new StringBuilder();
-            host.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
-            host.BeginOutputReadLine();
-            int mark = 0;
-            void Type(IEnumerable<string> commands)
-            {
-                foreach (var c in commands.Append("say mark" + ++mark)) host.StandardInput.WriteLine(c);
-                for (var until = DateTime.Now.AddSeconds(60); DateTime.Now < until; Thread.Sleep(50))
-                    lock (output) if (output.ToString().Contains("> say mark" + mark)) return;
-            }
-            Type(ExamServer.Login("task53").Append("worldclick TaskTrigger").Append("wait 0.1"));
+            var host = new Host();
+            host.Type(ExamServer.Login("task53").Append("worldclick TaskTrigger").Append("wait 0.1"));
             first.Dispose();
-            Type(new[] { "click ViewOilTaskForm/SubBtn", "wait 1" });
+            host.Type(new[] { "click ViewOilTaskForm/SubBtn", "wait 1" });
             using var back = new ExamServer();
-            foreach (var c in new[] { "wait 10", "quit" }) host.StandardInput.WriteLine(c);
-            host.WaitForExit(30000);
+            var output = host.Quit("wait 10");
             var printed = string.Join("\n", back.Printed());
-            Assert.Contains("[Info] http发送消息失败", output.ToString());
+            Assert.Contains("[Info] http发送消息失败", output);
             Assert.Contains("SCORE {\"threeTitle\":\"车辆检查\",\"fourTitle\":\"油液检查\",\"id\":\"53\"", printed);
             Assert.Contains("WS {\"state\":\"2\",\"id\":\"1053\"", printed);
             Assert.Equal(2, printed.Split('\n').Count(l => l.Contains("WS {\"state\":\"4\"}")));
+        }
+
+        [Fact]
+        public void RecordingWhoseUploadFailedIsSentWhenTheServerIsBackPastOneWhoseFileIsMissing()
+        {
+            var first = new ExamServer();
+            var host = new Host();
+            host.Type(ExamServer.Login("task53"));
+            foreach (var f in Directory.GetFiles(Path.Combine(ExamServer.Root, "Assets", "StreamingAssets", "test_data", "20240053"), "*.mp4"))
+                File.Delete(f); // the first recording leaves no file
+            first.Dispose();
+            host.Type(new[] { "wait 126" }); // queued at 60 s without its file; the second at 120 s, its upload fails
+            using var back = new ExamServer();
+            host.Quit("wait 11");
+            Assert.Single(back.Printed(), l => l.StartsWith("UPLOAD 20240053/"));
         }
     }
 }

@@ -69,6 +69,8 @@ namespace RepairMachine
             try
             {
                 var response = JsonConvert.DeserializeObject<ScoreResponse>(responseJson);
+                if (response.code != 200)
+                    forms.Enqueue(formDic[ne.SerialId]);
                 formDic.Remove(ne.SerialId);
             }
             catch

@@ -50,6 +50,7 @@ namespace RepairMachine
             webSocketLogin = new WebSocketLogin("2", userInfo.id.ToString(), userInfo.idNumber, userInfo.exNumber, userInfo.name,"2",userInfo.group_id.ToString(), userInfo.verified);
             var json = JsonConvert.SerializeObject(webSocketLogin);
             webSocket.SendAsync(json);
+            isHeartbeat = true;
             if (!heartbeatStarted) { heartbeatStarted = true; SendHeartbeatAsync(); } // one beat for all reconnects
             Log.Info("登录信息发送");
         }
@@ -65,6 +66,7 @@ namespace RepairMachine
                 var json = JsonConvert.SerializeObject(webSocketHeartbeat);
                 webSocket?.SendAsync(json);
             }
+            heartbeatStarted = false;
 
         }
 

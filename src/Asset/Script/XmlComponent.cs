@@ -48,7 +48,7 @@ namespace RepairMachine
             }
             else
             {
-                return element.Attribute(attributeName).Value;
+                return element.Attribute(attributeName)?.Value ?? "";
             }
         }
 
@@ -75,10 +75,10 @@ namespace RepairMachine
         public void AddXmlTag(string filePath, string newTagName, string newTagValue, string tagParentName = "")
         {
             XElement xElement = XElement.Load(filePath);
-            var element = tagParentName == "" ? null : xElement.Elements(tagParentName).FirstOrDefault();
+            var element = tagParentName == "" ? null : xElement.Descendants(tagParentName).FirstOrDefault();
             var newElement = new XElement(newTagName, newTagValue);
             if (element != null)
-                element.AddAfterSelf(newElement);
+                element.Add(newElement);
             else
                 xElement.Add(newElement);
 

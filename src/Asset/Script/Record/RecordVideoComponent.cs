@@ -38,6 +38,8 @@ namespace RepairMachine
         private string path;
         public ReactiveCollection<VideoInfo> videoInfos = new ReactiveCollection<VideoInfo>();
 
+        private Dictionary<int, VideoInfo> sendingVideos = new Dictionary<int, VideoInfo>();
+
         private Subject<Unit> sendVideoEnd = new Subject<Unit>();
 
         public IObservable<Unit> SendVideoEndStream => sendVideoEnd.AsObservable();
@@ -86,6 +88,11 @@ namespace RepairMachine
                 return;
 
             Log.Info("向{0}发送了视频,{1}", ne.WebRequestUri, videoUrl);
+            sendingVideos.Remove(ne.SerialId);
+            if (!canRecord && videoInfos.Count == 0 && sendingVideos.Count == 0)
+            {
+                sendVideoEnd.OnNext(Unit.Default);
+            }
 
         }
 
@@ -94,6 +101,8 @@ namespace RepairMachine
             WebRequestFailureEventArgs ne = (WebRequestFailureEventArgs)e;
             if (ne.UserData != this)
                 return;
+            videoInfos.Add(sendingVideos[ne.SerialId]);
+            sendingVideos.Remove(ne.SerialId);
         }
 
         void DelTimeOutDir(string path)
@@ -146,8 +155,8 @@ namespace RepairMachine
 
             string fileName = Utility.Text.Format("{0}-{1}.mp4", GameEntry.User.UserInfo.exNumber, videoTime);
             string videoOldPath = Path.Combine(GetCurrentVideoFolderPath(), fileName);
-            string videoNewPath = videoOldPath.Replace("mp4", "testlog");
-            string videoName = fileName.Replace("mp4", "testlog");
+            string videoNewPath = Path.ChangeExtension(videoOldPath, "testlog");
+            string videoName = Path.ChangeExtension(fileName, "testlog");
             videoInfos.Add(new VideoInfo(videoName, GameEntry.User.UserInfo.exNumber, videoNewPath));
 
             if (File.Exists(videoOldPath))
@@ -171,13 +180,13 @@ namespace RepairMachine
 
 
 
-        public void SendVideo(byte[] data, string fileName, string folderName)
+        public int SendVideo(byte[] data, string fileName, string folderName)
         {
             WWWForm form = new WWWForm();
             form.AddBinaryData("video", data);
             form.AddField("fileName", fileName);
             form.AddField("folder", folderName);
-            GameEntry.WebRequest.AddWebRequest(videoUrl, form, this);
+            return GameEntry.WebRequest.AddWebRequest(videoUrl, form, this);
         }
 
         public void SendRecordVideo()
@@ -187,18 +196,19 @@ namespace RepairMachine
             if (!File.Exists(videoInfo.videoPath))
             {
                 Log.Info("{0}:路径不存在", videoRootPath);
-                return;
+                videoInfos.Remove(videoInfo);
             }
+            else
             using (FileStream fileStream = new FileStream(videoInfo.videoPath, FileMode.Open, FileAccess.Read))
             {
                 byte[] buffer = new byte[fileStream.Length];
                 fileStream.Read(buffer, 0, buffer.Length);
-                SendVideo(buffer, videoInfo.videoName, videoInfo.folderName);
+                sendingVideos[SendVideo(buffer, videoInfo.videoName, videoInfo.folderName)] = videoInfo;
                 videoInfos.Remove(videoInfo);
                 Log.Info("发送视频:{0}", videoRootPath);
             }
 
-            if (!canRecord && videoInfos.Count == 0)
+            if (!canRecord && videoInfos.Count == 0 && sendingVideos.Count == 0)
             {
                 sendVideoEnd.OnNext(Unit.Default);
             }

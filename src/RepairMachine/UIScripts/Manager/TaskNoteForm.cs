@@ -52,7 +52,7 @@ namespace RepairMachine
             SetSliderValue(GameEntry.User.UserInfo.qNum);
             MessageBroker.Default.Receive<int>().Subscribe(a => {
                 SetSliderValue(a);
-            });
+            }).AddTo(this);
         }
 
         private void GetData(List<TitleData> data, int parentId)
@@ -113,6 +113,7 @@ namespace RepairMachine
         protected override void OnClose(bool isShutdown, object userData)
         {
             base.OnClose(isShutdown, userData);
+            disposables.Clear();
 
             GameEntry.Event.Unsubscribe(TaskShowEventArgs.EventId, OnTaskShow);
             GameEntry.Event.Unsubscribe(TaskCompleteEventArgs.EventId, OnTaskCompleted);

@@ -9,7 +9,17 @@ namespace RepairMachine
         /// </summary>
         public static int Read7BitEncodedInt32(this BinaryReader binaryReader)
         {
-            return binaryReader.Read7BitEncodedInt();
+            int value = 0;
+            int shift = 0;
+            byte b;
+            do
+            {
+                b = binaryReader.ReadByte();
+                value |= (b & 0x7f) << shift;
+                shift += 7;
+            } while ((b & 0x80) != 0);
+
+            return value;
         }
     }
 }

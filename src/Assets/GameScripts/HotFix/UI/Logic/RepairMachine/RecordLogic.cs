@@ -123,6 +123,8 @@ namespace RepairMachine
                 {
                     chatItems[i].SetData(recordedIndex.Value, GameEntry.RecordAudio.RecordTime);
                     text_Tip.text = "准备录制";                
+                    isCompleted.Value = false;
+                    GameEntry.ParseSpeech.StartThreadParseAudio(recordedIndex.Value);
                     return;
                 }
             }

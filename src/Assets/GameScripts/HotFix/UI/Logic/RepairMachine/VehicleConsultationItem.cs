@@ -44,6 +44,7 @@ namespace RepairMachine
                 if (cGrid.IsFull())
                 {
                     pointerEventData.selectedObject.transform.SetParent(originParent);
+                    pointerEventData.selectedObject.transform.localPosition = oriPos;
                 }
                 else
                 {

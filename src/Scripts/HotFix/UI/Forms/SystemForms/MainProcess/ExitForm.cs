@@ -69,7 +69,7 @@ namespace RepairMachine
             var files = Directory.GetFiles(path, "*.mp4");
             for (int i = 0; i < files.Length; i++)
             {
-                var temp = files[i].Replace("mp4", "testlog");
+                var temp = Path.ChangeExtension(files[i], "testlog");
 
                 if (File.Exists(files[i]))
                 {
