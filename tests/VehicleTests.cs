@@ -56,6 +56,13 @@ namespace RepairMachine.Tests
             Assert.Equal("5.45 5.40 5.35", string.Join(" ", Regex.Matches(host, "后车车速：([0-9.]+)").Select(m => m.Groups[1].Value)));
         }
 
+        /// <summary>Left by ExitBtn and opened again, the form starts its road once: the road drifts as on a first open.</summary>
+        [Fact]
+        public void AccReopenedRoadRunsOnce() =>
+            Assert.Contains("streets at (0.00, 0.00, -0.06)", server.Run(ExamServer.Login("task44").Concat(new[] { "worldclick TaskTrigger",
+                "wait 0.1", "click @ExitBtn", "wait 0.5", "worldclick TaskTrigger", "wait 0.1" }).Concat(Acc(11).TakeWhile(c => c != "wait 30"))
+                .Select(c => c.Replace("@", "StraightLineAbilityTestForm/")).Concat(new[] { "wait 2", "show StraightLineAbilityTest_road/streets", "quit" })).host);
+
         [Fact]
         public void SeatScoresIgnitionAdjustingAndThreeSecondHolds() =>
             Assert.Equal("0.2 0.2 0.3 0.3", server.Scores(42, "SeatsettingForm", "click @Locker/ON", "click @Locker/Enter",

@@ -177,6 +177,10 @@ namespace RepairMachine
         /// 两车距离过近时后车逐帧减速的订阅
         /// </summary>
         private System.IDisposable slowDown;
+        /// <summary>
+        /// 道路实体显示期间的订阅
+        /// </summary>
+        private CompositeDisposable disposables = new CompositeDisposable();
 
         protected override void OnOpen(object userData)
         {
@@ -304,6 +308,7 @@ namespace RepairMachine
             GameEntry.Event.Unsubscribe(ShowEntitySuccessEventArgs.EventId, OnShowEntitySuccess);
             slowDown?.Dispose();
             slowDown = null;
+            disposables.Clear();
         }
 
         /// <summary>
@@ -334,7 +339,7 @@ namespace RepairMachine
                 {
                     frontSpeedText.text = $"前车车速：{value.ToString("0.00")}km/h";
                     straightLineAbilityTest_Road.frontSpeed.Value = value;
-                }).AddTo(this);
+                }).AddTo(disposables);
                 frontSpeed.Value = UnityEngine.Random.Range(5f, 10f);
 
                 //后车速度
@@ -346,14 +351,14 @@ namespace RepairMachine
                     {
                         behindSpeedText.text = $"后车车速：{value.ToString("0.00")}km/h";
                     }
-                }).AddTo(this);
+                }).AddTo(disposables);
                 //距离调节
                 behindSpeedSlider.OnValueChangedAsObservable().Subscribe((a) =>
                 {
                     if (started) return;
                     straightLineAbilityTest_Road.carsDistance.Value = a;
                     disValueText.text = $"{((int)(a * 15))}m";
-                });
+                }).AddTo(disposables);
 
                 //开始测试
                 startTestBtn.OnClickAsObservable().Subscribe((_) =>
@@ -372,7 +377,7 @@ namespace RepairMachine
                     {
                         frontSpeed.Value = UnityEngine.Random.Range(3f, frontSpeed.Value);
                     });
-                });
+                }).AddTo(disposables);
 
                 //开关状态监听
                 switchState.Subscribe(value =>
@@ -403,7 +408,7 @@ namespace RepairMachine
                             }
                             break;
                     }
-                }).AddTo(this);
+                }).AddTo(disposables);
 
                 //锁定状态监听
                 lockerState.Subscribe((value) =>
@@ -447,7 +452,7 @@ namespace RepairMachine
                             }
                             break;
                     }
-                }).AddTo(this);
+                }).AddTo(disposables);
 
 
                 //相距距离
@@ -500,7 +505,7 @@ namespace RepairMachine
                             }
                         }
                     }
-                }).AddTo(this);
+                }).AddTo(disposables);
 
 
 
