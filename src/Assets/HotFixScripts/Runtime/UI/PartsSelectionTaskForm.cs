@@ -149,12 +149,12 @@ namespace RepairMachine
 
         string GetAnswer(List<string> names)
         {
-            string ly = "";
+            string answer = "";
             foreach (var item in names)
             {
-                ly += item + '/';
+                answer += item + '/';
             }
-            return ly;
+            return answer;
         }
 
         QuestionAnswerInfo GetQuestionInfo(List<string> objName, string currentAnswer, string questionName)
