@@ -20,7 +20,7 @@ namespace RepairMachine
         /// <summary>  设置题目信息和选项 </summary>
         public void SetData(string title, List<string> options, bool isSingle)
         {
-            for (var i = 0; i < (int)options.Count; i++)
+            for (var i = 0; i < options.Count; i++)
             {
                 toggles[i].gameObject.SetActive(true);
                 toggles[i].optionText.text = options[i];
@@ -38,7 +38,7 @@ namespace RepairMachine
             {
                 toggles[i].gameObject.SetActive(false);
             }
-            optionCount = (int)options.Count;
+            optionCount = options.Count;
             if (!isSingle)
             {
                 title = Utility.Text.Format("{0}（多选题）", title);
