@@ -24,14 +24,14 @@ namespace RepairMachine
         public void Init()
         {
             toolBoxShows = GetComponentsInChildren<ToolBoxShow>();
-            var _toolBoxDic = GameEntry.DataTable.GetDataTable<DRToolBoxItem>().GetAllDataRows();
-            for (int i = 0; i < _toolBoxDic.Length; i++)
+            var toolBoxItems = GameEntry.DataTable.GetDataTable<DRToolBoxItem>().GetAllDataRows();
+            for (int i = 0; i < toolBoxItems.Length; i++)
             {
-                if (!toolBoxDic.ContainsKey(_toolBoxDic[i].ToolType))
+                if (!toolBoxDic.ContainsKey(toolBoxItems[i].ToolType))
                 {
-                    toolBoxDic[_toolBoxDic[i].ToolType] = new List<DRToolBoxItem>();
+                    toolBoxDic[toolBoxItems[i].ToolType] = new List<DRToolBoxItem>();
                 }
-                toolBoxDic[_toolBoxDic[i].ToolType].Add(_toolBoxDic[i]);
+                toolBoxDic[toolBoxItems[i].ToolType].Add(toolBoxItems[i]);
             }
             for (int i = 0; i < toolBoxShows.Length; i++)
             {
