@@ -56,8 +56,7 @@ namespace RepairMachine
 
         public void SendScore(WWWForm form)
         {
-            int t = GameEntry.WebRequest.AddWebRequest(scoreUrl, form, this);
-            formDic[t] = form;
+            formDic[GameEntry.WebRequest.AddWebRequest(scoreUrl, form, this)] = form;
         }
         private void OnWebRequestSuccess(object sender, GameEventArgs e)
         {
