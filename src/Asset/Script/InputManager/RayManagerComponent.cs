@@ -44,8 +44,7 @@ namespace RepairMachine
             GameObject getObj = null;
             Vector2 localCursor = (data.position - (Vector2)rawImgRectTransform.position) / rawImgRectTransform.lossyScale - rawImgRectTransform.rect.position;
             Vector2 normalized = localCursor / rawImgRectTransform.rect.size;
-            Ray ray1 = previewCamera.ViewportPointToRay(normalized);
-            if (Physics.Raycast(ray1, out var hit))
+            if (Physics.Raycast(previewCamera.ViewportPointToRay(normalized), out var hit))
             {
                 getObj = hit.transform.gameObject;
             }
