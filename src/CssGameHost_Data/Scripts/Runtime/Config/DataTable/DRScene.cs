@@ -33,7 +33,7 @@ namespace RepairMachine
         /// <summary>
         /// 背景音乐编号。
         /// </summary>
-        public int BackgroundMusicld
+        public int BackgroundMusicId
         {
             get;
             private set;
@@ -52,7 +52,7 @@ namespace RepairMachine
             m_Id = int.Parse(columnStrings[index++]);
             index++;
             AssetName = columnStrings[index++];
-            BackgroundMusicld = int.Parse(columnStrings[index++]);
+            BackgroundMusicId = int.Parse(columnStrings[index++]);
 
             GeneratePropertyArray();
             return true;
@@ -68,7 +68,7 @@ namespace RepairMachine
 
                     m_Id = binaryReader.Read7BitEncodedInt32();
                     AssetName = binaryReader.ReadString();
-                    BackgroundMusicld = binaryReader.Read7BitEncodedInt32();
+                    BackgroundMusicId = binaryReader.Read7BitEncodedInt32();
 
                 }
             }
