@@ -20,8 +20,7 @@ namespace RepairMachine
         public override int Id => EventId;
         public static ShowTitleTipEventArgs Create()
         {
-            var eventArgs = ReferencePool.Acquire<ShowTitleTipEventArgs>();
-            return eventArgs;
+            return ReferencePool.Acquire<ShowTitleTipEventArgs>();
         }
         public override void Clear()
         {
