@@ -216,7 +216,7 @@ namespace RepairMachine
             lockerSubBtn.OnClickAsObservable().Subscribe((_) =>
             {
                 if (started) return;
-                lockerState.Value = (int)lockerPanel.toggleIndex.Value;
+                lockerState.Value = lockerPanel.toggleIndex.Value;
                 lockerPanel.gameObject.SetActive(false);
             });
             //控制开关点击
@@ -229,7 +229,7 @@ namespace RepairMachine
             speedUp.OnClickAsObservable().Subscribe((_) =>
             {
                 if (started) return;
-                if ((int)switchState.Value == (int)switchTogles.Open && behindSpeed.Value <= 15)
+                if (switchState.Value == (int)switchTogles.Open && behindSpeed.Value <= 15)
                 {
                     behindSpeed.Value += 0.5f;
                 }
@@ -237,7 +237,7 @@ namespace RepairMachine
             speedDown.OnClickAsObservable().Subscribe((_) =>
             {
                 if (started) return;
-                if ((int)switchState.Value == (int)switchTogles.Open && behindSpeed.Value > 0)
+                if (switchState.Value == (int)switchTogles.Open && behindSpeed.Value > 0)
                 {
                     behindSpeed.Value -= 0.5f;
                 }
