@@ -205,7 +205,7 @@ namespace RepairMachine
             AdaptiveBtn.OnClickAsObservable().Subscribe((_) =>
             {
                 if (started) return;
-                if (lockerState.Value == 2 || lockerState.Value == 3)
+                if (lockerState.Value == (int)lockerToggles.On || lockerState.Value == (int)lockerToggles.Start)
                 {
                     AdaptiveCCruiseSet.gameObject.SetActive(true);
                 }
