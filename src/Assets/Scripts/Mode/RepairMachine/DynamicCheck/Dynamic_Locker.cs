@@ -21,7 +21,7 @@ namespace RepairMachine
                 {
                     gameObject.SetActive(false);
                     form.lockerState=toggleGroup.toggleIndex.Value;
-                    if(toggleGroup.toggleIndex.Value  == 3)
+                    if(toggleGroup.toggleIndex.Value  == (int)lockerToggles.Start)
                     {
                         form.StartCar();
                     }

@@ -20,7 +20,7 @@ namespace RepairMachine
                 .Subscribe(_ =>
                 {
                     gameObject.SetActive(false);
-                    if(form.lockerState != 3)
+                    if(form.lockerState != (int)lockerToggles.Start)
                     {
                         return;
                     }

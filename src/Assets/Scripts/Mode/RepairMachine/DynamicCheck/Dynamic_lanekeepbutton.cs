@@ -19,7 +19,7 @@ namespace RepairMachine {
                 .Subscribe(_ =>
                 {
                     gameObject.SetActive(false);
-                    if(form.lockerState!=3)
+                    if(form.lockerState!=(int)lockerToggles.Start)
                     {
                         return;
                     }

@@ -23,7 +23,7 @@ namespace RepairMachine
                     gameObject.SetActive(false);
                     if (toggleGroup.toggleIndex.Value == 1)
                     {
-                        if(form.lockerState == 3&&form.dashboard.speed.Value>20 )
+                        if(form.lockerState == (int)lockerToggles.Start&&form.dashboard.speed.Value>20 )
                         {
                             form.Dynamiccheck_Car.GetComponentInChildren<StreetController>().change = true;
                             if(form.acceleratorState==1 && form.lanekeepbuttonState ==0)

@@ -158,16 +158,16 @@ namespace RepairMachine
             string answer = string.Empty;
             switch (lockerState)
             {
-                case 0:
+                case (int)lockerToggles.Lock:
                     answer = "LOCK";
                     break;
-                case 1:
+                case (int)lockerToggles.Acc:
                     answer = "ACC";
                     break;
-                case 2:
+                case (int)lockerToggles.On:
                     answer = "ON";
                     break;
-                case 3:
+                case (int)lockerToggles.Start:
                     answer = "START";
                     break;
             }
