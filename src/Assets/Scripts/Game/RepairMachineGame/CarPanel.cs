@@ -66,8 +66,7 @@ namespace RepairMachine
             }).AddTo(this);
 
 
-            var finger = this.UpdateAsObservable().Where(_ => !isRun).Where(_ => speed < 0);
-            finger.Subscribe(_ => { speed = 0f; modelController.SetVertical(speed); });
+            this.UpdateAsObservable().Where(_ => !isRun).Where(_ => speed < 0).Subscribe(_ => { speed = 0f; modelController.SetVertical(speed); });
             this.UpdateAsObservable().Where(_ => !isRun).Where(_ => speed > 0).Subscribe(_ => { speed -= 0.1f; modelController.SetVertical(speed); });
 
             IObservable<int> pointerUp = wBtn.OnPointerUpAsObservable().Select(_ => 0);
