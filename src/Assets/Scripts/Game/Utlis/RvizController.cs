@@ -65,8 +65,7 @@ namespace RepairMachine
                 int t = i;
                 toggles[t].toggleIndex.Subscribe(a => {
                     GameObject g = toggles[t].GetToggleByIndex(a);
-                    string buttonText = g != null? g.GetComponentInChildren<Text>().text : "";
-                    displayStr.Value = buttonText;
+                    displayStr.Value = g != null? g.GetComponentInChildren<Text>().text : "";
                 }).AddTo(this);
             }
 
