@@ -75,9 +75,7 @@ namespace RepairMachine
                     {
                         continue;
                     }
-                    float distance = Vector3.Distance(dynamiccheck.drops[i].transform.position, transform.position);
-
-                    if (distance <= 30)
+                    if (Vector3.Distance(dynamiccheck.drops[i].transform.position, transform.position) <= 30)
                     {
                         droperCan = dynamiccheck.drops[i];
                         dynamiccheck.drops[i].Judgment(dragerType, this);
