@@ -153,9 +153,9 @@ namespace RepairMachine
 
 
         //方向控制
-        public void MoveBrush(int distance)
+        public void MoveBrush(int direction)
         {
-            switch (distance)
+            switch (direction)
             {
                 case 0:
                     if (brush.localPosition.y < 130)
