@@ -18,7 +18,7 @@ namespace RepairMachine
             {
                 gameObject.SetActive(false);
 
-                if(form.lockerState != 3) { return; }
+                if(form.lockerState != (int)lockerToggles.Start) { return; }
                 switch (toggleGroup.toggleIndex.Value)
                 {
                     case 0:

@@ -17,7 +17,7 @@ namespace RepairMachine
             enterButton.OnClickAsObservable().Subscribe(_ =>
             {
                 gameObject.SetActive(false);
-                if (form.lockerState != 3) { return; }
+                if (form.lockerState != (int)lockerToggles.Start) { return; }
                 form.Dynamiccheck_Car.transform.Find("内饰/车道辅助").gameObject.SetActive(toggleGroup.toggleIndex.Value == 0);
                 form.lanekeepbuttonState = toggleGroup.toggleIndex.Value;
             });

@@ -17,7 +17,7 @@ namespace RepairMachine
             enterButton.OnClickAsObservable().Subscribe(_ =>
             {
                 gameObject.SetActive(false);
-                if (toggleGroup.toggleIndex.Value == 1 && form.lockerState == 3 && form.dashboard.speed.Value >= 60)
+                if (toggleGroup.toggleIndex.Value == 1 && form.lockerState == (int)lockerToggles.Start && form.dashboard.speed.Value >= 60)
                 {
                     form.Dynamiccheck_Car.GetComponentInChildren<StreetController>().change = true;
                     Observable.Timer(System.TimeSpan.FromSeconds(1.5f)).Subscribe(a_ =>
