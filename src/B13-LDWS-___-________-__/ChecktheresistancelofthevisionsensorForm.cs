@@ -114,24 +114,24 @@ namespace RepairMachine
             lockSub.OnClickAsObservable().Subscribe(_ =>
             {
 
-                if (lockGroup.toggleIndex.Value == 0)
+                if (lockGroup.toggleIndex.Value == (int)lockerToggles.Lock)
                 {
                     score1 = 0.2f;
                 }
                 lockGroup.gameObject.SetActive(false);
                 switch (lockGroup.toggleIndex.Value)
                 {
-                    case 0:
+                    case (int)lockerToggles.Lock:
                         lockAnswer = "LOCK档";
                         score1 = 0.2f;
                         break;
-                    case 1:
+                    case (int)lockerToggles.Acc:
                         lockAnswer = "ACC档";
                         break;
-                    case 2:
+                    case (int)lockerToggles.On:
                         lockAnswer = "ON档";
                         break;
-                    case 3:
+                    case (int)lockerToggles.Start:
                         lockAnswer = "START档";
                         break;
                 }

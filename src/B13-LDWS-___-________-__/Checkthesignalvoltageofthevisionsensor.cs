@@ -89,22 +89,22 @@ namespace RepairMachine
 
             lockSub.OnClickAsObservable().Subscribe(_ =>
             {
-                if (lockGroup.toggleIndex.Value == 2)
+                if (lockGroup.toggleIndex.Value == (int)lockerToggles.On)
                 {
                     score1 = 0.3f;
                 }
                 switch (lockGroup.toggleIndex.Value)
                 {
-                    case 0:
+                    case (int)lockerToggles.Lock:
                         lockAnswer = "LOCK档";
                         break;
-                    case 1:
+                    case (int)lockerToggles.Acc:
                         lockAnswer = "ACC档";
                         break;
-                    case 2:
+                    case (int)lockerToggles.On:
                         lockAnswer = "ON档";
                         break;
-                    case 3:
+                    case (int)lockerToggles.Start:
                         lockAnswer = "START档";
                         break;
                 }
