@@ -64,7 +64,7 @@ namespace RepairMachine
             base.OnInit(userData);
             lockerBtn.OnClickAsObservable().Subscribe(_ =>
             {
-                if (lockerToggle.toggleIndex.Value == 0)
+                if (lockerToggle.toggleIndex.Value == (int)lockerToggles.Lock)
                 {
                     score1 = 0.1f;
                 }
@@ -194,17 +194,17 @@ namespace RepairMachine
 
             switch (lockerToggle.toggleIndex.Value)
             {
-                case 0:
+                case (int)lockerToggles.Lock:
                     content += "LOCK档";
                     score1 = 0.1f;
                     break;
-                case 1:
+                case (int)lockerToggles.Acc:
                     content += "ACC档";
                     break;
-                case 2:
+                case (int)lockerToggles.On:
                     content += "ON档";
                     break;
-                case 3:
+                case (int)lockerToggles.Start:
                     content += "START档";
                     break;
                 default:
