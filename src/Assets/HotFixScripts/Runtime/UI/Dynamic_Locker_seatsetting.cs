@@ -21,21 +21,21 @@ namespace RepairMachine
 
                 switch (toggleGroup.toggleIndex.Value)
                 {
-                    case 0:
+                    case (int)lockerToggles.Lock:
                         form.lockState = "LOCK档";
                         break;
-                    case 1:
+                    case (int)lockerToggles.Acc:
                         form.lockState = "ACC档";
                         break;
-                    case 2:
+                    case (int)lockerToggles.On:
                         form.lockState = "ON档";
                         break;
-                    case 3:
+                    case (int)lockerToggles.Start:
                         form.lockState = "START档";
                         break;
                 }
                 
-                if (toggleGroup.toggleIndex.Value == 3)
+                if (toggleGroup.toggleIndex.Value == (int)lockerToggles.Start)
                     form.StartCar();
                 else
                     form.StopCar();

@@ -74,16 +74,16 @@ namespace RepairMachine
 
             lockSub.OnClickAsObservable().Subscribe(_ =>
             {
-                if (lockGroup.toggleIndex.Value == 2) //2代表ON档
+                if (lockGroup.toggleIndex.Value == (int)lockerToggles.On) //2代表ON档
                 {
                     score1 = 0.3f;
                 }
                 switch (lockGroup.toggleIndex.Value)
                 {
-                    case 0: lockAnswer = "LOCK档"; break;
-                    case 1: lockAnswer = "ACC档"; break;
-                    case 2: lockAnswer = "ON档"; break;
-                    case 3: lockAnswer = "START档"; break;
+                    case (int)lockerToggles.Lock: lockAnswer = "LOCK档"; break;
+                    case (int)lockerToggles.Acc: lockAnswer = "ACC档"; break;
+                    case (int)lockerToggles.On: lockAnswer = "ON档"; break;
+                    case (int)lockerToggles.Start: lockAnswer = "START档"; break;
                 }
                 lockGroup.gameObject.SetActive(false);
                 check.SetActive(true);

@@ -50,7 +50,7 @@ namespace RepairMachine
             //点火开关
             lockerBtn.OnClickAsObservable().Subscribe(_ =>
             {
-                if (lockerState.toggleIndex.Value == 2)
+                if (lockerState.toggleIndex.Value == (int)lockerToggles.On)
                 {
                     on = true;
                     score1 = 0.2f;
@@ -63,10 +63,10 @@ namespace RepairMachine
 
                 switch (lockerState.toggleIndex.Value)
                 {
-                    case 0: lockerAnswer = "LOCK档"; break;
-                    case 1: lockerAnswer = "ACC档"; break;
-                    case 2: lockerAnswer = "ON档"; break;
-                    case 3: lockerAnswer = "START档"; break;
+                    case (int)lockerToggles.Lock: lockerAnswer = "LOCK档"; break;
+                    case (int)lockerToggles.Acc: lockerAnswer = "ACC档"; break;
+                    case (int)lockerToggles.On: lockerAnswer = "ON档"; break;
+                    case (int)lockerToggles.Start: lockerAnswer = "START档"; break;
                 }
             });
 
