@@ -104,17 +104,17 @@ namespace RepairMachine
                 score3 = 0;
                 switch (locker.toggleIndex.Value)
                 {
-                    case 0:
+                    case (int)lockerToggles.Lock:
                         lockerState = "LOCK档";
                         break;
-                    case 1:
+                    case (int)lockerToggles.Acc:
                         lockerState = "ACC档";
                         break;
-                    case 2:
+                    case (int)lockerToggles.On:
                         lockerState = "ON档";
                         score3 = 0.1f;
                         break;
-                    case 3:
+                    case (int)lockerToggles.Start:
                         lockerState = "START档";
                         break;
                     default:
