@@ -1,30 +1,56 @@
 using GameFramework;
 using GameFramework.Event;
-using GameFramework.Resource;
+using Newtonsoft.Json;
+using System;
 using System.Collections.Generic;
+using UniRx;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 
 namespace RepairMachine
 {
-    /// <summary>
-    /// 理论题信息
-    /// </summary>
-    public class TheoryQuestion
+
+    public class UserComponent : GameFrameworkComponent
     {
-        public int QId { get; set; } //题目ID   
+        public UserInfo UserInfo { get; private set; }
 
-        public string QTitle { get; set; } //题目内容
+        public IntReactiveProperty examTime;
+        public List<QuestionData> QuestionDatas { get; private set; }
 
-        public List<string> QOptions { get; set; }//题目选项
-        public List<int> QAnswer { get; set; }//题目解答
+        public List<TheoryQuestion> theoryQuestions { get; private set; }
 
-        public TheoryQuestion(int id, string title, List<string> options, List<int> answer)
+        public bool showTaskUI { get; set; } = false;
+
+        public TextAsset questionJson;
+
+      
+
+        public void StartExam()
         {
-            QId = id;
-            QTitle = title;
-            QOptions = options;
-            QAnswer = answer;
+            Observable.Interval(TimeSpan.FromSeconds(1))
+                    .TakeWhile(_ => examTime.Value > 0)
+                    .Subscribe(_ =>
+                    {                     
+                        examTime.Value--;                      
+                    }).AddTo(this);
         }
+
+
+        public void SetUserData(UserInfo userInfo)
+        {
+            UserInfo = userInfo;
+            examTime = new IntReactiveProperty(UserInfo.RemainingTime);
+            QuestionDatas = UserInfo.questionData;
+            theoryQuestions = JsonConvert.DeserializeObject<List<TheoryQuestion>>(questionJson.text);
+
+        }
+
+       
+
+        private void OnDestroy()
+        {
+
+        }
+
     }
 }
