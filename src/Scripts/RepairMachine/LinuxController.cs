@@ -150,7 +150,7 @@ namespace RepairMachine
                 .Where(_=> Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))
                 .Subscribe(args => {
                     excutingCommand = true;
-                    int tempId = GetCommandIds(commandindex);
+                    int tempId = GetCommandId(commandindex);
                     
                     if (currentCommand.Value.isPassword)
                     {
@@ -290,7 +290,7 @@ namespace RepairMachine
                 .Subscribe(_ => scrollRect.verticalScrollbar.value = 0);
         }
 
-        int GetCommandIds(int index)
+        int GetCommandId(int index)
         {
             if (index > correctCommandIds.Length - 1)
             {
