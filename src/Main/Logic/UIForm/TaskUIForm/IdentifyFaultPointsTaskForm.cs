@@ -24,15 +24,15 @@ namespace RepairMachine
 
         private float GetScore()
         {
-            int index;
+            int score;
             if (toggleGroupSelected.toggleIndex.Value != 0)
             {
-                index = 0;
+                score = 0;
             }
             else
-                 index = 1;
+                 score = 1;
 
-            return index;
+            return score;
         }
 
         private string GetContent()
